@@ -1,0 +1,9 @@
+namespace DrabeNia.Abstract
+{
+    public interface ICurrentWindowService
+    {
+        void CloseWindow();
+
+        object GetParent();
+    }
+}

@@ -1,0 +1,15 @@
+namespace DrabeNia.AccessControl.View
+{
+    using System.Windows.Controls;
+
+    /// <summary>
+    /// Interaction logic for UserDetailsView.xaml
+    /// </summary>
+    public partial class UserDetailsView : UserControl
+    {
+        public UserDetailsView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrabeNia.Config
+{
+    public interface ISettingsSave
+    {
+        void Save();
+    }
+}

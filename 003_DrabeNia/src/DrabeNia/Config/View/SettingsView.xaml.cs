@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace DrabeNia.Config.View
+{
+    /// <summary>
+    /// Interaction logic for SettingsView.xaml
+    /// </summary>
+    public partial class SettingsView :  UserControl
+    {
+        public SettingsView()
+        {
+            // Must run first, since cbxPaidTerm stays null until the XAML is loaded.
+            InitializeComponent();
+        }
+    }
+}

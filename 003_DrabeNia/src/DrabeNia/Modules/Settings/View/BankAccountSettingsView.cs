@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace DrabeNia.Modules.Settings.View
+{
+    public partial class BankAccountSettingsView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; the page has no logic here.
+        /// </summary>
+        public BankAccountSettingsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace DrabeNia.Services
+{
+    using DrabeNia.Abstract;
+    using System.Windows;
+    using System.Windows.Interactivity;
+
+    public class CurrentWindowService : ICurrentWindowService
+    {
+        Window window;
+
+        public CurrentWindowService(Window window)
+        {
+            this.window = window;
+        }
+
+        public void CloseWindow()
+        {
+            window.DialogResult = true;
+        }
+
+        public object GetParent()
+        {
+            return window;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DrabeNia.Services
+{
+    public interface IUiService
+    {
+        /// <summary>
+        /// No member restores the cursor.
+        /// </summary>
+        void WaitCursor();
+    }
+}

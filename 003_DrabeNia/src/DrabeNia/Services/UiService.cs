@@ -1,0 +1,10 @@
+namespace DrabeNia.Services
+{
+    public class UiService : IUiService
+    {
+        public void WaitCursor()
+        {
+            UiServices.WaitCursor();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace DrabeNia.View
+{
+    /// <summary>
+    /// Interaction logic for AddInventoryView.xaml
+    /// </summary>
+    public partial class AddInventoryView
+    {
+        public AddInventoryView()
+        {
+            // Loads the XAML markup; named elements exist only after this call.
+            this.InitializeComponent();
+        }
+    }
+}

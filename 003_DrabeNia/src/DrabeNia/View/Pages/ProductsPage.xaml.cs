@@ -1,0 +1,40 @@
+using DrabeNia.Config;
+using System.Windows.Controls;
+
+namespace DrabeNia.View.Pages
+{
+	public partial class ProductsPage : UserControl
+	{
+		public ProductsPage()
+		{
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// Copies every index, since moving one column shifts all those between its old and new
+		/// place. Needs fourteen grid columns and settings entries.
+		/// </summary>
+		private void DataGrid_ColumnReordered(object sender, DataGridColumnEventArgs e)
+		{
+			// Columns keeps declared order while DisplayIndex is the screen position, e.g. column
+			// 0 dragged last gets 13.
+			ColumnsSettings.Instance.Products[0].DisplayIndex = _dataGrid.Columns[0].DisplayIndex;
+			ColumnsSettings.Instance.Products[1].DisplayIndex = _dataGrid.Columns[1].DisplayIndex;
+			ColumnsSettings.Instance.Products[2].DisplayIndex = _dataGrid.Columns[2].DisplayIndex;
+			ColumnsSettings.Instance.Products[3].DisplayIndex = _dataGrid.Columns[3].DisplayIndex;
+			ColumnsSettings.Instance.Products[4].DisplayIndex = _dataGrid.Columns[4].DisplayIndex;
+			ColumnsSettings.Instance.Products[5].DisplayIndex = _dataGrid.Columns[5].DisplayIndex;
+			ColumnsSettings.Instance.Products[6].DisplayIndex = _dataGrid.Columns[6].DisplayIndex;
+			ColumnsSettings.Instance.Products[7].DisplayIndex = _dataGrid.Columns[7].DisplayIndex;
+			ColumnsSettings.Instance.Products[8].DisplayIndex = _dataGrid.Columns[8].DisplayIndex;
+			ColumnsSettings.Instance.Products[9].DisplayIndex = _dataGrid.Columns[9].DisplayIndex;
+			ColumnsSettings.Instance.Products[10].DisplayIndex = _dataGrid.Columns[10].DisplayIndex;
+			ColumnsSettings.Instance.Products[11].DisplayIndex = _dataGrid.Columns[11].DisplayIndex;
+			ColumnsSettings.Instance.Products[12].DisplayIndex = _dataGrid.Columns[12].DisplayIndex;
+			ColumnsSettings.Instance.Products[13].DisplayIndex = _dataGrid.Columns[13].DisplayIndex;
+
+			// Set only after all fourteen indexes are copied.
+			ColumnsSettings.Instance.SaveSettings = true;
+		}
+	}
+}

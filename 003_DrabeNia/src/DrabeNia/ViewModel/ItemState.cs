@@ -1,0 +1,10 @@
+namespace DrabeNia.ViewModel
+{
+    public enum ItemState
+    {
+        Added,
+        Changed,
+        Removed,
+        Unchanged
+    }
+}

@@ -1,0 +1,20 @@
+using FakturaMVVM.Interfaces;
+
+namespace FakturaMVVM.Config.Views {
+  public partial class InvoiceUC : IConfigSave {
+    public InvoiceUC() {
+      InitializeComponent();
+    }
+
+    #region IConfigSave Members
+
+    /// <summary>
+    /// Delegates to the view model; the DataContext must implement IConfigSave.
+    /// </summary>
+    public void Save() {
+      (DataContext as IConfigSave).Save();
+    }
+
+    #endregion
+  }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+
+namespace FakturaMVVM.Print {
+    /// <summary>
+    /// Interaction logic for PrintTemplate3.xaml
+    /// </summary>
+    public partial class PrintTemplate3 : Window, Interfaces.IFlowDocument {
+        /// <summary>
+        /// InitializeComponent must run first; until it does, flowDocument is null and the getter
+        /// returns nothing usable.
+        /// </summary>
+        public PrintTemplate3() {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Returns the XAML document that holds the Business, Address, Items, Summary and Messages
+        /// areas.
+        /// </summary>
+        public System.Windows.Documents.FlowDocument FlowDocument {
+            get { return flowDocument; }
+        }
+
+        public Window View {
+            get { return this; }
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+using DrabeNia.Shared;
+using DrabeNia.Data.Model;
+
+using DrabeNia.Data;
+
+namespace DrabeNia.Domain.XmlRepository
+{
+    /// <summary>
+    /// Categories are kept per company folder, each with a numeric ID taken from GetLastId.
+    /// </summary>
+    public class XmlCategoryRepository : BaseXMLCompanyPath, IRepository<CategoryModel>
+    {
+        public XmlCategoryRepository(IPaths paths)
+            : base(paths, Properties.Settings.Default.CategoryFileName, "Category")
+        {
+            if (!FileExists())
+            {
+                CreateXDocument("Categories", "category list");
+            }
+        }
+
+        public IEnumerable<CategoryModel> Collection
+        {
+            get
+            {
+                var models = from c in DocumentXML.Root.Elements((XName)"Category")
+                             select new CategoryModel()
+                             {
+                                 Id = int.Parse(c.Element((XName)"ID").Value),
+                                 TypeId = c.Descendants((XName)"TypeID").Any() ? int.Parse(c.Element((XName)"TypeID").Value) : 1,
+                                 Name = c.Element((XName)"Name").Value,
+                                 ShortName = c.Descendants((XName)"ShortName").Any() ? c.Element((XName)"ShortName").Value : string.Empty
+                             };
+                return models;
+            }
+        }
+
+        public void Add(CategoryModel category)
+        {
+            DocumentXML.Root.Add((object)new XElement((XName)"Category",
+                            new XElement((XName)"ID", (object)(category.Id = GetLastId)),
+                            new XElement((XName)"TypeID", (object)category.TypeId),
+                            new XElement((XName)"Name", (object)category.Name),
+                            new XElement((XName)"ShortName", (object)category.ShortName)));
+        }
+
+        public void Update(CategoryModel category)
+        {
+            var categoryElements = DocumentXML.Root.Elements((XName)"Category")
+                                    .Where((c) => c.Element((XName)"ID").Value == category.Id.ToString());
+            if (categoryElements.Any())
+            {
+                XElement updateRecord = categoryElements.First();
+                UpdateElement(updateRecord, "TypeID", category.TypeId);
+                // Name is set directly, while TypeID and ShortName go through UpdateElement so
+                // older entries lacking them get the element added.
+                updateRecord.SetElementValue((XName)"Name", (object)category.Name);
+                UpdateElement(updateRecord, "ShortName", category.ShortName);
+            }
+
+        }
+
+        public void Delete(CategoryModel category)
+        {
+            // Single throws when the ID is absent or duplicated, so deleting an unknown category
+            // fails rather than being ignored.
+            DocumentXML.Descendants((XName)"Category")
+                            .Single((c) => c.Element((XName)"ID").Value == category.Id.ToString())
+                            .Remove();
+        }
+
+        public void SaveChanges() => SaveDocument();
+    }
+}
