@@ -1,5 +1,5 @@
 using DrabeNia.Data.Model;
-using DrabeNia.Data.Repository;
+using DrabeNia.Data;
 using DrabeNia.Domain.Properties;
 using DrabeNia.Shared;
 using DrabeNia.Shared.Helper;
@@ -8,56 +8,28 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
-namespace DrabeNia.Domain.Concrete
+namespace DrabeNia.Domain.XmlRepository
 {
     /// <summary>
     /// Repository for Users Model using Xml Database: Users.xml
     /// </summary>
-    public class XmlUserRepository : BaseXML, IUserRepository
+    public class XmlUserRepository : BaseXMLUsersPath, IRepository<UserModel>
     {
-        private int lastId;
-        /// <summary>
-        /// Used for both directions: Decrypt on load and Encrypt on every save.
-        /// </summary>
-        private ICryptograpy crypto;
-        private IEnumerable<UserModel> collection;
-        private XDocument usersXml;
-
         public XmlUserRepository(IPaths paths, ICryptograpy cryptography)
-            : base(paths, Settings.Default.UsersFileName)
+            : base(paths, cryptography, Settings.Default.UsersFileName, "User")
         {
-            crypto = cryptography;
-
-            // Existence is checked through paths and not FileExists, because this file is read and
-            // written in encrypted form through paths rather than through the base load and save.
+            // A new file starts with an empty Users root. It goes through SaveChanges, so it is
+            // stored encrypted from the start and the first user gets id 1.
             if (!paths.FileExistInAppPath(Settings.Default.UsersFileName))
             {
-                // A new file starts with an empty Users root. It goes through SaveChanges, so it
-                // is stored encrypted from the start. lastId stays 0, so the first user gets id 1.
-                usersXml = new XDocument(
+                var usersXml = new XDocument(
                                 new XDeclaration("1.0", "utf-8", "yes"),
                                 new XComment("users list"),
                                 new XElement("Users")
                               );
-                SaveChanges();
-            }
-            else
-            {
-               // The encrypted file is loaded as an XmlDocument, decrypted in place, and only then
-               // converted. The XDocument therefore holds plain values.
-               var xmlUsers = paths.LoadXmlDocument(Settings.Default.UsersFileName);
-               crypto.Decrypt(xmlUsers);
-               usersXml = xmlUsers.ToXDocument();
-
-                // Uses the ID of the last User in document order. The next Add assigns that value
-                // plus one.
-                var user = usersXml.Root
-                                  .Elements("User")
-                                  .Select(s => s.Element("ID").Value)
-                                  .LastOrDefault();
-
-                if (user != null)
-                    this.lastId = Int32.Parse(user);
+                SaveChanges(usersXml);
+                // Forces the first read to load and decrypt the new file.
+                lastWriteTime = DateTime.MinValue;
             }
         }
 
@@ -68,13 +40,11 @@ namespace DrabeNia.Domain.Concrete
         {
             get
             {
-                // The query is built once and re-read on each enumeration, so it always reflects
-                // the current decrypted document.
-                if (this.collection == null)
+                // Built on each read over the current decrypted document.
                 {
                     // ID, Name, Password, FirstName, LastName and IsAdministrator are required. A
                     // missing one throws while enumerating.
-                    this.collection = UserXML.Root.Elements("User")
+                    return UserXML.Root.Elements("User")
                                        .Select(s => new UserModel
                                        {
                                            Id = Int32.Parse(s.Element("ID").Value),
@@ -143,14 +113,12 @@ namespace DrabeNia.Domain.Concrete
 
                                        });
                 }
-
-                return this.collection;
             }
         }
 
         public XDocument UserXML
         {
-            get { return this.usersXml; }
+            get { return DocumentXML; }
         }
 
         #region Manage Users
@@ -163,7 +131,7 @@ namespace DrabeNia.Domain.Concrete
         {
             this.UserXML.Root.Add(
                         new XElement("User",
-                            new XElement("ID", user.Id = ++lastId),
+                            new XElement("ID", user.Id = GetLastId),
                             new XElement("Name", user.Name),
                             new XElement("Password", user.Password),
                             new XElement("FirstName", user.FirstName),
@@ -251,13 +219,7 @@ namespace DrabeNia.Domain.Concrete
         /// It encrypts the "Users" element, and the result is converted back and written through
         /// paths. Changes reach disk only when this runs.
         /// </summary>
-        public void SaveChanges()
-        {
-            var xmlDoc = usersXml.ToXmlDocument();
-            crypto.Encrypt(xmlDoc, "Users");
-            var doc = xmlDoc.ToXDocument();
-            paths.SaveDocumentAppPath(doc, Settings.Default.UsersFileName);
-        }
+        public void SaveChanges() => SaveChanges(DocumentXML);
 
         #endregion Manage Users
     }
