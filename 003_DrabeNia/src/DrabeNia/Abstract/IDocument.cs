@@ -1,3 +1,4 @@
+using DrabeNia.Data;
 using System;
 using DrabeNia.Data.Model;
 

@@ -1,3 +1,4 @@
+using DrabeNia.Data;
 using DrabeNia.Data.Model;
 
 namespace DrabeNia.Abstract

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Markup;
-using DrabeNia.Configuration;
+using DrabeNia.Modules.Settings;
 using DrabeNia.Core;
 
 namespace DrabeNia.Converters
@@ -24,10 +24,11 @@ namespace DrabeNia.Converters
 
             var total = (decimal)value;
 
-            if (Configuration.Configuration.Settings.ShowCurrency)
-                return total.ToString("C2", Configuration.Configuration.GetCultureInfo);
+            var settings = SettingsFactory.Instance;
+            if (settings.Configuration.ShowCurrency)
+                return total.ToString("C2", settings.CultureInfo);
 
-            return total.ToString("N2", Configuration.Configuration.GetCultureInfo);
+            return total.ToString("N2", settings.CultureInfo);
         }
 
         /// <summary>

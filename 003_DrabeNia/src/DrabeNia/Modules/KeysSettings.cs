@@ -43,7 +43,7 @@ namespace DrabeNia.Modules
 		/// </summary>
 		public void Save()
 		{
-			Serialization.Serialize<KeysSettings>(Path.Combine(Shared.Paths.Instance.CompanyPath, Settings.Default.KeysSettingsFileName), this);
+			Serialization.Serialize<KeysSettings>(Path.Combine(Shared.Paths.Instance.CompanyPath, Properties.Settings.Default.KeysSettingsFileName), this);
 		}
 	}
 }

@@ -2,7 +2,6 @@ namespace DrabeNia.Services
 {
     using DrabeNia.Abstract;
     using Data;
-    using Xceed.Wpf.Toolkit;
     using System;
     using System.Linq;
     using System.Windows.Media.Imaging;
@@ -60,7 +59,6 @@ namespace DrabeNia.Services
                     return;
                 }
 
-                MessageBox msg = new MessageBox();
                 ImageSource imgsrc = null;
                 try
                 {
@@ -68,11 +66,6 @@ namespace DrabeNia.Services
                 }
                 catch
                 {
-                }
-
-                if (imgsrc != null)
-                {
-                    msg.ImageSource = imgsrc;
                 }
 
                 messageService.ShowImageMessage("DrabeNia is Cracked!", "I see you use cracked version of DrabeNia. I am very sad that you don't support programmers and theirs work. I hope you will change your mind, please visit www.vendor.example and register your copy of program. Thank you.", imgsrc);

@@ -2,7 +2,6 @@ namespace DrabeNia.Services
 {
     using DrabeNia.Abstract;
     using System.Windows;
-    using System.Windows.Interactivity;
 
     public class CurrentWindowService : ICurrentWindowService
     {

@@ -1,7 +1,7 @@
 namespace DrabeNia.Services
 {
     using DrabeNia.Shared.Infrastructure;
-    using DrabeNia.Shared.Infrastructure.VersionCheck;
+    using static DrabeNia.Shared.Infrastructure.VersionCheck;
     using System;
     using System.Collections.Generic;
     using System.IO;

@@ -32,13 +32,13 @@ namespace DrabeNia.Modules.Settings
                     // supplies the symbol and Code.
                     currencies = CultureInfo
                         .GetCultures(CultureTypes.SpecificCultures)
-                        .Select(ci => new RegionInfo(ci.ToString()))
+                        .Select(ci => new { ci.Name, Region = new RegionInfo(ci.Name) })
                         .ToList()
-                        .GroupBy(c => new { c.ISOCurrencySymbol })
+                        .GroupBy(c => new { c.Region.ISOCurrencySymbol })
                         .Select(g => new Currency
                         {
                             ISOCode = g.Key.ISOCurrencySymbol,
-                            Symbol = g.Select(s => s.CurrencySymbol).FirstOrDefault(),
+                            Symbol = g.Select(s => s.Region.CurrencySymbol).FirstOrDefault(),
                             Code = g.Select(s => s.Name).FirstOrDefault()
                         })
                         .OrderBy(x => x.ISOCode)

@@ -1,3 +1,4 @@
+using DrabeNia.Data;
 namespace DrabeNia.Modules.Settings
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using DrabeNia.Data;
 using DrabeNia.Shared;
 using DrabeNia.Shared.Infrastructure;
 

@@ -5,7 +5,6 @@ using DrabeNia.Properties;
 using DrabeNia.Services;
 using DrabeNia.Shared;
 using DrabeNia.Shared.Infrastructure;
-using DrabeNia.ViewsModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -65,7 +64,7 @@ namespace DrabeNia.Modules.Settings
                     // Normal keeps the culture's own default calendar; Gregorian or Hijri is
                     // applied only when the culture lists that calendar as valid, otherwise the
                     // default stays.
-                    if (Instance.Configuration.CalendarType != (int)CalendarType.Normal)
+                    if (Instance.Configuration.CalendarType != (int)CalendarType.Default)
                     {
                         if (Instance.Configuration.CalendarType == (int)CalendarType.Gregorian)
                         {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 
-namespace FakturaMVVM
+namespace DrabeNia
 {
     /// <summary>
     /// Shows a wait cursor until the dispatcher next becomes idle.
