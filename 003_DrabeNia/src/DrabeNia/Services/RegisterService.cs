@@ -21,9 +21,8 @@ namespace DrabeNia.Services
         private List<string> BlackList = new List<string>();
         private RegistryKey registryKey;
 
-        [DllImport("Compare.dll", EntryPoint = "Compare", CallingConvention = CallingConvention.Cdecl)]
-        [return: MarshalAs(UnmanagedType.I1)]
-        private static extern bool Compare(string key, string email);
+        // The serial check of 006_SnChck, in place of the native Compare.dll.
+        private static bool Compare(string key, string email) => SnChck.SerialKeys.VerifySerial(email, key);
 
         public IConfigurationSettings Configuration { get; set; }
 
