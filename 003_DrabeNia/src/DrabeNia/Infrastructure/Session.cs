@@ -106,7 +106,7 @@ namespace DrabeNia.Infrastructure
             if (DrabeNia.Properties.Settings.Default.ApplicationRestart)
             {
                 // Starts a new copy of the entry executable while this one is shutting down.
-                Process.Start(Assembly.GetEntryAssembly().Location);
+                Process.Start(Environment.ProcessPath);
             }
         }
 

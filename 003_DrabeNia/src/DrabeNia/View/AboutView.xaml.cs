@@ -32,7 +32,7 @@ namespace DrabeNia.View
         private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
         {
                 // This opens the help page in the default browser through the shell.
-                Process.Start("http://www.product-help.example/Help/Modules.html");
+                Process.Start(new ProcessStartInfo("http://www.product-help.example/Help/Modules.html") { UseShellExecute = true });
         }
     }
 }

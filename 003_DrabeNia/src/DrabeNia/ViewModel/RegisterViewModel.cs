@@ -81,7 +81,7 @@ namespace DrabeNia.ViewModel
         {
             get
             {
-                return linkButtonCommand ?? (linkButtonCommand = new RelayCommand(param => { Process.Start("http://invoicing-app.example"); }));
+                return linkButtonCommand ?? (linkButtonCommand = new RelayCommand(param => { Process.Start(new ProcessStartInfo("http://invoicing-app.example") { UseShellExecute = true }); }));
             }
         }
 
