@@ -50,7 +50,7 @@ namespace DrabeNia.ImportExport
                     FileName = Resources.Invoices,
                     InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory),
                     OverwritePrompt = true,
-                    Title = Resources.Save_customers,
+                    Title = Resources.InvoiceAddress,
                     ValidateNames = true
                 };
 
@@ -59,48 +59,7 @@ namespace DrabeNia.ImportExport
                     UiServices.WaitCursor();
                     try
                     {
-                        // Delivery addresses are loaded once into a list so each sale's lookup
-                        // below runs in memory instead of querying again per row.
-                        var shippingAddress = _repository.AddressRepository.Collection.Where(x => x.TypeId == (int)AddressType.Delivery).ToList();
-                        // A sale yields one row per billing address on it; a sale with no billing
-                        // address or no matching customer is left out. A null DateFrom or DateTo
-                        // leaves that end of the range open, and both ends include their own
-                        // dates.
-                        var data = _repository.SaleRepository.Collection
-                            .Join(_repository.CustomerRepository.Collection, s => s.CustomerId, c => c.Id,
-                                (s, c) => new { s, c })
-                            .Join(_repository.AddressRepository.Collection, c => c.s.Id, billAddress => billAddress.DocumentId,
-                                (c, billAddress) => new { c, billAddress }).Where(c =>
-                                c.c.s.Type == (DocumentType)Enum.Parse(typeof(DocumentType), DocumentType.Invoice.ToString())
-                                && c.billAddress.TypeId == (int)AddressType.Billing
-                                && (dateRangeViewModel.DateFrom is null || c.c.s.SaleDate.CompareTo(dateRangeViewModel.DateFrom.Value) >= 0)
-                                && (dateRangeViewModel.DateTo is null || c.c.s.SaleDate.CompareTo(dateRangeViewModel.DateTo.Value) <= 0))
-                            .Select(c => new
-                            {
-                                c,
-                                shipping = shippingAddress.Where(x => x.DocumentId == c.c.s.Id).FirstOrDefault(),
-                            }).Select(c => new
-                            {
-                                InvoiceDate = c.c.s.SaleDate.ToShortDateString(),
-                                InvoiceNumber = ExtensionMethods.ConvertToNumber(c.c.s.Number),
-                                InvoiceTotal = c.c.s.TotalDue.ToString($"N{_settings.Configuration.NumberFormat[1]}", _settings.CultureInfo),
-                                BillingAddress = $"{c.c.billAddress.Name} {Regex.Replace(c.c.billAddress.Data, @"\r\n?|\n", " ")}",
-                                ShippingAddress = c.shipping != null ? $"{c.shipping.Name} {Regex.Replace(c.shipping.Data, @"\r\n?|\n", " ")}" : string.Empty
-                            }).ToList();
-
-                        var sb = new StringBuilder();
-                        // Each header and row ends with a trailing ';', which adds an empty last
-                        // column.
-                        sb.Append("Invoice Date").Append(';').Append("Invoice Number").Append(';').Append("Invoice Total").Append(';').Append("Billing Address").Append(';').Append("Shipping Address").Append(';');
-
-                        foreach (var i in data)
-                        {
-                            // The line break goes before each row, so the file never ends with a
-                            // newline.
-                            sb.AppendLine();
-                            sb.Append(i.InvoiceDate).Append(';').Append(i.InvoiceNumber).Append(';').Append(i.InvoiceTotal).Append(';').Append(i.BillingAddress).Append(';').Append(i.ShippingAddress).Append(';');
-                        }
-                        File.WriteAllText(dialog.FileName, sb.ToString(), Encoding.UTF8);
+                        ExportInvoiceAddress(dialog.FileName, dateRangeViewModel);
                         messageService.ShowInformationMessage(MessageResources.Operation_has_been_successful);
                     }
                     catch
@@ -109,6 +68,56 @@ namespace DrabeNia.ImportExport
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Writes the invoices of the range to a CSV file, one line each with its billing and
+        /// delivery address.
+        /// </summary>
+        public void ExportInvoiceAddress(string fileName, DateRangeViewModel dateRangeViewModel)
+        {
+            // Delivery addresses are loaded once into a list so each sale's lookup
+            // below runs in memory instead of querying again per row.
+            var shippingAddress = _repository.AddressRepository.Collection.Where(x => x.TypeId == (int)AddressType.Delivery).ToList();
+            // A sale yields one row per billing address on it; a sale with no billing
+            // address or no matching customer is left out. A null DateFrom or DateTo
+            // leaves that end of the range open, and both ends include their own
+            // dates.
+            var data = _repository.SaleRepository.Collection
+                .Join(_repository.CustomerRepository.Collection, s => s.CustomerId, c => c.Id,
+                    (s, c) => new { s, c })
+                .Join(_repository.AddressRepository.Collection, c => c.s.Id, billAddress => billAddress.DocumentId,
+                    (c, billAddress) => new { c, billAddress }).Where(c =>
+                    c.c.s.Type == (DocumentType)Enum.Parse(typeof(DocumentType), DocumentType.Invoice.ToString())
+                    && c.billAddress.TypeId == (int)AddressType.Billing
+                    && (dateRangeViewModel.DateFrom is null || c.c.s.SaleDate.CompareTo(dateRangeViewModel.DateFrom.Value) >= 0)
+                    && (dateRangeViewModel.DateTo is null || c.c.s.SaleDate.CompareTo(dateRangeViewModel.DateTo.Value) <= 0))
+                .Select(c => new
+                {
+                    c,
+                    shipping = shippingAddress.Where(x => x.DocumentId == c.c.s.Id).FirstOrDefault(),
+                }).Select(c => new
+                {
+                    InvoiceDate = c.c.c.s.SaleDate.ToShortDateString(),
+                    InvoiceNumber = ExtensionMethods.ConvertToNumber(c.c.c.s.Number),
+                    InvoiceTotal = c.c.c.s.TotalDue.ToString($"N{_settings.Configuration.NumberFormat[1]}", _settings.CultureInfo),
+                    BillingAddress = $"{c.c.billAddress.Name} {Regex.Replace(c.c.billAddress.Data, @"\r\n?|\n", " ")}",
+                    ShippingAddress = c.shipping != null ? $"{c.shipping.Name} {Regex.Replace(c.shipping.Data, @"\r\n?|\n", " ")}" : string.Empty
+                }).ToList();
+
+            var sb = new StringBuilder();
+            // Each header and row ends with a trailing ';', which adds an empty last
+            // column.
+            sb.Append("Invoice Date").Append(';').Append("Invoice Number").Append(';').Append("Invoice Total").Append(';').Append("Billing Address").Append(';').Append("Shipping Address").Append(';');
+
+            foreach (var i in data)
+            {
+                // The line break goes before each row, so the file never ends with a
+                // newline.
+                sb.AppendLine();
+                sb.Append(i.InvoiceDate).Append(';').Append(i.InvoiceNumber).Append(';').Append(i.InvoiceTotal).Append(';').Append(i.BillingAddress).Append(';').Append(i.ShippingAddress).Append(';');
+            }
+            File.WriteAllText(fileName, sb.ToString(), Encoding.UTF8);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace DrabeNia.Modules.Backup
         private bool Create(string backupDirectoryPath)
         {
             var appPath = paths.AppFullPath;
-            var archivePath = Path.Combine(backupDirectoryPath, Settings.Default.BackupFileName);
+            var archivePath = Path.Combine(backupDirectoryPath, Properties.Settings.Default.BackupFileName);
 
             try
             {
@@ -102,7 +102,7 @@ namespace DrabeNia.Modules.Backup
 
         public bool CreateBackup()
         {
-            return CreateBackup(Settings.Default.UserBackupPath);
+            return CreateBackup(Properties.Settings.Default.UserBackupPath);
         }
 
         public bool CreateBackup(string path)
@@ -162,9 +162,7 @@ namespace DrabeNia.Modules.Backup
             {
                 if (extractArchive(dialog.FileName))
                 {
-                    Directory.Delete(paths.AppFullPath, true);
-                    var applicationDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                    Directory.Move(TempDirectory, Path.Combine(applicationDataPath, paths.AppDataFolder));
+                    ReplaceAppData();
 
                     messageService.ShowInformationMessage(MessageResources.Restore_operation_was_succesful_Program_will_shut_down_now);
 
@@ -183,17 +181,35 @@ namespace DrabeNia.Modules.Backup
         }
 
         /// <summary>
-        /// Any earlier extraction is cleared because ExtractToDirectory fails when files already
-        /// exist; returns true only when the user confirms the restore.
+        /// Puts the extracted data in place of the application data folder.
+        /// </summary>
+        public void ReplaceAppData()
+        {
+            Directory.Delete(paths.AppFullPath, true);
+            var applicationDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            Directory.Move(TempDirectory, Path.Combine(applicationDataPath, paths.AppDataFolder));
+        }
+
+        /// <summary>
+        /// Extracts the archive to TempDirectory; any earlier extraction is cleared first because
+        /// ExtractToDirectory fails when files already exist.
+        /// </summary>
+        public void Extract(string path)
+        {
+            if (Directory.Exists(TempDirectory))
+                Directory.Delete(TempDirectory, true);
+
+            ZipFile.ExtractToDirectory(path, TempDirectory);
+        }
+
+        /// <summary>
+        /// Returns true only when the extraction succeeds and the user confirms the restore.
         /// </summary>
         private bool extractArchive(string path)
         {
             try
             {
-                if (Directory.Exists(TempDirectory))
-                    Directory.Delete(TempDirectory, true);
-
-                ZipFile.ExtractToDirectory(path, TempDirectory);
+                Extract(path);
             }
             catch (Exception ex)
             {

@@ -200,7 +200,7 @@ namespace DrabeNia.Modules.Backup.ViewModel
                         {
                             bool ifAutomaticBackupIsChosen = _settings.ApplicationSettings.ManualBackup != manualBackup ||
                             _settings.ApplicationSettings.BackupWhileProgramRunning != backupWhileProgramRunning ||
-                            _settings.ApplicationSettings.BackupMinutes != backupMinutes.Value;
+                            _settings.ApplicationSettings.BackupMinutes != BackupMiutes;
 
                             _settings.ApplicationSettings.BackupPath = backupPath;
                             _settings.ApplicationSettings.ManualBackup = manualBackup;

@@ -248,6 +248,24 @@ namespace DrabeNia.Modules.Expenses.ViewModel
             return anysearch && anysearch1 && anysearchcategory && anysearchpaymentmethod;
         }
 
+        private ICommand newExpenseCommand;
+        public ICommand NewExpenseCommand => this.newExpenseCommand ?? (this.newExpenseCommand = new RelayCommand((arg) =>
+        {
+            var vm = _locator.Get<ExpenseViewModel>();
+            vm.Expense = new ExpenseModel { Date = DateTime.Today };
+
+            var result = _dialogService.ShowDialog(vm, 310, 520, ResizeMode.CanResize);
+
+            if (result.Value)
+            {
+                _repository.ExpenseRepository.Add(vm.Expense);
+                _repository.ExpenseRepository.SaveChanges();
+                // The new row goes to the top instead of reloading, as an edit keeps its place.
+                Expenses.Insert(0, _mapper.Map<ExpenseDisplayModel>(vm.Expense));
+                CalculateSummary();
+            }
+        }));
+
         private ICommand editExpenseCommand;
         public ICommand EditExpenseCommand => this.editExpenseCommand = new RelayCommand((arg) =>
         {
@@ -281,7 +299,7 @@ namespace DrabeNia.Modules.Expenses.ViewModel
                 {
                     this.deleteCommand = new RelayCommand((param) =>
                     {
-                        var result = _messageService.ShowQuestionMessage(MessageResources.Are_you_sure_you_want_to_delete_this_Category);
+                        var result = _messageService.ShowQuestionMessage(MessageResources.Are_you_sure_you_want_to_delete_this_Expense);
                         if (result)
                         {
                             _repository.ExpenseRepository.Delete(_mapper.Map<ExpenseModel>(selectedExpense));
