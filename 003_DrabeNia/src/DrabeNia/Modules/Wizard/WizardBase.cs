@@ -64,8 +64,8 @@ namespace DrabeNia.Modules.Wizard
 
         public virtual void SetSettings()
         {
-            documentSettings.TaxRateColumn = TaxRateColumn;
-            documentSettings.TaxAmountColumn = TaxAmountColumn;
+            documentSettings.TaxRateColumn = TaxRateColumn ?? string.Format("{0} %", TaxName);
+            documentSettings.TaxAmountColumn = TaxAmountColumn ?? TaxName;
                 
             // A tax rate row is written only for taxed items. Otherwise the tax rate table is left
             // as it is.
@@ -73,6 +73,7 @@ namespace DrabeNia.Modules.Wizard
                 TaxedItems(TaxName, TaxRate);
 
             configurationSettings.CurrencyCulture = CurrencyType.Code;
+            configurationSettings.CurrencyISOCode = CurrencyType.ISOCode;
             configurationSettings.UseStockControl = EnableStockControl;
             configurationSettings.InclusiveTax = InclusiveTax;
             // The separator is "." when the checkbox is set and "," otherwise.

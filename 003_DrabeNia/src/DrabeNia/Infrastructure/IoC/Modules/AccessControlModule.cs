@@ -1,4 +1,7 @@
+using Ninject;
 using Ninject.Modules;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
 using DrabeNia.Modules.AccessControl.ViewModel;
 
 namespace DrabeNia.Infrastructure.IoC.Modules
@@ -12,6 +15,8 @@ namespace DrabeNia.Infrastructure.IoC.Modules
         {
             Bind<UsersViewModel>().ToSelf();
             Bind<UserDetailsViewModel>().ToSelf();
+            // UserDetailsViewModel takes the user store itself rather than the whole repository.
+            Bind<IRepository<UserModel>>().ToMethod(context => context.Kernel.Get<IRepository>().UserRepository);
             Bind<LoginViewModel>().ToSelf();
             Bind<ChangePasswordViewModel>().ToSelf();
         }

@@ -50,7 +50,7 @@ namespace DrabeNia.Modules.AccessControl.ViewModel
             get { return password; }
             set
             {
-                password = value.Trim();
+                password = value?.Trim();
                 OnPropertyChanged("Password");
             }
         }

@@ -146,17 +146,17 @@ namespace DrabeNia.Modules.AccessControl.ViewModel
 
                         if (dialogService.ShowDialog(userDetails, objects[1], ResizeMode.NoResize) == true)
                         {
+                            if (_userRepository.Collection.Where(s => s.Name == userDetails.UserName && s.Id != item.User.Id).Any())
+                            {
+                                messageService.ShowStopMessage(MessageResources.User_with_that_name_already_exist);
+                                return;
+                            }
+
                             item.Name = userDetails.UserName;
                             item.Password = userDetails.Password;
                             item.FirstName = userDetails.FirstName;
                             item.LastName = userDetails.LastName;
                             item.IsAdministrator = userDetails.IsAdmin;
-
-                            if (_userRepository.Collection.Where(s => s.Name == user.Name && s.Id != user.User.Id).Any())
-                            {
-                                messageService.ShowStopMessage(MessageResources.User_with_that_name_already_exist);
-                                return;
-                            }
 
                             _userRepository.Update(item.User);
                             _userRepository.SaveChanges();

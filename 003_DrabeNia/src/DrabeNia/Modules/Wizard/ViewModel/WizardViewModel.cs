@@ -32,7 +32,7 @@ namespace DrabeNia.Modules.Wizard.ViewModel
             this.wizard = wizard;
         }
 
-        public override string DialogTitle { get; set; }
+        public override string DialogTitle { get; set; } = "Wizard";
 
 
         #region Properties
@@ -86,7 +86,7 @@ namespace DrabeNia.Modules.Wizard.ViewModel
                     // The backing field already holds the new page here, because the setter
                     // assigned it on the previous line.
                     selectedPage.PreviousPage = page;
-                }, param => selectedPage.NextPage != null));
+                }, param => SelectedPage.NextPage != null));
             }
         }
 
@@ -97,7 +97,7 @@ namespace DrabeNia.Modules.Wizard.ViewModel
                 return backCommand ?? (backCommand = new RelayCommand(param =>
                 {
                     SelectedPage = selectedPage.PreviousPage;
-                }, param => selectedPage.PreviousPage != null));
+                }, param => SelectedPage.PreviousPage != null));
             }
         }
 
