@@ -92,10 +92,10 @@ namespace DrabeNia.ImportExport
             {
                 int i = 0;
 
-                // This check keeps LastOrDefault from returning null when there are no customers.
+                // This check keeps Max from throwing when there are no customers.
                 if (_repository.CustomerRepository.Collection.Any())
                 {
-                    i = _repository.CustomerRepository.Collection.LastOrDefault().Id;
+                    i = _repository.CustomerRepository.Collection.Max(s => s.Id);
                 }
 
                 foreach (var customer in customers)

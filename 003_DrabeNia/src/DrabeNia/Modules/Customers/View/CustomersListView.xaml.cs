@@ -18,6 +18,8 @@ namespace DrabeNia.Modules.Customers.View
             // Focus is set on Loaded rather than in the constructor, because an element cannot
             // take keyboard focus before it is in the visual tree.
             _listView.filterTexBox.Focus();
+            // The picker stores its size when its dialog window closes.
+            Window.GetWindow(this).Closed += (s, a) => ((ViewModel.CustomersListViewModel)DataContext).WindowClosedCommand.Execute(s);
 
         }
     }

@@ -7,22 +7,22 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Input;
 
+using AutoMapper;
 using DrabeNia.Abstract;
-using DrabeNia.Config;
 using DrabeNia.Core;
-using DrabeNia.Domain.Abstract;
-using DrabeNia.Domain.Entities;
-using DrabeNia.Print;
-using DrabeNia.Print.ViewModel;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
+using DrabeNia.Modules.Customers.Model;
+using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
-using DrabeNia.Shared;
+using DrabeNia.Services;
 
-namespace DrabeNia.ViewModel.Pages
+namespace DrabeNia.Modules.Customers.ViewModel
 {
     /// <summary>
-    /// <c>CustomersPageViewModel</c> class represents view-model for customers page.
+    /// <c>CustomerModuleViewModel</c> class represents view-model for customers page.
     /// </summary>
-    public class CustomersPageViewModel : BaseDialogViewModel
+    public partial class CustomerModuleViewModel : BaseDialogViewModel
     {
         #region fields
 
@@ -30,15 +30,17 @@ namespace DrabeNia.ViewModel.Pages
         private IDialogService dialogService;
         private IRepository repository;
         private IViewModelLocator locator;
-        private ICustomerCollection customersCollection;
+        protected ISettings _settings;
+        private IMapper _mapper;
+        private List<CustomerDisplayModel> customersCollection;
         private IColumnsSettings columnsSettings;
-        private ObservableCollection<CustomerViewModel> customers;
-        protected CustomerViewModel selectedCustomer;
+        private ObservableCollection<CustomerDisplayModel> customers;
+        protected CustomerDisplayModel selectedCustomer;
         private FlowDocument currentDocument;
-        private bool showCustomers = Configuration.Configuration.Settings.ShowCustomers;
-        private bool showSuppliers = Configuration.Configuration.Settings.ShowSuppliers;
-        private bool showOthera = Configuration.Configuration.Settings.ShowOthers;
-        private List<Category> categories;
+        private bool showCustomers;
+        private bool showSuppliers;
+        private bool showOthera;
+        private List<CategoryModel> categories;
         private int? categoryID;
         private string contractorNameFilter;
         private int stateColumnWidth;
@@ -50,18 +52,23 @@ namespace DrabeNia.ViewModel.Pages
         /// </summary>
         public string Name { get; set; } = Resources.Customers;
 
-        public CustomersPageViewModel(IMessageService messageService, IDialogService dialogService, IRepository repository, IViewModelLocator locator, ICustomerCollection customersCollection, IColumnsSettings columnsSettings)
+        public CustomerModuleViewModel(IMessageService messageService, IDialogService dialogService, IRepository repository, IViewModelLocator locator, IColumnsSettings columnsSettings, ISettings settings, IMapper mapper)
         {
             this.messageService = messageService;
             this.dialogService = dialogService;
             this.repository = repository;
             this.locator = locator;
-            this.customersCollection = customersCollection;
             this.columnsSettings = columnsSettings;
+            this._settings = settings;
+            this._mapper = mapper;
+            this.customersCollection = _mapper.Map<List<CustomerDisplayModel>>(repository.CustomerRepository.Collection);
+            showCustomers = settings.Configuration.ShowCustomers;
+            showSuppliers = settings.Configuration.ShowSuppliers;
+            showOthera = settings.Configuration.ShowOthers;
 
             // The State column is widened only if some customer has a state when the page is
             // built; otherwise it keeps width zero.
-            if (customersCollection.Customers.Where(s => !string.IsNullOrEmpty(s.State)).Any())
+            if (customersCollection.Where(s => !string.IsNullOrEmpty(s.State)).Any())
             {
                 StateColumnWidth = 80;
             }
@@ -76,7 +83,7 @@ namespace DrabeNia.ViewModel.Pages
         /// <value>
         /// The customers.
         /// </value>
-        public ObservableCollection<CustomerViewModel> Customers
+        public ObservableCollection<CustomerDisplayModel> Customers
         {
             get { return customers; }
             set
@@ -92,7 +99,7 @@ namespace DrabeNia.ViewModel.Pages
         /// <value>
         /// The selected customer.
         /// </value>
-        public CustomerViewModel SelectedCustomer
+        public CustomerDisplayModel SelectedCustomer
         {
             get { return selectedCustomer; }
             set
@@ -124,14 +131,14 @@ namespace DrabeNia.ViewModel.Pages
         /// <value>
         /// The categories.
         /// </value>
-        public List<Category> Categories
+        public List<CategoryModel> Categories
         {
             get
             {
                 // The list is re-queried from the repository on every read, so new customer
                 // categories appear without rebuilding the page.
-                categories = repository.Categories.Collection
-                    .Where(s => s.Type == CategoryType.Customer)
+                categories = repository.CategoryRepository.Collection
+                    .Where(s => s.TypeId == (int)CategoryType.Customer)
                     .ToList();
                 return categories;
             }
@@ -175,7 +182,7 @@ namespace DrabeNia.ViewModel.Pages
                 showCustomers = value;
                 // Each visibility flag is also written to the global settings so the choice
                 // carries over to the next session.
-                Configuration.Configuration.Settings.ShowCustomers = value;
+                _settings.Configuration.ShowCustomers = value;
                 OnPropertyChanged("ShowCustomers");
 
                 LoadData();
@@ -197,7 +204,7 @@ namespace DrabeNia.ViewModel.Pages
             set
             {
                 showSuppliers = value;
-                Configuration.Configuration.Settings.ShowSuppliers = value;
+                _settings.Configuration.ShowSuppliers = value;
                 OnPropertyChanged("ShowSuppliers");
 
                 LoadData();
@@ -219,7 +226,7 @@ namespace DrabeNia.ViewModel.Pages
             set
             {
                 showOthera = value;
-                Configuration.Configuration.Settings.ShowOthers = value;
+                _settings.Configuration.ShowOthers = value;
                 OnPropertyChanged("ShowOthers");
 
                 LoadData();
@@ -287,16 +294,18 @@ namespace DrabeNia.ViewModel.Pages
                 {
                     addCustomerCommand = new RelayCommand(param => // Execute
                     {
-                        CustomerDetailsViewModel dialog = locator.Get<CustomerDetailsViewModel>();
+                        CustomerViewModel dialog = locator.Get<CustomerViewModel>();
                         if (dialogService.ShowDialog(dialog, param, System.Windows.ResizeMode.NoResize) == true)
                         {
                             // The new customer is saved, placed first in the visible list and
                             // added to the shared customer collection so later filtering keeps it.
-                            repository.Customers.Add(dialog.Customer.Customer, isSaveChanges: true);
+                            repository.CustomerRepository.Add(dialog.Customer.Customer);
+                            repository.CustomerRepository.SaveChanges();
+                            _mapper.Map(dialog.Customer.Customer, dialog.Customer);
                             // Add item to first postion in the list
                             Customers.Insert(0, dialog.Customer);
                             // Refresh list of customers.
-                            customersCollection.Customers.Add(dialog.Customer);
+                            customersCollection.Add(dialog.Customer);
                             SelectedCustomer = dialog.Customer;
                         }
                     });
@@ -348,13 +357,15 @@ namespace DrabeNia.ViewModel.Pages
                     // Edit customer.
                     editCustomerCommand = new RelayCommand(param =>
                     {
-                        CustomerDetailsViewModel dialog =
-                           locator.Get<CustomerDetailsViewModel>("customer", obj: selectedCustomer);
+                        CustomerViewModel dialog =
+                           locator.Get<CustomerViewModel>("customer", ob: selectedCustomer);
                         if (dialogService.ShowDialog(dialog, System.Windows.ResizeMode.NoResize) == true)
                         {
                             // Only the repository is updated; the edited view-model object is
                             // already in the lists, so no list changes are made here.
-                            repository.Customers.Update(dialog.Customer.Customer, isSaveChanges: true);
+                            repository.CustomerRepository.Update(dialog.Customer.Customer);
+                            repository.CustomerRepository.SaveChanges();
+                            _mapper.Map(dialog.Customer.Customer, dialog.Customer);
                         }
                     }, (select) => // CanExecute
                     {
@@ -382,11 +393,13 @@ namespace DrabeNia.ViewModel.Pages
                     deleteCommand = new RelayCommand(param =>
                     {
                         // Check if a customer is used in a document
-                        CustomerViewModel verifyCustomer = selectedCustomer;
+                        CustomerDisplayModel verifyCustomer = selectedCustomer;
                         // The selection is captured first so the checks and removals below all act
                         // on the same customer even if the selection changes during the dialogs.
-                        if (repository.Documents.Collection
-                            .Where(s => s.CustomerID == verifyCustomer.ID).Any())
+                        if (repository.SaleRepository.Collection
+                            .Where(s => s.CustomerId == verifyCustomer.Id).Any()
+                            || repository.PurchaseRepository.Collection
+                            .Where(s => s.SupplierId == verifyCustomer.Id).Any())
                         {
                             messageService.ShowStopMessage(Properties.MessageResources.This_Customer_is_in_use_by_one_or_more_Invoices_and_so_cannot_be_deleted);
                             return;
@@ -397,9 +410,10 @@ namespace DrabeNia.ViewModel.Pages
                         {
                             // The customer leaves the repository, the shared collection and the
                             // visible list, in that order, so a later reload cannot bring it back.
-                            repository.Customers.Remove(verifyCustomer.Customer, isSaveChanges: true);
+                            repository.CustomerRepository.Delete(verifyCustomer.Customer);
+                            repository.CustomerRepository.SaveChanges();
                             // Refresh list of customers.
-                            customersCollection.Customers.Remove(verifyCustomer);
+                            customersCollection.Remove(verifyCustomer);
                             Customers.Remove(verifyCustomer);
                         }
                     }, (select) =>
@@ -408,50 +422,6 @@ namespace DrabeNia.ViewModel.Pages
                     });
                 }
                 return deleteCommand;
-            }
-        }
-
-        private ICommand printCommand;
-
-        /// <summary>
-        /// Gets the print command.
-        /// </summary>
-        /// <value>
-        /// The print command.
-        /// </value>
-        public ICommand PrintCommand
-        {
-            get
-            {
-                if (printCommand == null)
-                {
-                    printCommand = new RelayCommand(param =>
-                    {
-                        StatementOptionsViewModel printOptions = locator.Get<StatementOptionsViewModel>();
-                        if (dialogService.ShowDialog(printOptions, System.Windows.ResizeMode.NoResize) == true)
-                        {
-                            UiServices.WaitCursor();
-                            // The contractor is set after the options dialog closes and before the
-                            // print document is created from those options.
-                            printOptions.Contractor = selectedCustomer.Customer;
-
-                            // Wait cursor.
-                            UiServices.WaitCursor();
-
-                            IPrintDocument printDocument = locator
-                               .Get<IPrintDocument>("filter", printOptions);
-
-                            PrintDialogViewModel dialog = locator
-                               .Get<PrintDialogViewModel>("printDocument", printDocument);
-
-                            dialogService.ShowDialog(dialog, System.Windows.ResizeMode.NoResize);
-                        }
-                    }, (select) =>
-                    {
-                        return selectedCustomer != null;
-                    });
-                }
-                return printCommand;
             }
         }
 
@@ -489,12 +459,12 @@ namespace DrabeNia.ViewModel.Pages
         {
             // Filtering runs on a background task and only the result is assigned on the calling
             // thread, so the UI stays responsive while the list is built.
-            ObservableCollection<CustomerViewModel> result = await Task<ObservableCollection<CustomerViewModel>>.Factory.StartNew(() =>
+            ObservableCollection<CustomerDisplayModel> result = await Task<ObservableCollection<CustomerDisplayModel>>.Factory.StartNew(() =>
             {
                 // The delay runs inside the background task before filtering, so the wait does not
                 // block the UI thread.
                 Task.Delay(delay).Wait();
-                return customersCollection.Customers
+                return customersCollection
                     .Where(s => Filter(s)).ToObservableCollection();
             });
             Customers = result;
@@ -505,7 +475,7 @@ namespace DrabeNia.ViewModel.Pages
         /// </summary>
         /// <param name="customer">The customer.</param>
         /// <returns>true or false.</returns>
-        private bool Filter(CustomerViewModel customer)
+        private bool Filter(CustomerDisplayModel customer)
         {
             bool result = true;
             bool contains = true;
@@ -530,7 +500,7 @@ namespace DrabeNia.ViewModel.Pages
             if (CategoryID > -1)
             {
                 // Contain the category selected.
-                contains = categoryID == customer.CategoryID;
+                contains = categoryID == customer.CategoryId;
             }
             if (result && contains)
             {

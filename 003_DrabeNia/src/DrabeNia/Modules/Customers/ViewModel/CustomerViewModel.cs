@@ -1,8 +1,9 @@
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Customers.ViewModel
 {
     using DrabeNia.Core;
-    using DrabeNia.Domain.Abstract;
-    using DrabeNia.Domain.Entities;
+    using DrabeNia.Data;
+    using DrabeNia.Data.Model;
+    using DrabeNia.Modules.Customers.Model;
     using DrabeNia.Properties;
     using System;
     using System.Collections.Generic;
@@ -11,14 +12,14 @@ namespace DrabeNia.ViewModel
 
     /// <summary>
     /// Add/edit dialog for a customer or supplier. Values are buffered in fields and copied onto
-    /// the wrapped CustomerViewModel only when Save runs, so cancelling leaves the customer
+    /// the wrapped CustomerDisplayModel only when Save runs, so cancelling leaves the customer
     /// unchanged.
     /// </summary>
-    public class CustomerDetailsViewModel : BaseDialogViewModel, IDataErrorInfo
+    public class CustomerViewModel : BaseDialogViewModel, IDataErrorInfo
     {
         private IRepository repository;
-        private CustomerViewModel customer;
-        private List<Category> categories;
+        private CustomerDisplayModel customer;
+        private List<CategoryModel> categories;
         private int? categoryId;
         /// <summary>
         /// The default title is read once, when the instance is created. Callers can replace it
@@ -44,16 +45,16 @@ namespace DrabeNia.ViewModel
         private bool isSupplier;
         private System.Windows.Input.ICommand saveCommand;
 
-        public CustomerDetailsViewModel(IRepository repository)
+        public CustomerViewModel(IRepository repository)
         {
             this.repository = repository;
-            this.customer = new CustomerViewModel(new Customer(), repository);
+            this.customer = new CustomerDisplayModel(new CustomerModel());
             // A new record gets a proposed number one past the repository's last ID. For example,
             // if the last ID is 41, the text "42" is passed to ConvertToNumber.
-            number = (repository.Customers.GetLastID + 1).ToString().ConvertToNumber();
+            number = (repository.CustomerRepository.Collection.Select(s => s.Id).DefaultIfEmpty().Max() + 1).ToString().ConvertToNumber();
         }
 
-        public CustomerDetailsViewModel(CustomerViewModel customer, IRepository repository)
+        public CustomerViewModel(CustomerDisplayModel customer, IRepository repository)
             : this(repository)
         {
             this.customer = customer;
@@ -76,7 +77,7 @@ namespace DrabeNia.ViewModel
             deliveryAddress = customer.DeliveryAddress;
             isCustomer = customer.IsCustomer;
             isSupplier = customer.IsSupplier;
-            categoryId = customer.CategoryID;
+            categoryId = customer.CategoryId;
         }
 
         #region Properties
@@ -93,7 +94,7 @@ namespace DrabeNia.ViewModel
             }
         }
 
-        public CustomerViewModel Customer
+        public CustomerDisplayModel Customer
         {
             get
             {
@@ -101,13 +102,13 @@ namespace DrabeNia.ViewModel
             }
         }
 
-        public List<Category> Categories
+        public List<CategoryModel> Categories
         {
             get
             {
                 // The list is rebuilt from the repository on every read and holds only
                 // customer-type categories, so each binding refresh queries the collection again.
-                categories = repository.Categories.Collection.Where(s => s.Type == CategoryType.Customer).ToList();
+                categories = repository.CategoryRepository.Collection.Where(s => s.TypeId == (int)CategoryType.Customer).ToList();
                 return categories;
             }
         }
@@ -364,8 +365,8 @@ namespace DrabeNia.ViewModel
                 if (saveCommand == null)
                     saveCommand = new RelayCommand(param =>
                         {
-                            // Each assignment goes through a CustomerViewModel setter, which
-                            // writes straight into the underlying Customer entity.
+                            // Each assignment goes through a CustomerDisplayModel setter, which
+                            // writes straight into the underlying CustomerModel.
                             Customer.Name = name;
                             customer.TaxNumber = taxNumber;
                             customer.Number = number;
@@ -383,7 +384,7 @@ namespace DrabeNia.ViewModel
                             customer.DeliveryAddress = deliveryAddress;
                             customer.IsCustomer = IsCustomer;
                             customer.IsSupplier = IsSupplier;
-                            customer.CategoryID = categoryId;
+                            customer.CategoryId = categoryId;
                             CurrentWindowService.CloseWindow();
                         },
                         param => !string.IsNullOrEmpty(name));

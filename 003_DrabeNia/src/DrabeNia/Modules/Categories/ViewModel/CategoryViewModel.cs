@@ -1,7 +1,8 @@
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Categories.ViewModel
 {
     using DrabeNia.Core;
-    using DrabeNia.Domain.Entities;
+    using DrabeNia.Data;
+    using DrabeNia.Data.Model;
     using DrabeNia.Properties;
     using System;
     using System.ComponentModel;
@@ -11,37 +12,27 @@ namespace DrabeNia.ViewModel
     /// Creates a new category or edits an existing one. Edits stay in fields until Save copies them
     /// onto the Category.
     /// </summary>
-    public class CategoryDetailsViewModel : BaseDialogViewModel, IDataErrorInfo
+    public class CategoryViewModel : BaseDialogViewModel, IDataErrorInfo
     {
-        private Category category;
+        private CategoryModel category;
         private string name;
         private string shortName;
         private bool isCustomer;
         private bool isProduct;
+        private bool isExpense;
         private ICommand saveCommand;
 
-        public CategoryDetailsViewModel()
+        public CategoryViewModel()
         {
-            category = new Category();
-            // A new category defaults to the product type. The edit constructor instead sets the
-            // backing fields directly, so no change notifications are raised there.
+            category = new CategoryModel();
+            // A new category defaults to the product type. Setting Category for an edit instead
+            // sets the backing fields directly, so no change notifications are raised there.
             IsProduct = true;
-        }
-
-        public CategoryDetailsViewModel(Category category)
-        {
-            this.category = category;
-            name = category.Name;
-            shortName = category.ShortName;
-            if (category.Type == CategoryType.Product)
-                isProduct = true;
-            else
-                isCustomer = true;
         }
 
         #region Properties
 
-        public Category Category
+        public CategoryModel Category
         {
             get
             {
@@ -50,6 +41,11 @@ namespace DrabeNia.ViewModel
             set
             {
                 category = value;
+                name = category.Name;
+                shortName = category.ShortName;
+                isProduct = category.TypeId == (int)CategoryType.Product;
+                isCustomer = category.TypeId == (int)CategoryType.Customer;
+                isExpense = category.TypeId == (int)CategoryType.Expense;
                 OnPropertyChanged("Category");
             }
         }
@@ -91,8 +87,10 @@ namespace DrabeNia.ViewModel
             {
                 isCustomer = true;
                 isProduct = false;
+                isExpense = false;
                 OnPropertyChanged("IsCustomer");
                 OnPropertyChanged("IsProduct");
+                OnPropertyChanged("IsExpense");
             }
         }
 
@@ -106,6 +104,25 @@ namespace DrabeNia.ViewModel
             {
                 isProduct = true;
                 isCustomer = false;
+                isExpense = false;
+                OnPropertyChanged("IsProduct");
+                OnPropertyChanged("IsCustomer");
+                OnPropertyChanged("IsExpense");
+            }
+        }
+
+        public bool IsExpense
+        {
+            get
+            {
+                return isExpense;
+            }
+            set
+            {
+                isExpense = true;
+                isProduct = false;
+                isCustomer = false;
+                OnPropertyChanged("IsExpense");
                 OnPropertyChanged("IsProduct");
                 OnPropertyChanged("IsCustomer");
             }
@@ -122,8 +139,8 @@ namespace DrabeNia.ViewModel
                             // other way leaves it untouched.
                             category.Name = name;
                             category.ShortName = shortName;
-                            // The type is stored as an ID: 1 for product, 2 for customer.
-                            category.TypeID = IsProduct == true ? 1 : 2;
+                            // The type is stored as an ID: 1 for product, 2 for customer, 3 for expense.
+                            category.TypeId = (int)(IsProduct == true ? CategoryType.Product : IsExpense ? CategoryType.Expense : CategoryType.Customer);
                             CurrentWindowService.CloseWindow();
                         },
                         param => !String.IsNullOrEmpty(Name));

@@ -1,29 +1,31 @@
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Customers.Model
 {
     using DrabeNia.Core;
-    using DrabeNia.Domain.Abstract;
-    using DrabeNia.Domain.Entities;
+    using DrabeNia.Data.Model;
     using System.IO;
-    using System.Linq;
 
     /// <summary>
-    /// Wraps a Customer entity for binding. Setters write straight into the entity, and the
-    /// repository is used only to look up the category name.
+    /// Wraps a CustomerModel for binding. Setters write straight into the model, and the category
+    /// name is set by the mapper.
     /// </summary>
-    public class CustomerViewModel : BaseViewModel
+    public class CustomerDisplayModel : BaseViewModel
     {
-        private IRepository repository;
-        private Customer customer;
+        private CustomerModel customer;
+        private string categoryName;
 
-        public CustomerViewModel(Customer customer, IRepository repository)
+        public CustomerDisplayModel()
+            : this(new CustomerModel())
+        {
+        }
+
+        public CustomerDisplayModel(CustomerModel customer)
         {
             this.customer = customer;
-            this.repository = repository;
         }
 
         #region Properties
 
-        public Customer Customer
+        public CustomerModel Customer
         {
             get
             {
@@ -35,16 +37,16 @@ namespace DrabeNia.ViewModel
             }
         }
 
-        public int ID
+        public int Id
         {
             get
             {
-                return customer.ID;
+                return customer.Id;
             }
-            // The ID setter raises no change notification, unlike the other setters.
+            // The Id setter raises no change notification, unlike the other setters.
             set
             {
-                customer.ID = value;
+                customer.Id = value;
             }
         }
 
@@ -238,13 +240,11 @@ namespace DrabeNia.ViewModel
         {
             get
             {
-                // DeliveryName reads and writes the entity's DeliveryAddress, so in this wrapper
-                // the two properties share one value.
-                return customer.DeliveryAddress;
+                return customer.DeliveryName;
             }
             set
             {
-                customer.DeliveryAddress = value;
+                customer.DeliveryName = value;
                 OnPropertyChanged("DeliveryName");
             }
         }
@@ -288,15 +288,15 @@ namespace DrabeNia.ViewModel
             }
         }
 
-        public int? CategoryID
+        public int? CategoryId
         {
             get
             {
-                return customer.CategoryID;
+                return customer.CategoryId;
             }
             set
             {
-                customer.CategoryID = value;
+                customer.CategoryId = value;
                 // Only CategoryName is notified, because it is derived from this ID, and bound
                 // views show the name.
                 OnPropertyChanged("CategoryName");
@@ -307,13 +307,14 @@ namespace DrabeNia.ViewModel
         {
             get
             {
-                // The category is looked up in the repository on every read. An ID that is null or
+                // The mapper sets the name from the category repository; an Id that is null or
                 // not found gives an empty string.
-                var category = repository.Categories.Collection.Where(s => s.ID == CategoryID).FirstOrDefault();
-                if (category == null)
-                    return "";
-                else
-                    return category.Name;
+                return categoryName;
+            }
+            set
+            {
+                categoryName = value;
+                OnPropertyChanged("CategoryName");
             }
         }
 
