@@ -6,6 +6,7 @@ using DrabeNia.Domain.XmlRepository;
 using DrabeNia.Infrastructure;
 using DrabeNia.MapperBootstrap.Profiles;
 using DrabeNia.Modules.Settings;
+using DrabeNia.Properties;
 using DrabeNia.ViewModel;
 using Xunit;
 
@@ -78,6 +79,37 @@ namespace DrabeNia.Tests
 
             Assert.Equal(new[] { "B" }, new XmlRepositories(TestAppData.Paths, TestAppData.Crypto()).BusinessRepository.Collection.Where(b => b.IsDefault).Select(b => b.Name));
             Assert.False(companies.Businesses.Single(b => b.Name == "A").IsDefault);
+        }
+    
+        [Fact]
+        public void TheDefaultCompanyOpensAtStartAndWithNoneTheCompanyWindowIsShown()
+        {
+            var repository = new XmlRepositories(TestAppData.Paths, TestAppData.Crypto());
+            ClearCompanies(repository);
+            var first = new BusinessModel { Name = "First" };
+            var second = new BusinessModel { Name = "Second", IsDefault = true };
+            repository.BusinessRepository.Add(first);
+            repository.BusinessRepository.Add(second);
+            repository.BusinessRepository.SaveChanges();
+            var session = new Session(TestAppData.Paths, null, null);
+            var appSettings = new AppSettings { ShowCompanyWindow = false };
+            var boot = new BootSequence(null, repository, TestAppData.Paths, null, null, null, null, session, null, appSettings);
+
+            Assert.True(boot.RunDefaultCompany());
+            Assert.Equal("Second", session.CurrentCompany.Name);
+            Assert.Equal(second.Id.ToString(), TestAppData.Paths.CompanyID);
+
+            Settings.Default.StartCompanyID = first.Id;
+            Settings.Default.ApplicationRestart = true;
+            Assert.True(boot.ApplicationRestartCompany());
+            Assert.Equal("First", session.CurrentCompany.Name);
+            Assert.False(Settings.Default.ApplicationRestart);
+
+            second.IsDefault = false;
+            repository.BusinessRepository.Update(second);
+            // With no default the company window opens: the dialog, a WPF window, cannot open here.
+            Assert.ThrowsAny<System.Exception>(() => boot.RunDefaultCompany());
+            Assert.True(appSettings.ShowCompanyWindow);
         }
     }
 }

@@ -1,0 +1,29 @@
+using System.Windows;
+using System.Windows.Input;
+using DrabeNia.ViewModel;
+
+namespace DrabeNia.View
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Binds the global hotkeys from the keyboard settings to the main window's commands.
+        /// </summary>
+        private void _mainWindow_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue is MainViewModel vm)
+            {
+                InputBindings.Add(new KeyBinding(vm.NewExpenseCommand, vm.Keys.CreateNewExpenseKey.ConvertToInputKey(),
+                    vm.Keys.CreateNewExpenseModifier.ConvertToInputKeyModifier()));
+            }
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Input;
+using DrabeNia.Abstract;
+using DrabeNia.Core;
+using DrabeNia.ImportExport;
+using DrabeNia.Modules;
+using DrabeNia.Modules.AccessControl.ViewModel;
+using DrabeNia.Modules.Backup.ViewModel;
+using DrabeNia.Modules.Categories.ViewModel;
+using DrabeNia.Modules.Customers.ViewModel;
+using DrabeNia.Modules.Expenses.ViewModel;
+using DrabeNia.Modules.Settings;
+using DrabeNia.Properties;
+using DrabeNia.Services;
+using DrabeNia.Shared;
+
+namespace DrabeNia.ViewModel
+{
+    /// <summary>
+    /// The main window: the modules the user may open as tabs, and the program's commands.
+    /// </summary>
+    public class MainViewModel : BaseViewModel
+    {
+        private readonly IViewModelLocator locator;
+        private readonly IDialogService dialogService;
+        private readonly IMessageService messageService;
+        private readonly ISession session;
+        private readonly IGlobalSettings globalSettings;
+        private readonly IAppSettings appSettings;
+        private readonly IRegisterService registerService;
+        private object selectedModule;
+
+        public MainViewModel(IViewModelLocator locator, IDialogService dialogService, IMessageService messageService, ISession session,
+            IGlobalSettings globalSettings, IAppSettings appSettings, IRegisterService registerService, IKeysSettings keys)
+        {
+            this.locator = locator;
+            this.dialogService = dialogService;
+            this.messageService = messageService;
+            this.session = session;
+            this.globalSettings = globalSettings;
+            this.appSettings = appSettings;
+            this.registerService = registerService;
+            Keys = keys;
+
+            var user = session.CurrentUser;
+            if (user.HasAccessToExpenses) Modules.Add(Expenses = locator.Get<ExpenseModuleViewModel>());
+            if (user.HasAccessToCustomers) Modules.Add(locator.Get<CustomerModuleViewModel>());
+            if (user.HasAccessToCateogories) Modules.Add(locator.Get<CategoryModuleViewModel>());
+            SelectedModule = Modules.Count > 0 ? Modules[0] : null;
+        }
+
+        public IKeysSettings Keys { get; }
+
+        public ObservableCollection<object> Modules { get; } = new ObservableCollection<object>();
+
+        public object SelectedModule
+        {
+            get { return selectedModule; }
+            set { selectedModule = value; OnPropertyChanged(); }
+        }
+
+        public ExpenseModuleViewModel Expenses { get; }
+
+        public bool IsLoginOn => globalSettings.UseLogin;
+
+        private ICommand newExpenseCommand, companiesCommand, backupCommand, usersCommand, changePasswordCommand,
+            importCustomersCommand, importSuppliersCommand, exportCustomersCommand, customersTemplateCommand, exportCommand,
+            registerCommand, aboutCommand, exitCommand;
+
+        /// <summary>
+        /// Opens the Expenses tab and its new expense dialog.
+        /// </summary>
+        public ICommand NewExpenseCommand => newExpenseCommand ?? (newExpenseCommand = new RelayCommand(param =>
+        {
+            SelectedModule = Expenses;
+            Expenses.NewExpenseCommand.Execute(param);
+        }, param => Expenses != null));
+
+        /// <summary>
+        /// Another company is opened by restarting the program with it.
+        /// </summary>
+        public ICommand CompaniesCommand => companiesCommand ?? (companiesCommand = new RelayCommand(param =>
+        {
+            var companies = locator.Get<CompaniesViewModel>();
+            if (dialogService.ShowDialog(companies, param, ResizeMode.CanResize) == true && companies.SelectedBusiness.Id != session.CurrentCompany.Id)
+            {
+                appSettings.StartCompanyID = companies.SelectedBusiness.Id;
+                appSettings.ApplicationRestart = true;
+                session.ExitProgram();
+            }
+        }));
+
+        public ICommand BackupCommand => backupCommand ?? (backupCommand = new RelayCommand(param =>
+            dialogService.ShowDialog(locator.Get<BackupViewModel>(), param)));
+
+        /// <summary>
+        /// The users dialog is for administrators: with the login on, others log in as one first.
+        /// </summary>
+        public ICommand UsersCommand => usersCommand ?? (usersCommand = new RelayCommand(param =>
+        {
+            if (LogInAsAdministrator(param))
+            {
+                dialogService.ShowDialog(locator.Get<UsersViewModel>(), param);
+                OnPropertyChanged(nameof(IsLoginOn));
+            }
+        }));
+
+        public ICommand ChangePasswordCommand => changePasswordCommand ?? (changePasswordCommand = new RelayCommand(param =>
+            dialogService.ShowDialog(locator.Get<ChangePasswordViewModel>(), param), param => IsLoginOn));
+
+        public ICommand ImportCustomersCommand => importCustomersCommand ?? (importCustomersCommand = new RelayCommand(param =>
+        {
+            var import = locator.Get<IExportImportCustomers>();
+            var list = LoadCsv(import, MessageResources.Import_customers_from_CSV_file);
+            if (list != null) import.Import(list);
+        }));
+
+        public ICommand ImportSuppliersCommand => importSuppliersCommand ?? (importSuppliersCommand = new RelayCommand(param =>
+        {
+            var import = locator.Get<IExportImportCustomers>();
+            var list = LoadCsv(import, MessageResources.Import_customers_from_CSV_file);
+            if (list != null) import.ImportSuppliers(list);
+        }));
+
+        public ICommand ExportCustomersCommand => exportCustomersCommand ?? (exportCustomersCommand = new RelayCommand(param =>
+            locator.Get<IExportImportCustomers>().Export()));
+
+        public ICommand CustomersTemplateCommand => customersTemplateCommand ?? (customersTemplateCommand = new RelayCommand(param =>
+            locator.Get<IExportImportCustomers>().SaveTemplate()));
+
+        public ICommand ExportCommand => exportCommand ?? (exportCommand = new RelayCommand(param =>
+            locator.Get<IExport>().ExportInvoiceAddress(param)));
+
+        public ICommand RegisterCommand => registerCommand ?? (registerCommand = new RelayCommand(param =>
+        {
+            if (registerService.IsRegistered())
+            {
+                messageService.ShowInformationMessage(MessageResources.Product_is_already_activated_Thank_You);
+            }
+            else if (dialogService.ShowDialog(locator.Get<RegisterViewModel>(), param) == true)
+            {
+                session.MainWindowTitle();
+            }
+        }));
+
+        public ICommand AboutCommand => aboutCommand ?? (aboutCommand = new RelayCommand(param =>
+            dialogService.ShowDialog(locator.Get<AboutViewModel>(), param)));
+
+        public ICommand ExitCommand => exitCommand ?? (exitCommand = new RelayCommand(param => session.ExitProgram()));
+
+        /// <summary>
+        /// As the print dialog does before the settings: with the login on, a user who is not an
+        /// administrator logs in as one.
+        /// </summary>
+        private bool LogInAsAdministrator(object owner)
+        {
+            if (globalSettings.UseLogin && !session.CurrentUser.IsAdministrator)
+            {
+                messageService.ShowInformationMessage(MessageResources.EnterAdministrator);
+                var login = locator.Get<LoginViewModel>();
+                login.CheckIfAdministrator = true;
+                return dialogService.ShowDialog(login, owner) == true;
+            }
+
+            return true;
+        }
+
+        private System.Collections.Generic.List<T> LoadCsv<T>(IExportImport<T> import, string question) where T : class
+        {
+            if (messageService.ShowQuestionMessage(question) && dialogService.OpenFileDialog() == true)
+            {
+                return import.Load(dialogService.FileName);
+            }
+
+            return null;
+        }
+    }
+}
