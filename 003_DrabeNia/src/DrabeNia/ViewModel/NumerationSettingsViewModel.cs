@@ -262,9 +262,8 @@ namespace DrabeNia.ViewModel
 
         /// <summary>
         /// Builds a pattern for existing numbers of the current layout, finds the highest number in
-        /// use and formats the next one. Prefix, suffix and separators are joined into the pattern
-        /// as raw text, so characters with a regex meaning such as '.' or '/' act as regex syntax
-        /// rather than matching literally.
+        /// use and formats the next one. FindNextNumber matches the text around the digits
+        /// literally, so a prefix such as "F." or "A/" matches only itself.
         /// </summary>
         private string Change()
         {
@@ -443,6 +442,8 @@ namespace DrabeNia.ViewModel
         /// </summary>
         private void FindNextNumber(Regex regEx, string trimStart, string trimEnd)
         {
+            // The text before and after the digits is escaped, so '.', '+' or '(' in it is literal.
+            regEx = new Regex("^" + Regex.Escape(trimStart) + "[0-9]*" + Regex.Escape(trimEnd) + "$");
             // Sorting by length before text makes the comparison numeric for plain digit runs:
             // "0010" ranks above "0009" and "100" above "99".
             string result = (from c in _repository.SaleRepository.Collection

@@ -110,6 +110,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                 // The numeration object is replaced, so any unsaved edits in the previous one are
                 // lost when this flag is toggled.
                 ChangeNumeration();
+                OnPropertyChanged("NumerationSettings");
                 OnPropertyChanged("CreditNumerationLinkedToInvoice");
             }
         }

@@ -1,4 +1,5 @@
 using DrabeNia.Core;
+using DrabeNia.Data;
 using DrabeNia.Properties;
 using System;
 using System.Collections.Generic;
@@ -148,9 +149,9 @@ namespace DrabeNia.Modules.Settings.ViewModel
     {
         public FeeCalculationMethods()
         {
-            Add(new CalculationMethodModel { CalculationMethod = FeeCalculationMethod.FixedAmount, Name = Resources.FixedAmount });
-            Add(new CalculationMethodModel { CalculationMethod = FeeCalculationMethod.PercentofSubtotal, Name = Resources.Percentage_of_the_Subtotal });
-            Add(new CalculationMethodModel { CalculationMethod = FeeCalculationMethod.PercentofTotal, Name = Resources.Percentage_of_the_Total });
+            Add(new CalculationMethodModel { CalculationMethod = FeeType.FixedAmunt, Name = Resources.FixedAmount });
+            Add(new CalculationMethodModel { CalculationMethod = FeeType.PercentageOfTheSubtotal, Name = Resources.Percentage_of_the_Subtotal });
+            Add(new CalculationMethodModel { CalculationMethod = FeeType.PercentageOfTheTotal, Name = Resources.Percentage_of_the_Total });
         }
     }
 
@@ -162,9 +163,9 @@ namespace DrabeNia.Modules.Settings.ViewModel
     {
         public FeePlacements()
         {
-            Add(new Placement { Type = FeePlacementType.InPrductTable, Name = Resources.In_items_table });
-            Add(new Placement { Type = FeePlacementType.InSubtotal, Name = Resources.In_subtotal });
-            Add(new Placement { Type = FeePlacementType.AfterTotal, Name = Resources.After_total });
+            Add(new Placement { Type = FeePlacementType.OnTop, Name = Resources.In_items_table });
+            Add(new Placement { Type = FeePlacementType.Include, Name = Resources.In_subtotal });
+            Add(new Placement { Type = FeePlacementType.Exclude, Name = Resources.After_total });
         }
     }
 
@@ -186,7 +187,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
     public class CalculationMethodModel
     {
 
-        public FeeCalculationMethod CalculationMethod { get; set; }
+        public FeeType CalculationMethod { get; set; }
 
         public string Name { get; set; }
 

@@ -57,7 +57,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                     ID = item.Id,
                     ProductID = item.ProductId,
                     Name = item.Name,
-                    Method = (FeeCalculationMethod)item.TypeId,
+                    Method = (FeeType)item.TypeId,
                     Placement = (FeePlacementType)item.PlacementId,
                     Value = item.Value,
                     ApplyAuto = item.ApplyAuto,
@@ -408,7 +408,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
         private int productId;
         private string name;
         private int typeId;
-        private FeeCalculationMethod method;
+        private DrabeNia.Data.FeeType method;
         private FeePlacementType placement;
         private decimal value;
         private bool applyAuto;
@@ -471,7 +471,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
             }
         }
 
-        public FeeCalculationMethod Method
+        public DrabeNia.Data.FeeType Method
         {
             get
             {

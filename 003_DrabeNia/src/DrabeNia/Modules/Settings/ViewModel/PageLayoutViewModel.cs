@@ -1,15 +1,15 @@
-using DrabeNia.Configuration.Abstract;
 using DrabeNia.Core;
-using DrabeNia.Properties;
 
 using System.Collections.Generic;
 using System.Linq;
+using System.Printing;
 using System.Windows.Input;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
     /// <summary>
-    /// Edits page margins and paper size; nothing is persisted until Save is called.
+    /// Edits page margins and paper size; nothing is persisted until Save is called. The paper size
+    /// is stored as its PageMediaSizeName code with its width and height.
     /// </summary>
     public class PageLayoutViewModel : BaseViewModel, ISettingsSave
     {
@@ -20,23 +20,52 @@ namespace DrabeNia.Config.ViewModel
         private double marginTop;
         private double marginBottom;
 
+        private bool pageAutoMargins;
+        private bool showTopMargin;
+        private bool thermalPrinterMode;
+
         private List<string> printFormats;
         private string selectedFormat;
 
         private ICommand resetCommand;
 
         /// <summary>
-        /// Margins are loaded from application settings, but the paper size is read lazily from
+        /// Margins and options are loaded here, but the paper size is read lazily from
         /// documentSettings.
         /// </summary>
         public PageLayoutViewModel(IDocumentSettings documentSettings)
         {
             this.documentSettings = documentSettings;
 
-            this.marginLeft = DrabeNia.Properties.Settings.Default.PageMarginLeft;
-            this.marginTop = DrabeNia.Properties.Settings.Default.PageMarginTop;
-            this.marginRight = DrabeNia.Properties.Settings.Default.PageMarginRight;
-            this.marginBottom = DrabeNia.Properties.Settings.Default.PageMarginBottom;
+            this.marginLeft = documentSettings.PageMarginLeft;
+            this.marginTop = documentSettings.PageMarginTop;
+            this.marginRight = documentSettings.PageMarginRight;
+            this.marginBottom = documentSettings.PageMarginBottom;
+            this.pageAutoMargins = documentSettings.PageAutoMargins;
+            this.showTopMargin = documentSettings.ShowTopMargin;
+            this.thermalPrinterMode = documentSettings.ThermalPrinterMode;
+        }
+
+        public bool PageAutoMargins
+        {
+            get { return this.pageAutoMargins; }
+            set
+            {
+                this.pageAutoMargins = value;
+                OnPropertyChanged("PageAutoMargins");
+            }
+        }
+
+        public bool ShowTopMargin
+        {
+            get { return this.showTopMargin; }
+            set { this.showTopMargin = value; }
+        }
+
+        public bool ThermalPrinterMode
+        {
+            get { return this.thermalPrinterMode; }
+            set { this.thermalPrinterMode = value; }
         }
 
         public double MarginLeft
@@ -109,6 +138,7 @@ namespace DrabeNia.Config.ViewModel
 
         /// <summary>
         /// Keeps the value exactly as chosen; Save compares it to the literal "A4".
+        /// A stored size other than A4 or A5 (a custom size) shows as A4.
         /// </summary>
         public string SelectedFormat
         {
@@ -116,9 +146,8 @@ namespace DrabeNia.Config.ViewModel
             {
                 if (string.IsNullOrEmpty(this.selectedFormat))
                 {
-                    // Falls back to the stored page size the first time it is read; First()
-                    // requires that size to be "A4" or "A5", otherwise it throws.
-                    this.selectedFormat = this.PrintFormats.Where(s => s == documentSettings.PageSize).First();
+                    // Falls back to the stored page size the first time it is read.
+                    this.selectedFormat = documentSettings.PageMediaSizeName == (int)PageMediaSizeName.ISOA5 ? "A5" : "A4";
                 }
 
                 return this.selectedFormat;
@@ -152,26 +181,31 @@ namespace DrabeNia.Config.ViewModel
         }
 
         /// <summary>
-        /// Writes the margins into Settings.Default only; saving that store to disk happens
-        /// elsewhere.
+        /// Writes the margins and page size into documentSettings, which the dialog saves with the
+        /// other pages.
         /// </summary>
         public void Save()
         {
-            DrabeNia.Properties.Settings.Default.PageMarginLeft = this.marginLeft;
-            DrabeNia.Properties.Settings.Default.PageMarginRight = this.marginRight;
-            DrabeNia.Properties.Settings.Default.PageMarginTop = this.marginTop;
-            DrabeNia.Properties.Settings.Default.PageMarginBottom = this.marginBottom;
+            this.documentSettings.PageMarginLeft = this.marginLeft;
+            this.documentSettings.PageMarginRight = this.marginRight;
+            this.documentSettings.PageMarginTop = this.marginTop;
+            this.documentSettings.PageMarginBottom = this.marginBottom;
+            this.documentSettings.PageAutoMargins = this.pageAutoMargins;
+            this.documentSettings.ShowTopMargin = this.showTopMargin;
+            this.documentSettings.ThermalPrinterMode = this.thermalPrinterMode;
 
-            this.documentSettings.PageSize = this.selectedFormat;
-            // Page height follows the format: "A4" gives 1056 and any other value gives 528, which
-            // is half of A4.
-            if (this.selectedFormat == "A4")
+            // Page size in 1/96 inch follows the format: A4 is 793.7 x 1122.52 and A5 half of it.
+            if (this.SelectedFormat == "A4")
             {
-                this.documentSettings.PageHeight = 1056;
+                this.documentSettings.PageMediaSizeName = (int)PageMediaSizeName.ISOA4;
+                this.documentSettings.PageWidth = 793.7;
+                this.documentSettings.PageHeight = 1122.52;
             }
             else
             {
-                this.documentSettings.PageHeight = 528;
+                this.documentSettings.PageMediaSizeName = (int)PageMediaSizeName.ISOA5;
+                this.documentSettings.PageWidth = 559.37;
+                this.documentSettings.PageHeight = 793.7;
             }
         }
     }

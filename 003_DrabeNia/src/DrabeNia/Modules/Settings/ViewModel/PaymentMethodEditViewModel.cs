@@ -3,7 +3,7 @@ using DrabeNia.Properties;
 
 using System.Windows.Input;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
     /// <summary>
     /// Dialog model for adding or editing a payment method. The caller reads Name and IsDefault

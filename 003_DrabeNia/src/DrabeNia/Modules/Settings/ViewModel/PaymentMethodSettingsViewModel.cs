@@ -1,15 +1,16 @@
 using DrabeNia.Abstract;
 using DrabeNia.Core;
-using DrabeNia.Domain.Abstract;
-using DrabeNia.Domain.Entities;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
 using DrabeNia.Properties;
+using DrabeNia.Services;
 
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
     /// <summary>
     /// Lists payment methods and keeps at most one of them marked as default, with every change
@@ -34,9 +35,9 @@ namespace DrabeNia.Config.ViewModel
             this.repository = repository;
 
             // Each row gets ChangeIsDefault, so ticking one row's default clears all the others.
-            foreach(var method in repository.PaymentMethods.Collection)
+            foreach(var method in repository.PaymentMethodRepository.Collection)
             {
-                this.PaymentMethods.Add(new PaymentMethodViewModel(this.repository.PaymentMethods, method, ChangeIsDefault));
+                this.PaymentMethods.Add(new PaymentMethodViewModel(this.repository.PaymentMethodRepository, method, ChangeIsDefault));
             }
 
         }
@@ -56,7 +57,7 @@ namespace DrabeNia.Config.ViewModel
                     var addVM = locator.Get<PaymentMethodEditViewModel>();
                     if (dialogService.ShowDialog(addVM, param,  System.Windows.ResizeMode.NoResize).Value)
                     {
-                        var method = new PaymentMethod
+                        var method = new PaymentMethodModel
                         {
                             Name = addVM.Name,
                             IsDefault = addVM.IsDefault
@@ -70,9 +71,10 @@ namespace DrabeNia.Config.ViewModel
                         }
 
                         // The row is added to the list before the entity goes to the repository.
-                        this.PaymentMethods.Add(new PaymentMethodViewModel(repository.PaymentMethods, method, new Action(ChangeIsDefault)));
+                        this.PaymentMethods.Add(new PaymentMethodViewModel(repository.PaymentMethodRepository, method, new Action(ChangeIsDefault)));
 
-                        repository.PaymentMethods.Add(method, true);
+                        repository.PaymentMethodRepository.Add(method);
+                        repository.PaymentMethodRepository.SaveChanges();
                     }
                 }));
             }
@@ -99,7 +101,8 @@ namespace DrabeNia.Config.ViewModel
 
                         // Saves the name change; IsDefault already wrote its own update in its
                         // setter.
-                        repository.PaymentMethods.Update(this.SelectedItem.PaymentMethod, true);
+                        repository.PaymentMethodRepository.Update(this.SelectedItem.PaymentMethod);
+                        repository.PaymentMethodRepository.SaveChanges();
                     }
 
                 }, select =>
@@ -118,7 +121,7 @@ namespace DrabeNia.Config.ViewModel
                 {
                     // Checks whether any document references this method's ID and asks before
                     // removing; answering no cancels the removal.
-                    if (repository.Documents.Collection.Where(s => s.PaymentMethodID == this.SelectedItem.PaymentMethod.ID).Any())
+                    if (repository.SaleRepository.Collection.Where(s => s.PaymentMethodId == this.SelectedItem.PaymentMethod.Id).Any())
                     {
                         if (!this.messageService.ShowQuestionMessage(MessageResources.This_Payment_Method_is_in_use_by_one_or_more_invoices_Remove_it_anyway))
                         {
@@ -128,7 +131,8 @@ namespace DrabeNia.Config.ViewModel
 
                     // The entity is removed from the repository before the row is removed, while
                     // SelectedItem still points to it.
-                    repository.PaymentMethods.Remove(this.SelectedItem.PaymentMethod, true);
+                    repository.PaymentMethodRepository.Delete(this.SelectedItem.PaymentMethod);
+                    repository.PaymentMethodRepository.SaveChanges();
                     this.PaymentMethods.Remove(this.SelectedItem);
 
                 }, select =>
@@ -156,12 +160,12 @@ namespace DrabeNia.Config.ViewModel
         public class PaymentMethodViewModel : BaseViewModel
         {
             #region Repos
-            private IPaymentMethodRepository paymentMethodRepository;
+            private IRepository<PaymentMethodModel> paymentMethodRepository;
             #endregion
 
             private Action ChangeDefault;
 
-            public PaymentMethod PaymentMethod { get; set; }
+            public PaymentMethodModel PaymentMethod { get; set; }
 
             private string name;
             public string Name
@@ -197,7 +201,8 @@ namespace DrabeNia.Config.ViewModel
 
                     this.isDefault = value;
                     this.PaymentMethod.IsDefault = value;
-                    this.paymentMethodRepository.Update(this.PaymentMethod, true);
+                    this.paymentMethodRepository.Update(this.PaymentMethod);
+                    this.paymentMethodRepository.SaveChanges();
 
                     OnPropertyChanged("IsDefault");
                 }
@@ -207,7 +212,7 @@ namespace DrabeNia.Config.ViewModel
             /// Fills the backing fields directly so that building a row neither calls ChangeDefault
             /// nor writes to the repository.
             /// </summary>
-            public PaymentMethodViewModel(IPaymentMethodRepository paymentMethods, PaymentMethod paymentMethod, Action changeDefault)
+            public PaymentMethodViewModel(IRepository<PaymentMethodModel> paymentMethods, PaymentMethodModel paymentMethod, Action changeDefault)
             {
                 this.name = paymentMethod.Name;
                 this.paymentMethodRepository = paymentMethods;

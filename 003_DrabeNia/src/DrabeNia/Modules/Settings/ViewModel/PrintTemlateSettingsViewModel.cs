@@ -1,4 +1,4 @@
-using DrabeNia.Configuration.Abstract;
+using DrabeNia.Abstract;
 using DrabeNia.Core;
 using System;
 using System.Collections.Generic;
@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Media;
 using DrabeNia.Properties;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
     /// <summary>
     /// Settings page for print fonts, sizes and table-line flags. Every property loads lazily from
@@ -17,7 +17,7 @@ namespace DrabeNia.Config.ViewModel
     {
         #region Fields
 
-        private readonly IPaths paths;
+        private readonly ISettings paths;
         private readonly IDocumentSettings documentSettings;
 
         /// <summary>
@@ -49,13 +49,13 @@ namespace DrabeNia.Config.ViewModel
         private FontSize pageNumberingFontSize;
         private bool? showHorizontalLines;
         private bool? showVerticalLines;
-        private bool? showTableBorder;
+        private int? tableBorderThickness;
         private bool? showPageNumbering;
         private bool? showEmptyRows;
 
         #endregion
 
-        public PrintTemlateSettingsViewModel(IPaths paths, IDocumentSettings documentSettings)
+        public PrintTemlateSettingsViewModel(ISettings paths, IDocumentSettings documentSettings)
         {
             this.paths = paths;
             this.documentSettings = documentSettings;
@@ -569,21 +569,21 @@ namespace DrabeNia.Config.ViewModel
             }
         }
 
-        public bool ShowTableBorder
+        public int TableBorderThickness
         {
             get
             {
-                if (showTableBorder == null)
+                if (tableBorderThickness == null)
                 {
-                    showTableBorder = documentSettings.ShowTableBorder;
+                    tableBorderThickness = documentSettings.TableBorderThickness;
                 }
 
-                return (bool) showTableBorder;
+                return (int) tableBorderThickness;
             }
             set
             {
-                showTableBorder = value;
-                OnPropertyChanged("ShowTableBorder");
+                tableBorderThickness = value;
+                OnPropertyChanged("TableBorderThickness");
             }
         }
 
@@ -634,7 +634,7 @@ namespace DrabeNia.Config.ViewModel
         {
             documentSettings.ShowHorizontalLines = ShowHorizontalLines;
             documentSettings.ShowVerticalLines = ShowVerticalLines;
-            documentSettings.ShowTableBorder = ShowTableBorder;
+            documentSettings.TableBorderThickness = TableBorderThickness;
             documentSettings.ShowEmptyRows = ShowEmptyRows;
 
             #region Invoice Items

@@ -1,13 +1,13 @@
 using Ninject;
-using DrabeNia.Abstract;
-using DrabeNia.Config.DocumentMessages;
-using DrabeNia.Config.DocumentText;
-using DrabeNia.Configuration.Abstract;
 using DrabeNia.Core;
+using DrabeNia.Data;
+using DrabeNia.Modules.Settings.DocumentMessages;
+using DrabeNia.Modules.Settings.DocumentText;
+using DrabeNia.ViewModel;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
     /// <summary>
     /// Settings page for proformas: numbering, document texts, top and bottom messages and the
@@ -15,30 +15,23 @@ namespace DrabeNia.Config.ViewModel
     /// </summary>
     public class ProformaSettingsViewModel : BaseViewModel, ISettingsSave
     {
-        private readonly IViewModelLocator locator;
-        private readonly IDocumentSettings documentSettings;
-        private readonly INumeration numeration;
-        private readonly ITextOnDocument documentText;
+        private readonly IProformaText documentText;
         private readonly IConfigurationSettings settings;
 
-        private NumerationViewModel dataContextProforma;
+        private NumerationSettingsViewModel dataContextProforma;
+        private CustomizeSaleDocumentViewModel customizeDocument;
         private bool enableSummaryRow;
 
         public ProformaSettingsViewModel(
-            IViewModelLocator locator,
-            IDocumentSettings documentSettings,
-            ITextOnDocument documentText,
-            [Named("Proforma")]
-                INumeration numeration,
+            ProformaSettings proformaSettings,
+            IProformaText documentText,
             IConfigurationSettings settings,
             [Named("ProformaTop")]
                 IDocumentMessage topMessage,
             [Named("ProformaBottom")]
-                IDocumentMessage bottomMessage)
+                IDocumentMessage bottomMessage,
+            IRepository repository)
         {
-            this.locator = locator;
-            this.numeration = numeration;
-            this.documentSettings = documentSettings;
             this.documentText = documentText;
             this.settings = settings;
 
@@ -53,6 +46,11 @@ namespace DrabeNia.Config.ViewModel
             // Keeps only the texts in the Proforma section. ToList takes a snapshot, so items
             // added to documentText later are not shown.
             Items = documentText.Items.Where(s => s.Section == Section.Proforma).ToList();
+
+            // Numbering is set up for today's date so the preview shows the next proforma number.
+            dataContextProforma = new NumerationSettingsViewModel(proformaSettings, repository);
+            dataContextProforma.Change(System.DateTime.Today);
+            customizeDocument = new CustomizeSaleDocumentViewModel(proformaSettings);
         }
 
         public List<TextItem> Items { get; set; }
@@ -61,18 +59,14 @@ namespace DrabeNia.Config.ViewModel
 
         public IDocumentMessage BottomMessage { get; set; }
 
-        public NumerationViewModel DataContextProforma
+        public NumerationSettingsViewModel NumerationSettings
         {
-            get
-            {
-                if (dataContextProforma == null)
-                {
-                    // Created on first read through the locator and passed the proforma
-                    // numeration.
-                    dataContextProforma = locator.Get<NumerationViewModel>("numeration", numeration);
-                }
-                return dataContextProforma;
-            }
+            get { return dataContextProforma; }
+        }
+
+        public CustomizeSaleDocumentViewModel CustomizeDocument
+        {
+            get { return customizeDocument; }
         }
 
         public bool EnableSummaryRow
@@ -83,18 +77,14 @@ namespace DrabeNia.Config.ViewModel
 
         public void Save()
         {
-            // Uses the field and not the property, so Save throws if DataContextProforma was never
-            // read, for example if its view was never bound.
-            documentSettings.ProformaPrefix = dataContextProforma.Prefix;
-            // The format enum is stored as its integer value in text form.
-            documentSettings.ProformaNumerationFormat = ((int)dataContextProforma.SelectedFormat.Format).ToString();
-
             settings.EnableSummaryRowForProforma = enableSummaryRow;
 
-            documentText.SaveProforma();
+            documentText.SaveDocumentText();
 
             TopMessage.SaveDocument();
             BottomMessage.SaveDocument();
+            customizeDocument.Save();
+            dataContextProforma.Save();
         }
     }
 }

@@ -1,13 +1,13 @@
 using Ninject;
-using DrabeNia.Abstract;
-using DrabeNia.Config.DocumentMessages;
-using DrabeNia.Config.DocumentText;
-using DrabeNia.Configuration.Abstract;
 using DrabeNia.Core;
+using DrabeNia.Data;
+using DrabeNia.Modules.Settings.DocumentMessages;
+using DrabeNia.Modules.Settings.DocumentText;
+using DrabeNia.ViewModel;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
     /// <summary>
     /// Settings page for quotations, built the same way as the proforma page but with the Quote
@@ -15,30 +15,23 @@ namespace DrabeNia.Config.ViewModel
     /// </summary>
     public class QuotationSettingsViewModel : BaseViewModel, ISettingsSave
     {
-        private readonly IViewModelLocator locator;
-        private readonly IDocumentSettings documentSettings;
-        private readonly INumeration numeration;
-        private readonly ITextOnDocument documentText;
+        private readonly IQuotationText documentText;
         private readonly IConfigurationSettings settings;
 
-        private NumerationViewModel dataContextQuotation;
+        private NumerationSettingsViewModel dataContextQuotation;
+        private CustomizeSaleDocumentViewModel customizeDocument;
         private bool enableSummaryRow;
 
         public QuotationSettingsViewModel(
-            IViewModelLocator locator,
-            IDocumentSettings documentSettings,
-            ITextOnDocument documentText,
-            [Named("Quote")]
-                INumeration numeration,
+            QuotationSettings quotationSettings,
+            IQuotationText documentText,
             IConfigurationSettings settings,
             [Named("QuotationTop")]
                 IDocumentMessage topMessage,
             [Named("QuotationBottom")]
-                IDocumentMessage bottomMessage)
+                IDocumentMessage bottomMessage,
+            IRepository repository)
         {
-            this.locator = locator;
-            this.numeration = numeration;
-            this.documentSettings = documentSettings;
             this.documentText = documentText;
             this.settings = settings;
 
@@ -49,7 +42,12 @@ namespace DrabeNia.Config.ViewModel
             this.enableSummaryRow = settings.EnableSummaryRowForQuotation;
 
             // Keeps only the texts in the Quote section, as a snapshot list.
-            Items = documentText.Items.Where(s => s.Section == Section.Quote).ToList();
+            Items = documentText.Items.Where(s => s.Section == Section.Quotation).ToList();
+
+            // Numbering is set up for today's date so the preview shows the next quotation number.
+            dataContextQuotation = new NumerationSettingsViewModel(quotationSettings, repository);
+            dataContextQuotation.Change(System.DateTime.Today);
+            customizeDocument = new CustomizeSaleDocumentViewModel(quotationSettings);
         }
 
         public List<TextItem> Items { get; set; }
@@ -58,17 +56,14 @@ namespace DrabeNia.Config.ViewModel
 
         public IDocumentMessage BottomMessage { get; set; }
 
-        public NumerationViewModel DataContextQuotation
+        public NumerationSettingsViewModel NumerationSettings
         {
-            get
-            {
-                if (dataContextQuotation == null)
-                {
-                    // Created on first read and bound to the Quote numeration.
-                    dataContextQuotation = locator.Get<NumerationViewModel>("numeration", numeration);
-                }
-                return dataContextQuotation;
-            }
+            get { return dataContextQuotation; }
+        }
+
+        public CustomizeSaleDocumentViewModel CustomizeDocument
+        {
+            get { return customizeDocument; }
         }
 
         public bool EnableSummaryRow
@@ -79,17 +74,14 @@ namespace DrabeNia.Config.ViewModel
 
         public void Save()
         {
-            // Reads the field directly, so Save throws if DataContextQuotation was never read.
-            documentSettings.QuotePrefix = dataContextQuotation.Prefix;
-            // Stores the integer value of the format enum as text.
-            documentSettings.QuoteNumerationFormat = ((int)dataContextQuotation.SelectedFormat.Format).ToString();
-
             settings.EnableSummaryRowForQuotation = enableSummaryRow;
 
-            documentText.SaveQuotation();
+            documentText.SaveDocumentText();
 
             TopMessage.SaveDocument();
             BottomMessage.SaveDocument();
+            customizeDocument.Save();
+            dataContextQuotation.Save();
         }
     }
 }

@@ -1,13 +1,11 @@
 using Ninject;
 using DrabeNia.Abstract;
 using DrabeNia.Data;
-using DrabeNia.Domain.Entities;
 using DrabeNia.Modules.Settings.DocumentMessages;
 using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.ViewModel;
 using System.Collections.Generic;
 using System.Linq;
-using Section = DrabeNia.Domain.Interface.DocumentHeaderBase.Section;
 
 namespace DrabeNia.Modules.Settings.ViewModel
 {

@@ -1,11 +1,9 @@
-using DrabeNia.Abstract;
-using DrabeNia.Config.DocumentText;
 using DrabeNia.Core;
+using DrabeNia.Modules.Settings.DocumentText;
 using System.Collections.Generic;
 using System.Linq;
-using DrabeNia.Configuration.Abstract;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
     /// <summary>
     /// Statement settings. Items holds only the text entries for the Statement section, filtered
@@ -13,7 +11,7 @@ namespace DrabeNia.Config.ViewModel
     /// </summary>
     public class StatementSettingsViewModel : BaseViewModel, ISettingsSave 
 	{ 
-		public StatementSettingsViewModel(IDocumentSettings documentSettings, ITextOnDocument textOnDocument)
+		public StatementSettingsViewModel(IDocumentSettings documentSettings, IStatementText textOnDocument)
 		{
             this.documentSettings = documentSettings;
             this.textOnDocument = textOnDocument;
@@ -22,7 +20,7 @@ namespace DrabeNia.Config.ViewModel
         }
 
         private IDocumentSettings documentSettings;
-        private ITextOnDocument textOnDocument;
+        private IStatementText textOnDocument;
 
         public List<TextItem> Items { get; set; } 
 
@@ -67,7 +65,7 @@ namespace DrabeNia.Config.ViewModel
         {
             documentSettings.StatementTitle = StatementTitle;
             documentSettings.ShowBankOnStatement = ShowBank;
-            textOnDocument.SaveStatement();
+            textOnDocument.SaveText();
         }
 
         #endregion

@@ -1,10 +1,9 @@
-using DrabeNia.Abstract;
-using DrabeNia.Config.DocumentText;
 using DrabeNia.Core;
+using DrabeNia.Modules.Settings.DocumentText;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace DrabeNia.Config.ViewModel
+namespace DrabeNia.Modules.Settings.ViewModel
 {
    /// <summary>
    /// Document text settings. Only the items for the Documents section are shown, and Save stores
