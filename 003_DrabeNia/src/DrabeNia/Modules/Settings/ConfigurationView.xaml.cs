@@ -27,5 +27,24 @@ namespace DrabeNia.Modules.Settings
         {
             
         }
+
+        /// <summary>
+        /// The selected tree item's name is the page key that SelectedItemChangedCommand maps to a
+        /// page.
+        /// </summary>
+        private void treeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            ((ConfigurationViewModel)DataContext).SelectedItemChangedCommand.Execute(((TreeViewItem)e.NewValue).Name);
+        }
+
+        /// <summary>
+        /// Passes the hosting window to WindowClosedCommand when it closes, so the dialog size is
+        /// remembered.
+        /// </summary>
+        private void _this_Loaded(object sender, RoutedEventArgs e)
+        {
+            Window window = Window.GetWindow(this);
+            window.Closed += (s, args) => ((ConfigurationViewModel)DataContext).WindowClosedCommand.Execute(window);
+        }
     }
 }

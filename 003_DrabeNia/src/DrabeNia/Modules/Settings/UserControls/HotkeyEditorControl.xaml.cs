@@ -35,12 +35,13 @@ namespace DrabeNia.Modules.Settings.UserControls
                 key = e.SystemKey;
 
             // Delete with no modifier, Backspace or Escape clears the hotkey; Backspace and Escape
-            // clear it even with modifiers held.
+            // clear it even with modifiers held. A cleared hotkey is Key.None, which the keyboard
+            // page saves as "None".
             if ((modifiers == ModifierKeys.None && key == Key.Delete) 
                 || key == Key.Back
                 || key == Key.Escape)
             {
-                Hotkey = null;
+                Hotkey = new Hotkey(Key.None, ModifierKeys.None);
                 return;
             }   
 

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace DrabeNia.Config.View
+namespace DrabeNia.Modules.Settings.View
 {
     /// <summary>
     /// Interaction logic for SettingsView.xaml

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace DrabeNia.Modules.Settings.View
+{
+    public partial class TaxRateEditView : UserControl
+    {
+        public TaxRateEditView()
+        {
+            InitializeComponent();
+        }
+    }
+}
