@@ -244,16 +244,16 @@ namespace DrabeNia.Tests
             foreach (var name in new[] { "Main", "Savings" })
                 repository.BusinessRepository.AddBankAccount(new BankAccountModel { BusinessId = business.Id, AccountName = name, IsDefault = name == "Main" }, true);
 
-            var session = new FakeSession { CurrentCompany = NewRepositories().BusinessRepository.Collection.Single() };
+            var session = new FakeSession { CurrentCompany = NewRepositories().BusinessRepository.Collection.Single(b => b.Id == business.Id) };
             var page = new BankAccountSettingsViewModel(session, new DocumentText(new SettingsFactory().Configuration, new DocumentSettings()), null, null, null, repository);
             page.BankAccounts.Single(b => b.Name == "Savings").IsDefault = true;
             page.Save();
-            var accounts = NewRepositories().BusinessRepository.Collection.Single().BankAccounts;
+            var accounts = NewRepositories().BusinessRepository.Collection.Single(b => b.Id == business.Id).BankAccounts;
             Assert.Equal(new[] { "Savings" }, accounts.Where(b => b.IsDefault).Select(b => b.AccountName));
 
             // What DeleteAccountCommand does once confirmed.
             repository.BusinessRepository.RemoveBankAccount(accounts.Single(b => b.AccountName == "Main"), true);
-            Assert.Equal(new[] { "Savings" }, NewRepositories().BusinessRepository.Collection.Single().BankAccounts.Select(b => b.AccountName));
+            Assert.Equal(new[] { "Savings" }, NewRepositories().BusinessRepository.Collection.Single(b => b.Id == business.Id).BankAccounts.Select(b => b.AccountName));
         }
 
         [Fact]
