@@ -313,7 +313,7 @@ namespace DrabeNia.Modules.Settings
                         {
                             SaveExceptions.SaveToLog(String.Format("Error deserialize custom fee buttons settings. Path: {0}. Message: {1}", Paths.Instance.CompanyPath, ex.Message));
                             customFeeButtonSettings = new CustomFeeButtonSettings();
-                            Paths.Instance.DeleteConfigFile(Properties.Settings.Default.CustomFeeButtonsSettingsFileName);
+                            Paths.Instance.DeleteConfigFile(settingsFullPath);
                         }
                     }
                 }
@@ -487,9 +487,7 @@ namespace DrabeNia.Modules.Settings
                         {
                             SaveExceptions.SaveToLog(String.Format("Error deserialize keys input settings. Path: {0}. Message: {1}", Paths.Instance.CompanyPath, ex.Message));
                             keysSettings = new KeysSettings();
-                            // Only the file name is passed here, while other settings pass a full
-                            // path; DeleteConfigFile must handle both forms.
-                            Paths.Instance.DeleteConfigFile(Properties.Settings.Default.KeysSettingsFileName);
+                            Paths.Instance.DeleteConfigFile(settingsFullPath);
                         }
                     }
                 }
