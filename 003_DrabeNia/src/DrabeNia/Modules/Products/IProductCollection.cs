@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using DrabeNia.Data;
 using DrabeNia.Modules.Products.Model;
 using DrabeNia.Modules.Purchases.ViewModel;
 using DrabeNia.Modules.Sales.Model;

@@ -51,7 +51,7 @@ namespace DrabeNia.Modules.Products
                 // StockControl.Value throws if the flag is null, and the same holds in the other
                 // stock loops. This applies each product's pending ReturnToStock to its stock once
                 // and then clears it, so calling it again adds nothing.
-                foreach (var p in this.Products.Where(p => p.TypeId == (int)ProductType.TangibleProduct && p.StockControl.Value && p.ReturnToStock != 0))
+                foreach (var p in this.Products.Where(p => p.TypeId == (int)ProductType.Product && p.StockControl.Value && p.ReturnToStock != 0))
                 {
                     p.Stock += p.ReturnToStock;
                     p.ReturnToStock = 0;
@@ -81,11 +81,12 @@ namespace DrabeNia.Modules.Products
                                        }).ToList();
 
             // The three tax rate joins are inner joins, so a product whose TaxRateId, TaxRate2Id
-            // or TaxRate3Id has no matching rate is left out of the list.
+            // or TaxRate3Id has no matching rate is left out of the list. An unused TaxRate2Id or
+            // TaxRate3Id of 0 stands for the rate with Id 1, as in the product mapping.
             products = _repository.ProductRepository.Collection
                                   .Join(_repository.TaxRateRepository.Collection, p => p.TaxRateId, t => t.Id, (p, t) => new { p, t })
-                                  .Join(_repository.TaxRateRepository.Collection, c => c.p.TaxRate2Id, t2 => t2.Id, (c, t2) => new { c, t2 })
-                                  .Join(_repository.TaxRateRepository.Collection, c => c.c.p.TaxRate3Id, t3 => t3.Id, (c, t3) => new { c, t3 })
+                                  .Join(_repository.TaxRateRepository.Collection, c => c.p.TaxRate2Id == 0 ? 1 : c.p.TaxRate2Id, t2 => t2.Id, (c, t2) => new { c, t2 })
+                                  .Join(_repository.TaxRateRepository.Collection, c => c.c.p.TaxRate3Id == 0 ? 1 : c.c.p.TaxRate3Id, t3 => t3.Id, (c, t3) => new { c, t3 })
                                   .GroupJoin(_repository.CategoryRepository.Collection,
                                                     c => c.c.c.p.CategoryId,
                                                     c => (int?)c.Id,
@@ -140,7 +141,7 @@ namespace DrabeNia.Modules.Products
             {
                 // This selects the same products as UpdateStock, so it must run before that method
                 // clears ReturnToStock, or no product is picked and nothing is written.
-                foreach (var p in this.Products.Where(p => p.TypeId == (int)ProductType.TangibleProduct && p.StockControl.Value && p.ReturnToStock != 0))
+                foreach (var p in this.Products.Where(p => p.TypeId == (int)ProductType.Product && p.StockControl.Value && p.ReturnToStock != 0))
                 {
                     // ReturnToStock is cleared before mapping, so the saved model carries a zero
                     // pending amount while Stock keeps its current value.
@@ -168,7 +169,7 @@ namespace DrabeNia.Modules.Products
         {
             if (_settings.Configuration.UseStockControl)
             {
-                foreach (var p in saleItems.Where(p => p.Product.TypeId == (int)ProductType.TangibleProduct))
+                foreach (var p in saleItems.Where(p => p.Product.TypeId == (int)ProductType.Product))
                 {
                     decimal currentStock;
                     if (p.Product.StockControl.Value)
@@ -176,10 +177,10 @@ namespace DrabeNia.Modules.Products
                         // A null stock counts as zero, so with negative stock off, a controlled
                         // product that has no stock sells a quantity of zero.
                         currentStock = p.Product.Stock ?? 0;
-                        if (documentType == DocumentType.DebitNote)
+                        if (documentType == DocumentType.CreditInvoice || documentType == DocumentType.ReturnInvoice)
                         {
-                            // A debit note adds its quantity back to stock instead of deducting
-                            // it, and it skips the shortage check.
+                            // A credit or return invoice adds its quantity back to stock instead
+                            // of deducting it, and it skips the shortage check.
                             p.Product.StockChanged(p.Quantity);
                         }
                         else
@@ -197,10 +198,13 @@ namespace DrabeNia.Modules.Products
                             else
                             {
                                 // Before setting the stock to zero, we need to return what we sold from parent stock only.
+                                // The pending amount is kept aside, because the line's quantity
+                                // setter moves stock by the change it sees.
+                                var returnToStock = p.Product.ReturnToStock;
                                 p.Quantity = currentStock;
                                 // The item is trimmed to the stock on hand and stock drops to
                                 // zero, so nothing goes below zero when negative inventory is off.
-                                p.Product.ReturnToStock = currentStock;
+                                p.Product.ReturnToStock = returnToStock + currentStock;
                                 p.Product.Stock = 0;
                             }
                         }
@@ -220,7 +224,7 @@ namespace DrabeNia.Modules.Products
         /// </summary>
         public void UpdateStockFromPurchaseItems(IEnumerable<PurchaseItemDisplayModel> purchaseItems)
         {
-            foreach (var p in purchaseItems.Where(p => p.Product.TypeId == (int)ProductType.TangibleProduct))
+            foreach (var p in purchaseItems.Where(p => p.Product.TypeId == (int)ProductType.Product))
             {
                 if (p.Product.StockControl.Value)
                 {

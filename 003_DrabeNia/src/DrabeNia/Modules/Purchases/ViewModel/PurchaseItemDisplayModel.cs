@@ -2,6 +2,7 @@ using System;
 
 using DrabeNia.Abstract;
 using DrabeNia.Core;
+using DrabeNia.Data;
 using DrabeNia.Modules.Products.Model;
 using DrabeNia.Services;
 using DrabeNia.Data.Model;
@@ -19,7 +20,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
         public IMessageService MessageService { get; set; }
         public ISettings Settings { get; set; }
         public ItemState State { get; set; } = ItemState.Unchanged;
-        public FeePlacementType Placement { get; set; } = FeePlacementType.StandardCharge;
+        public FeePlacementType Placement { get; set; } = FeePlacementType.OnTop;
 
         private ProductDisplayModel product;
         public ProductDisplayModel Product

@@ -261,7 +261,7 @@ namespace DrabeNia.Modules.Sales.ViewModel
                 ProductName = fee.Name,
                 UnitPrice = unitPrice,
                 Placement = (FeePlacementType)fee.PlacementId,
-                Cost = fee.PlacementId == (int)FeePlacementType.ApplyToTheSubtotalAndShow ? (decimal?)unitPrice : null
+                Cost = fee.PlacementId == (int)FeePlacementType.Include ? (decimal?)unitPrice : null
             };
 
             return result;
@@ -281,9 +281,9 @@ namespace DrabeNia.Modules.Sales.ViewModel
             SaleItemDisplayModel item = null;
             decimal unitPrice = 0m;
 
-            if (fee.TypeId == (int)FeeType.Percentage)
+            if (fee.TypeId == (int)FeeType.PercentageOfTheSubtotal)
                 unitPrice = GetPercentageAmountOfTheTotal(fee.Value, SaleItems.Sum(s => s.SubTotal));
-            else if (fee.TypeId == (int)FeeType.TaxPercentage)
+            else if (fee.TypeId == (int)FeeType.PercentageOfTheTotal)
                 unitPrice = GetPercentageAmountOfTheTotal(fee.Value, SaleItems.Sum(s => s.Total));
             else
                 unitPrice = fee.Value;
@@ -327,9 +327,9 @@ namespace DrabeNia.Modules.Sales.ViewModel
             {
                 SaleItemDisplayModel item = null;
 
-                if (fee.TypeId == (int)FeeType.Percentage)
+                if (fee.TypeId == (int)FeeType.PercentageOfTheSubtotal)
                     item = GetFeeItem(fee, GetPercentageAmountOfTheTotal(fee.Value, SaleItems.Concat(FeeItems).Sum(s => s.SubTotal)));
-                else if (fee.TypeId == (int)FeeType.TaxPercentage)
+                else if (fee.TypeId == (int)FeeType.PercentageOfTheTotal)
                     item = GetFeeItem(fee, GetPercentageAmountOfTheTotal(fee.Value, SaleItems.Concat(FeeItems).Sum(s => s.Total)));
                 else
                     item = GetFeeItem(fee, fee.Value);

@@ -1,29 +1,28 @@
 using DrabeNia.Abstract;
-using DrabeNia.Domain.Entities;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using System.Globalization;
-using DrabeNia.Common.Exceptions;
-using DrabeNia.Common;
-using DrabeNia.Configuration.Abstract;
-using DrabeNia.Configuration;
-using DrabeNia.Domain.Abstract;
+using DrabeNia.Modules.Products.Model;
+using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
-using System.Drawing;
+using DrabeNia.Services;
+using System.Windows.Media;
 
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Products.ViewModel
 {
     /// <summary>
     /// Product dialog variant used when stock control is enabled: adds stock, low-stock level,
     /// supplier contractor and cost price, and computes profit per price level from the cost price.
     /// </summary>
-    public class ProductDetailsStockControlViewModel : ProductDetailsViewModel
+    public class ProductStockControlViewModel : ProductViewModel
     {
-        private Supplier supplier;
-        private Customer contractor;
-        private List<Customer> contractors;
+        private SupplierModel supplier;
+        private CustomerModel contractor;
+        private List<CustomerModel> contractors;
         private decimal? stock;
         private string stockLowLevel;
         private String costPrice;
@@ -33,13 +32,13 @@ namespace DrabeNia.ViewModel
         private decimal? profit3;
         private decimal? profit4;
 
-        public Supplier Supplier
+        public SupplierModel Supplier
         {
             get { return supplier; }
             set { supplier = value; }
         }
 
-        public Customer Contractor
+        public CustomerModel Contractor
         {
             get { return contractor; }
             set
@@ -49,7 +48,7 @@ namespace DrabeNia.ViewModel
             }
         }
 
-        public List<Customer> Contractors
+        public List<CustomerModel> Contractors
         {
             get { return contractors; }
         }
@@ -74,7 +73,7 @@ namespace DrabeNia.ViewModel
             {
                 // Text that does not parse as a decimal in the settings culture is dropped, so the
                 // field keeps its last valid value.
-                if(value.IsDecimal(settings.GetCultureInfo))
+                if(decimal.TryParse(value, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out _))
                 {
                     stockLowLevel = value;
                     OnPropertyChanged("StockLowLevel");
@@ -91,7 +90,7 @@ namespace DrabeNia.ViewModel
             {
                 // Rejected input leaves costPrice unchanged, so the profits stay computed from the
                 // last valid cost.
-                if (value.IsDecimal(settings.GetCultureInfo))
+                if (decimal.TryParse(value, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out _))
                 {
                     costPrice = value;
                     // Recompute gross and profit before raising the change, so bindings that react
@@ -174,55 +173,57 @@ namespace DrabeNia.ViewModel
             }
         }
 
-        public ProductDetailsStockControlViewModel(
+        public ProductStockControlViewModel(
             IDialogService dialogService,
             ISettings settings,
             IConfigurationSettings configurationSettings,
-            IRepository repository
+            IRepository repository,
+            ITaxMethod taxMethod
             ) :
-            base(dialogService,settings,configurationSettings,repository)
+            base(dialogService,settings,configurationSettings,repository,taxMethod)
         {
 
             // New-product path: only suppliers are offered, and the inserted "N/A" entry at index
             // 0 becomes the default contractor.
-            contractors = repository.Customers.Collection.Where(s => s.IsSupplier).ToList();
+            contractors = repository.CustomerRepository.Collection.Where(s => s.IsSupplier).ToList();
             addNAContractor();
             contractor = contractors.First();
             stockControl = Product.StockControl; 
         }
 
-        public ProductDetailsStockControlViewModel(
-            ProductViewModel productViewModel,
+        public ProductStockControlViewModel(
+            ProductDisplayModel productViewModel,
             IDialogService dialogService,
             ISettings settings,
             IConfigurationSettings configurationSettings,
-            IRepository repository
+            IRepository repository,
+            ITaxMethod taxMethod
             ) : 
-            base(productViewModel,dialogService,settings,configurationSettings,repository)
+            base(productViewModel,dialogService,settings,configurationSettings,repository,taxMethod)
         {
             // Zero matches the ID given to the "N/A" entry, so a product with no supplier selects
             // "N/A".
             int contractorId = 0;
 
-            supplier = repository.Suppliers.Collection.Where(s => s.ProductId == productViewModel.ID).FirstOrDefault();
+            supplier = repository.SupplierRepository.Collection.Where(s => s.ProductId == productViewModel.Id).FirstOrDefault();
             
             if(supplier != null)
             {
                 contractorId = supplier.CustomerId;
-                costPrice = supplier.Cost.ToString(settings.GetCultureInfo);
+                costPrice = supplier.Cost.ToString(settings.CultureInfo);
             }
 
             // The current supplier's customer is kept in the list even if it is no longer flagged
             // as a supplier, so the selection below still finds it.
-            contractors = repository.Customers.Collection.Where(s => s.IsSupplier || s.ID == contractorId).ToList();
+            contractors = repository.CustomerRepository.Collection.Where(s => s.IsSupplier || s.Id == contractorId).ToList();
             addNAContractor();
             // First() cannot fail: either the supplier's customer was included above or
             // contractorId is 0 and matches "N/A".
-            contractor = contractors.Where(s => s.ID == contractorId).First();
+            contractor = contractors.Where(s => s.Id == contractorId).First();
             stock = productViewModel.Stock;
             // A missing low level is shown as 0, so with stock control on any stock at or below 0
             // is coloured.
-            stockLowLevel = productViewModel.StockLowLevel.GetValueOrDefault().ToString(settings.GetCultureInfo);
+            stockLowLevel = productViewModel.StockLowLevel.GetValueOrDefault().ToString(settings.CultureInfo);
             stockControl = productViewModel.StockControl;
             CheckIfLowLevel();
             // Prices were set by the base constructor before costPrice was loaded, so profits
@@ -238,10 +239,10 @@ namespace DrabeNia.ViewModel
         {
             decimal lowStockLevel = 0;
 
-            if (DrabeNia.Configuration.Configuration.Settings.UseStockControl && IsProduct)
+            if (settings.Configuration.UseStockControl && IsProduct)
             {
                 // An unparsable or empty low level leaves lowStockLevel at 0.
-                Decimal.TryParse(StockLowLevel, NumberStyles.AllowDecimalPoint, DrabeNia.Configuration.Configuration.GetCultureInfo, out lowStockLevel);
+                Decimal.TryParse(StockLowLevel, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out lowStockLevel);
 
                 // A null stock fails both comparisons and falls through to white.
                 if(stock == 0)
@@ -261,7 +262,7 @@ namespace DrabeNia.ViewModel
         private void addNAContractor()
         {
             // Placeholder entry with ID 0; it is not saved to the repository from this class.
-            contractors.Insert(0, new Customer { ID = 0, Name = "N/A" });
+            contractors.Insert(0, new CustomerModel { Id = 0, Name = "N/A" });
         }
 
         private void costPriceChanged()
@@ -287,8 +288,8 @@ namespace DrabeNia.ViewModel
             // entries yield null.
             Decimal parsedPrice, parsedCostPrice = 0;
 
-            if (Decimal.TryParse(price, NumberStyles.AllowDecimalPoint, settings.GetCultureInfo, out parsedPrice) && 
-                Decimal.TryParse(costPrice, NumberStyles.AllowDecimalPoint, settings.GetCultureInfo, out parsedCostPrice))
+            if (Decimal.TryParse(price, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out parsedPrice) && 
+                Decimal.TryParse(costPrice, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out parsedCostPrice))
             {
                 return taxMethod.GetPrice(parsedPrice,TaxRate.Rate) - parsedCostPrice;
             }else
@@ -356,10 +357,9 @@ namespace DrabeNia.ViewModel
                     // Stock fields are copied onto the product before the base save, which
                     // persists the product and closes the window.
                     product.Stock = stock;
-                    // stockLowLevel was validated by the setter in the settings culture, but is
-                    // parsed here with the configuration culture; both must agree for this parse
-                    // to succeed.
-                    product.StockLowLevel = string.IsNullOrEmpty(stockLowLevel) ? (decimal?)null : decimal.Parse(stockLowLevel, DrabeNia.Configuration.Configuration.GetCultureInfo);
+                    // stockLowLevel was validated by the setter in the settings culture and is
+                    // parsed here with the same culture.
+                    product.StockLowLevel = string.IsNullOrEmpty(stockLowLevel) ? (decimal?)null : decimal.Parse(stockLowLevel, settings.CultureInfo);
                     product.StockControl = stockControl;
                     base.SaveCommand.Execute(param);
                 }));

@@ -1,22 +1,24 @@
 using DrabeNia.Abstract;
-using DrabeNia.Common;
-using DrabeNia.Configuration.Abstract;
 using DrabeNia.Core;
-using DrabeNia.Domain.Abstract;
-using DrabeNia.Domain.Entities;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
+using DrabeNia.Modules.Products.Model;
+using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
+using DrabeNia.Services;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Products.ViewModel
 {
     /// <summary>
     /// Base product dialog: edits name, category, units, tax rate and four price levels, and shows
     /// tax-adjusted amounts for each level.
     /// </summary>
-    public class ProductDetailsViewModel : BaseDialogViewModel, IDataErrorInfo
+    public class ProductViewModel : BaseDialogViewModel, IDataErrorInfo
     {
         #region Fields
 
@@ -25,16 +27,16 @@ namespace DrabeNia.ViewModel
         protected IRepository repository;
         protected ISettings settings;
         protected IDialogService dialogService;
-        protected ProductViewModel product;
+        protected ProductDisplayModel product;
 
 
-        List<Category> categories;
-        List<Customer> customers;
+        List<CategoryModel> categories;
+        List<CustomerModel> customers;
         int? categoryId;
         string name;
         string description;
-        TaxRate taxRate;
-        List<TaxRate> taxRates;
+        TaxRateModel taxRate;
+        List<TaxRateModel> taxRates;
         string units;
         string index;
         bool isService;
@@ -52,8 +54,8 @@ namespace DrabeNia.ViewModel
 
         #region Init
 
-        public ProductDetailsViewModel(IDialogService dialogService,ISettings settings,
-            IConfigurationSettings configurationSettings,IRepository repository)
+        public ProductViewModel(IDialogService dialogService,ISettings settings,
+            IConfigurationSettings configurationSettings,IRepository repository, ITaxMethod taxMethod)
         {
             this.settings = settings;
             this.configurationSettings = configurationSettings;
@@ -61,7 +63,7 @@ namespace DrabeNia.ViewModel
             this.dialogService = dialogService;
 
             // The last saved product type decides whether a new item starts as goods or service.
-            if (Properties.Settings.Default.ProductType == true){
+            if (configurationSettings.IsProductDefault == true){
                 isProduct = true;
             }
             else{
@@ -70,25 +72,22 @@ namespace DrabeNia.ViewModel
 
             // The tax method decides whether entered prices include tax; Gross values and
             // GrossNettLabel follow the same setting.
-            if (configurationSettings.InclusiveTax == true)
-                taxMethod = new InclusiveTaxMethod();
-            else
-                taxMethod = new ExclusiveTaxMethod();
+            this.taxMethod = taxMethod;
         }
       
-        public ProductDetailsViewModel(ProductViewModel productViewModel, IDialogService dialogService, ISettings settings, 
-            IConfigurationSettings configurationSettings, IRepository repository) : this(dialogService, settings, configurationSettings, repository)
+        public ProductViewModel(ProductDisplayModel productViewModel, IDialogService dialogService, ISettings settings, 
+            IConfigurationSettings configurationSettings, IRepository repository, ITaxMethod taxMethod) : this(dialogService, settings, configurationSettings, repository, taxMethod)
         {
             product = productViewModel;
 
             name = productViewModel.Name;
             description = productViewModel.Description;
-            index = productViewModel.Index;
+            index = productViewModel.Code;
             units = productViewModel.Units;
-            categoryId = productViewModel.CategoryID;
+            categoryId = productViewModel.CategoryId;
             // An unmatched tax rate ID leaves taxRate null, and the TaxRate getter then falls back
             // to the default rate.
-            taxRate = TaxRates.Where(s => s.ID == productViewModel.TaxRateID).FirstOrDefault();
+            taxRate = TaxRates.Where(s => s.Id == productViewModel.TaxRateId).FirstOrDefault();
 
             if (productViewModel.Product.Type == ProductType.Service)
                 IsService = true;
@@ -98,16 +97,16 @@ namespace DrabeNia.ViewModel
             // Prices are set through the properties so gross and profit are computed at once; the
             // stock-control subclass recomputes profits after it loads the cost price.
             if (productViewModel.Price1.HasValue)
-                Price1 = productViewModel.Price1.Value.ToString(settings.GetCultureInfo);
+                Price1 = productViewModel.Price1.Value.ToString(settings.CultureInfo);
 
             if (productViewModel.Price2.HasValue)
-                Price2 = productViewModel.Price2.Value.ToString(settings.GetCultureInfo);
+                Price2 = productViewModel.Price2.Value.ToString(settings.CultureInfo);
 
             if (productViewModel.Price3.HasValue)
-                Price3 = productViewModel.Price3.Value.ToString(settings.GetCultureInfo);
+                Price3 = productViewModel.Price3.Value.ToString(settings.CultureInfo);
 
             if (productViewModel.Price4.HasValue)
-                Price4 = productViewModel.Price4.Value.ToString(settings.GetCultureInfo);
+                Price4 = productViewModel.Price4.Value.ToString(settings.CultureInfo);
         }
       
         #endregion
@@ -125,38 +124,40 @@ namespace DrabeNia.ViewModel
 
             }
         }
-        public ProductViewModel Product
+        public ProductDisplayModel Product
         {
             get
             {
-                // Created lazily for a new product with StockControl on; the stock-control
-                // subclass reads it in its constructor.
+                // Created lazily for a new product with StockControl on, sold and bought; the
+                // stock-control subclass reads it in its constructor.
                 if (product == null)
-                    product = new ProductViewModel(new Product()
+                    product = new ProductDisplayModel(new ProductModel()
                     {
-                        StockControl = true
-                    }, repository);
+                        StockControl = true,
+                        SalesItem = true,
+                        PurchaseItem = true
+                    });
 
                 return product;
             }
         }
-        public List<Category> Categories
+        public List<CategoryModel> Categories
         {
             get
             {
                 // Reloaded on each get; saveProduct reads this field, so it depends on the binding
                 // having read Categories first.
-                categories = repository.Categories.Collection.Where(s => s.Type == CategoryType.Product).ToList();
+                categories = repository.CategoryRepository.Collection.Where(s => s.TypeId == (int)CategoryType.Product).ToList();
                
                 return categories;
             }
         }
-        public List<Customer> Customers
+        public List<CustomerModel> Customers
         {
             get
             {
                 if (customers == null)
-                    customers = repository.Customers.Collection.Where(s => s.IsSupplier).ToList();
+                    customers = repository.CustomerRepository.Collection.Where(s => s.IsSupplier).ToList();
 
                 return customers;
             }
@@ -197,15 +198,15 @@ namespace DrabeNia.ViewModel
                 OnPropertyChanged("Description");
             }
         }
-        public TaxRate TaxRate
+        public TaxRateModel TaxRate
         {
             get
             {
-                // Falls back to the rate flagged as default; still null if none is flagged, and
-                // saving is then blocked.
+                // Falls back to the first default tax rate of the configuration; still null if it
+                // is not found, and saving is then blocked.
                 if (taxRate == null)
                 {
-                    taxRate = TaxRates.Where(s => s.IsDefault == true).FirstOrDefault();
+                    taxRate = TaxRates.Where(s => s.Id == configurationSettings.TaxRate1ID).FirstOrDefault();
                 }
                 return taxRate;
             }
@@ -228,13 +229,13 @@ namespace DrabeNia.ViewModel
                 Gross4 = PriceChanged(price4);
             }
         }
-        public List<TaxRate> TaxRates
+        public List<TaxRateModel> TaxRates
         {
             get
             {
                 if (taxRates == null)
                 {
-                    taxRates = repository.TaxRates.Collection.ToList();
+                    taxRates = repository.TaxRateRepository.Collection.ToList();
                 }
 
                 return taxRates;
@@ -311,7 +312,7 @@ namespace DrabeNia.ViewModel
 
                 // An empty string is allowed and means no price, which is saved as null; any other
                 // non-decimal text is ignored.
-                if (value.IsDecimal(out parsedPrice) == false && value != "")
+                if (decimal.TryParse(value, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out parsedPrice) == false && value != "")
                 {
                     return;
                 }
@@ -333,7 +334,7 @@ namespace DrabeNia.ViewModel
             {
                 decimal parsedPrice = 0.1m;
 
-                if (value.IsDecimal(out parsedPrice) == false && value != "")
+                if (decimal.TryParse(value, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out parsedPrice) == false && value != "")
                 {
                     return;
                 }
@@ -356,7 +357,7 @@ namespace DrabeNia.ViewModel
             {
                 decimal parsedPrice = 0.1m;
 
-                if (value.IsDecimal(out parsedPrice) == false && value != "")
+                if (decimal.TryParse(value, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out parsedPrice) == false && value != "")
                 {
                     return;
                 }
@@ -378,7 +379,7 @@ namespace DrabeNia.ViewModel
             {
                 decimal parsedPrice = 0.1m;
 
-                if (value.IsDecimal(out parsedPrice) == false && value != "")
+                if (decimal.TryParse(value, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out parsedPrice) == false && value != "")
                 {
                     return;
                 }
@@ -516,7 +517,7 @@ namespace DrabeNia.ViewModel
                         }
 
                         // Remembered so the next new product opens with the same type.
-                        Properties.Settings.Default.ProductType = IsProduct;
+                        configurationSettings.IsProductDefault = IsProduct;
 
                         saveProduct();
                         CurrentWindowService.CloseWindow();
@@ -563,27 +564,28 @@ namespace DrabeNia.ViewModel
         {
             Product.Name = name;
             product.Description = this.description;
-            product.Index = index;
+            product.Code = index;
             product.Units = units;
 
-            product.CategoryID = categoryId;
+            product.CategoryId = categoryId;
             // Uses the list cached by the Categories getter; a category that is no longer loaded
             // saves a null name.
-            Category category = categories.SingleOrDefault(s => s.ID == categoryId);
+            CategoryModel category = categories.SingleOrDefault(s => s.Id == categoryId);
             product.CategoryName = categoryId != null && category != null ? category.Name : null;
 
-            product.Index = this.index;
+            product.Code = this.index;
             product.Units = this.units;
-            product.TaxRateID = taxRate.ID;
+            product.TaxRateId = taxRate.Id;
+            product.TaxRate = taxRate;
 
-            product.TypeID = isProduct ? (int)ProductType.Goods : (int)ProductType.Service;
+            product.TypeId = isProduct ? (int)ProductType.Product : (int)ProductType.Service;
             
             // The setters accepted these strings in the current culture, so Parse uses
-            // settings.GetCultureInfo to match.
-            product.Price1 = string.IsNullOrEmpty(price1) ? (decimal?)null : decimal.Parse(price1, settings.GetCultureInfo);
-            product.Price2 = string.IsNullOrEmpty(price2) ? (decimal?)null : decimal.Parse(price2, settings.GetCultureInfo);
-            product.Price3 = string.IsNullOrEmpty(price3) ? (decimal?)null : decimal.Parse(price3, settings.GetCultureInfo);
-            product.Price4 = string.IsNullOrEmpty(price4) ? (decimal?)null : decimal.Parse(price4, settings.GetCultureInfo);
+            // settings.CultureInfo to match.
+            product.Price1 = string.IsNullOrEmpty(price1) ? (decimal?)null : decimal.Parse(price1, settings.CultureInfo);
+            product.Price2 = string.IsNullOrEmpty(price2) ? (decimal?)null : decimal.Parse(price2, settings.CultureInfo);
+            product.Price3 = string.IsNullOrEmpty(price3) ? (decimal?)null : decimal.Parse(price3, settings.CultureInfo);
+            product.Price4 = string.IsNullOrEmpty(price4) ? (decimal?)null : decimal.Parse(price4, settings.CultureInfo);
 
             
         }
@@ -596,7 +598,7 @@ namespace DrabeNia.ViewModel
         {
             decimal parsedPrice;
 
-            if (decimal.TryParse(price, System.Globalization.NumberStyles.AllowDecimalPoint, settings.GetCultureInfo, out parsedPrice))
+            if (decimal.TryParse(price, System.Globalization.NumberStyles.AllowDecimalPoint, settings.CultureInfo, out parsedPrice))
             {
                 if (TaxRate == null)
                 {

@@ -1,4 +1,4 @@
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Products.ViewModel
 {
     using DrabeNia.Core;
     using DrabeNia.Properties;

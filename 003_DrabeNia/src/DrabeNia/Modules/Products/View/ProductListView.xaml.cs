@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace DrabeNia.View
+namespace DrabeNia.Modules.Products.View
 {
     /// <summary>
     /// Interaction logic for ProductListView.xaml

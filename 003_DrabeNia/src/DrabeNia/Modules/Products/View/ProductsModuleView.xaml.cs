@@ -1,11 +1,11 @@
-using DrabeNia.Config;
+using DrabeNia.Modules.Settings;
 using System.Windows.Controls;
 
-namespace DrabeNia.View.Pages
+namespace DrabeNia.Modules.Products.View
 {
-	public partial class ProductsPage : UserControl
+	public partial class ProductsModuleView : UserControl
 	{
-		public ProductsPage()
+		public ProductsModuleView()
 		{
 			InitializeComponent();
 		}

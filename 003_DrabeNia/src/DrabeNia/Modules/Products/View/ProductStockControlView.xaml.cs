@@ -1,16 +1,16 @@
 using System.Windows.Controls;
 
-namespace DrabeNia.View
+namespace DrabeNia.Modules.Products.View
 {
     /// <summary>
-    /// Interaction logic for ProductDetailsStockControlView.xaml
+    /// Interaction logic for ProductStockControlView.xaml
     /// </summary>
-    public partial class ProductDetailsStockControlView : UserControl
+    public partial class ProductStockControlView : UserControl
     {
         /// <summary>
         /// Builds the visual tree declared in the XAML; no other setup happens here.
         /// </summary>
-        public ProductDetailsStockControlView()
+        public ProductStockControlView()
         {
             InitializeComponent();
         }

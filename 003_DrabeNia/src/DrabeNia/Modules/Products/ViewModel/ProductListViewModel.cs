@@ -1,20 +1,21 @@
+using AutoMapper;
 using DrabeNia.Abstract;
-using DrabeNia.Abstract.Collections;
-using DrabeNia.Domain.Abstract;
-using DrabeNia.ViewModel.Pages;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
+using DrabeNia.Modules.Purchases.ViewModel;
+using DrabeNia.Services;
 using System.Windows.Input;
-using DrabeNia.Configuration;
-using DrabeNia.Domain.Entities;
 
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Products.ViewModel
 {
     /// <summary>
     /// Product picker opened from a document; after selection it exposes the chosen quantity and
-    /// price for the caller to read.
+    /// price for the caller to read. A sale gives its SaleModel, a purchase its PurchaseModel.
     /// </summary>
-    public class ProductListViewModel : ProductsPageViewModel
+    public partial class ProductListViewModel : ProductsModuleViewModel
     {
-        DocumentViewModel documentViewModel;
+        SaleModel documentViewModel;
+        PurchaseModel purchase;
 
         decimal quantity;
         public decimal Quantity
@@ -32,7 +33,7 @@ namespace DrabeNia.ViewModel
             {
                 // For credit notes a positive price is negated, and the field is overwritten, so
                 // every later read returns the negative value.
-                if (documentViewModel.TypeID == (int)DocumentType.CREDIT_NOTE && price > 0M)
+                if (documentViewModel != null && documentViewModel.TypeId == (int)DocumentType.CreditInvoice && price > 0M)
                 {
                     price = price * -1;
                 }
@@ -42,18 +43,19 @@ namespace DrabeNia.ViewModel
         }
 
 
-        public ProductListViewModel(DocumentViewModel documentViewModel,
+        public ProductListViewModel(PurchaseModel purchaseViewModel,
                                     IViewModelLocator locator,
                                     IDialogService dialogService,
                                     IMessageService messageServcie,
                                     IRepository repository,
-                                    IProductsCollection productsCollection,
+                                    IProductCollection productsCollection,
                                     ISettings setting,
                                     ISession session,
-                                    IColumnsSettings columnsSettings
-            ) : base(locator,dialogService,messageServcie,repository,productsCollection, setting, session, columnsSettings)
+                                    IColumnsSettings columnsSettings,
+                                    IMapper mapper
+            ) : base(locator,dialogService,messageServcie,repository,productsCollection, setting, session, columnsSettings, mapper)
         {
-           this.documentViewModel = documentViewModel;
+           this.purchase = purchaseViewModel;
         }
         
         public override ICommand MouseDoubleClickCommand
@@ -76,6 +78,12 @@ namespace DrabeNia.ViewModel
         }
 
         ICommand selectCommand;
+
+        /// <summary>
+        /// The sales branch of SelectCommand; it is built with the sales module.
+        /// </summary>
+        partial void SelectSaleItem(object param);
+
         public ICommand SelectCommand
         {
             get
@@ -84,31 +92,21 @@ namespace DrabeNia.ViewModel
                 {
                     selectCommand = new RelayCommand(param =>
                     {
-                        // The stock check applies only to goods, with global stock control on, on
-                        // documents of type 1.
-                        if (DrabeNia.Configuration.Configuration.Settings.UseStockControl && SelectedProduct.TypeID == (int)ProductType.Goods && documentViewModel.TypeID == 1)
+                        // A purchase asks for the quantity and the cost price it is bought at.
+                        if (purchase != null)
                         {
-                            // A product with StockControl null would throw on .Value here; null
-                            // stock counts as out of stock.
-                            if (SelectedProduct.StockControl.Value == true && (SelectedProduct.Stock <= 0 || SelectedProduct.Stock == null))
+                            PurchaseQuantityViewModel purchaseQuantity = new PurchaseQuantityViewModel(SelectedProduct);
+
+                            if (dialogService.ShowDialog(purchaseQuantity, param, System.Windows.ResizeMode.NoResize) == true)
                             {
-                                messageService.ShowStopMessage(Properties.MessageResources.There_is_no_more_items_in_stock);
-                                return;
+                                this.quantity = purchaseQuantity.Quantity;
+                                this.price = purchaseQuantity.CostPrice.GetValueOrDefault();
+                                CurrentWindowService.CloseWindow();
                             }
+                            return;
                         }
 
-                        QuantityViewModel vm = new QuantityViewModel(messageService, SelectedProduct.Product, documentViewModel);
-
-                        bool? result = dialogService.ShowDialog(vm, param, System.Windows.ResizeMode.NoResize);
-
-                        // A dialog result of false or null leaves quantity and price unchanged and
-                        // keeps the picker open.
-                        if (result.Value)
-                        {
-                            this.quantity = vm.Quantity;
-                            this.price = vm.SelectedPrice.Value;
-                            CurrentWindowService.CloseWindow();
-                        }
+                        SelectSaleItem(param);
                     }, select =>
                     {
                         return SelectedProduct != null;

@@ -1,67 +1,50 @@
 using System;
-using System.Linq;
 
 using DrabeNia.Abstract;
-using DrabeNia.Common;
 using DrabeNia.Core;
-using DrabeNia.Domain.Abstract;
-using DrabeNia.Domain.Entities;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
 using DrabeNia.Properties;
 
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Products.Model
 {
     /// <summary>
-    /// <c>ProductViewModel</c> class represents product details.
+    /// <c>ProductDisplayModel</c> class represents product details. The tax method, settings,
+    /// category name, tax rates, cost and last use are set by the product collection or the mapper.
     /// </summary>
-    public class ProductViewModel : BaseDialogViewModel
+    public class ProductDisplayModel : BaseViewModel
     {
-        private IRepository repository;
-        private ITaxMethod taxMethod;
-        private Product product;
+        private ProductModel product;
         private string categoryName;
+        private TaxRateModel taxRate;
+        private decimal? costPrice;
 
-        public ProductViewModel(Product product, IRepository repository)
+        public ProductDisplayModel()
+            : this(new ProductModel())
         {
-            this.repository = repository;
-            this.product = product;
-
-            // The tax method is chosen once from the global setting, so changing InclusiveTax
-            // later does not affect an existing view-model until it is rebuilt.
-            if (Configuration.Configuration.Settings.InclusiveTax)
-            {
-                taxMethod = new InclusiveTaxMethod();
-            }
-            else
-            {
-                taxMethod = new ExclusiveTaxMethod();
-            }
-            // SingleOrDefault throws if two categories share the product's CategoryID; a null
-            // CategoryID or no match leaves categoryName null.
-            Category category = repository.Categories.Collection
-                .SingleOrDefault(s => s.ID == product.CategoryID);
-            if (category != null)
-            {
-                categoryName = category.Name;
-            }
         }
 
-        #region Dialog implementation
+        public ProductDisplayModel(ProductModel product)
+        {
+            this.product = product;
+        }
 
         /// <summary>
-        /// The title is fixed to the product resource; the empty setter only satisfies the base
-        /// contract and ignores assignments.
+        /// The tax method that turns Price1 into the price the profit figures use.
         /// </summary>
-        public override string DialogTitle
-        {
-            get { return Resources.Product; }
-            set { }
-        }
-        #endregion
+        public ITaxMethod TaxMethod { get; set; }
+
+        public ISettings Settings { get; set; }
+
+        /// <summary>
+        /// Stock taken or added by open documents and not yet saved; UpdateStock puts it back.
+        /// </summary>
+        public decimal ReturnToStock { get; set; }
 
         /// <summary>
         /// Gets the product.
         /// </summary>
-        public Product Product
+        public ProductModel Product
         {
             get { return product; }
         }
@@ -72,15 +55,15 @@ namespace DrabeNia.ViewModel
         /// <value>
         /// The product identifier.
         /// </value>
-        public int ID
+        public int Id
         {
             get
             {
-                return product.ID;
+                return product.Id;
             }
             set
             {
-                product.ID = value;
+                product.Id = value;
             }
         }
 
@@ -109,19 +92,31 @@ namespace DrabeNia.ViewModel
         /// <value>
         /// The product tax rate.
         /// </value>
-        public int TaxRateID
+        public int TaxRateId
         {
             get
             {
-                return product.TaxRateID;
+                return product.TaxRateId;
             }
             set
             {
-                product.TaxRateID = value;
-                // Raises "TaxRate" rather than "TaxRateID" because bindings show the resolved rate
-                // looked up from the repository by this identifier.
+                product.TaxRateId = value;
+                // Raises "TaxRate" rather than "TaxRateId" because bindings show the resolved rate
+                // set for this identifier.
                 OnPropertyChanged("TaxRate");
             }
+        }
+
+        public int TaxRate2Id
+        {
+            get { return product.TaxRate2Id; }
+            set { product.TaxRate2Id = value; }
+        }
+
+        public int TaxRate3Id
+        {
+            get { return product.TaxRate3Id; }
+            set { product.TaxRate3Id = value; }
         }
 
         /// <summary>
@@ -130,35 +125,35 @@ namespace DrabeNia.ViewModel
         /// <value>
         /// The product category identifier.
         /// </value>
-        public int? CategoryID
+        public int? CategoryId
         {
             get
             {
-                return product.CategoryID;
+                return product.CategoryId;
             }
             set
             {
-                product.CategoryID = value;
-                OnPropertyChanged("CategoryID");
+                product.CategoryId = value;
+                OnPropertyChanged("CategoryId");
             }
         }
 
         /// <summary>
-        /// Gets or sets the product index.
+        /// Gets or sets the product code.
         /// </summary>
         /// <value>
-        /// The index.
+        /// The code.
         /// </value>
-        public string Index
+        public string Code
         {
             get
             {
-                return product.Index;
+                return product.Code;
             }
             set
             {
-                product.Index = value;
-                OnPropertyChanged("Index");
+                product.Code = value;
+                OnPropertyChanged("Code");
             }
         }
 
@@ -168,16 +163,16 @@ namespace DrabeNia.ViewModel
         /// <value>
         /// <c>1</c> product is product, <c>2</c> product is service, <c>3</c> product is discount, <c>4</c> product is shipment.
         /// </value>
-        public int TypeID
+        public int TypeId
         {
             get
             {
-                return product.TypeID;
+                return product.TypeId;
             }
             set
             {
-                product.TypeID = value;
-                OnPropertyChanged("TypeID");
+                product.TypeId = value;
+                OnPropertyChanged("TypeId");
                 // TypeName is derived from TypeID, so both notifications are needed to keep a
                 // bound type label in step.
                 OnPropertyChanged("TypeName");
@@ -237,7 +232,7 @@ namespace DrabeNia.ViewModel
             set
             {
                 product.Price1 = value;
-                // Only Price1 raises a change notification; Price2 to Price4 update the entity
+                // Only Price1 raises a change notification; Price2 to Price4 update the model
                 // silently, so bindings to them will not refresh on assignment.
                 OnPropertyChanged("Price1");
             }
@@ -330,19 +325,19 @@ namespace DrabeNia.ViewModel
             {
                 // Only type identifiers 1 to 4 are mapped; any other value makes this getter
                 // throw, which a binding will surface when it reads the property.
-                if (TypeID == 1)
+                if (TypeId == 1)
                 {
                     return Resources.Product;
                 }
-                if (TypeID == 2)
+                if (TypeId == 2)
                 {
                     return Resources.Service;
                 }
-                if (TypeID == 3)
+                if (TypeId == 3)
                 {
                     return Resources.Discount;
                 }
-                if (TypeID == 4)
+                if (TypeId == 4)
                 {
                     return Resources.Shipment;
                 }
@@ -427,13 +422,50 @@ namespace DrabeNia.ViewModel
         /// <value>
         /// The product tax rate.
         /// </value>
-        public TaxRate TaxRate
+        public TaxRateModel TaxRate
         {
             get
             {
-                return repository.TaxRates.Collection.SingleOrDefault(s =>
-                    s.ID == TaxRateID);
+                return taxRate;
             }
+            set
+            {
+                taxRate = value;
+            }
+        }
+
+        public TaxRateModel TaxRate2 { get; set; }
+
+        public TaxRateModel TaxRate3 { get; set; }
+
+        public bool SalesItem
+        {
+            get { return product.SalesItem; }
+            set { product.SalesItem = value; }
+        }
+
+        public bool PurchaseItem
+        {
+            get { return product.PurchaseItem; }
+            set { product.PurchaseItem = value; }
+        }
+
+        public bool? Inactive
+        {
+            get { return product.Inactive; }
+            set { product.Inactive = value; }
+        }
+
+        public DateTime? ExpiryDate
+        {
+            get { return product.ExpiryDate; }
+            set { product.ExpiryDate = value; }
+        }
+
+        public string BatchNo
+        {
+            get { return product.BatchNo; }
+            set { product.BatchNo = value; }
         }
 
         /// <summary>
@@ -448,7 +480,7 @@ namespace DrabeNia.ViewModel
             {
                 // Both checks read StockControl.Value, so a null StockControl throws unless the
                 // global UseStockControl setting is on.
-                if (!Configuration.Configuration.Settings.UseStockControl &&
+                if (!Settings.Configuration.UseStockControl &&
                     !StockControl.Value)
                 {
                     return false;
@@ -473,7 +505,7 @@ namespace DrabeNia.ViewModel
         {
             get
             {
-                if (!Configuration.Configuration.Settings.UseStockControl &&
+                if (!Settings.Configuration.UseStockControl &&
                     !StockControl.Value)
                 {
                     return false;
@@ -489,33 +521,12 @@ namespace DrabeNia.ViewModel
         }
 
         /// <summary>
-        /// Gets the last used.
+        /// Gets or sets the last used.
         /// </summary>
         /// <value>
-        /// The last used.
+        /// The date of the latest sale of this product, or null.
         /// </value>
-        public string LastUsed
-        {
-            get
-            {
-                string lastUsed = string.Empty;
-
-                // Get the last document item for this product.
-                DocumentItem documentItem = repository.DocumentItems.Collection
-                    .Where(s => s.ProductID == ID)
-                    .LastOrDefault();
-                // The last item matching in the collection's order is taken, not the one with the
-                // latest issue date; Single throws if its document is missing.
-                if (documentItem != null)
-                {
-                    lastUsed = repository.Documents.Collection
-                        .Single(s => s.ID == documentItem.DocumentID)
-                        .IssueDate.ToString("yyyy-MM-dd");
-                }
-
-                return lastUsed;
-            }
-        }
+        public DateTime? LastUsed { get; set; }
 
         /// <summary>
         /// Gets or sets the cost price.
@@ -529,19 +540,12 @@ namespace DrabeNia.ViewModel
             // the others are ignored.
             get
             {
-                Supplier s = repository.Suppliers.Collection
-                        .Where(w => w.ProductId == ID)
-                        .FirstOrDefault();
-                if (s != null)
-                {
-                    return s.Cost;
-                }
-                return null;
+                return costPrice;
             }
-            // The setter stores nothing; it only raises notifications so views re-read the
-            // supplier-based cost and the values derived from it.
+            // The setter also notifies the values derived from the cost.
             set
             {
+                costPrice = value;
                 OnPropertyChanged("CostPrice");
                 OnPropertyChanged("Profit");
                 OnPropertyChanged("TotalCost");
@@ -569,7 +573,7 @@ namespace DrabeNia.ViewModel
                 {
                     // Price1 is passed through the tax method before subtracting cost, e.g. a
                     // price of 100 giving 123 after tax with cost 80 yields 43.
-                    return (decimal?)taxMethod.GetPrice(Price1, TaxRate.Rate)
+                    return (decimal?)TaxMethod.GetPrice(Price1, TaxRate.Rate)
                         - CostPrice;
                 }
                 return null;
@@ -609,7 +613,7 @@ namespace DrabeNia.ViewModel
                 if (product.Type == ProductType.Product &&
                     Price1 != null && Stock != null)
                 {
-                    return (decimal?)taxMethod.GetPrice(Price1, TaxRate.Rate) * Stock;
+                    return (decimal?)TaxMethod.GetPrice(Price1, TaxRate.Rate) * Stock;
                 }
                 return null;
             }
@@ -637,34 +641,13 @@ namespace DrabeNia.ViewModel
         }
 
         /// <summary>
-        /// Gets the name of the supplier.
+        /// Changes the stock by the given amount and keeps the opposite amount pending, so
+        /// UpdateStock can undo it; selling 3 gives StockChanged(-3).
         /// </summary>
-        /// <value>
-        /// The name of the supplier.
-        /// </value>
-        public string SupplierName
+        public void StockChanged(decimal value)
         {
-            get
-            {
-                Supplier supplier = repository.Suppliers.Collection
-                    .Where(w => w.ProductId == ID)
-                    .FirstOrDefault();
-                // Returns null when no supplier record exists, but an empty string when the
-                // supplier's customer cannot be found, so callers can tell the two apart.
-                if (supplier != null)
-                {
-                    Customer data = repository.Customers.Collection
-                        .Where(w => w.ID == supplier.CustomerId)
-                        .FirstOrDefault();
-                    if (data != null)
-                    {
-                        return data.Name;
-                    }
-                    // provider of product does not exist we return an empty string.
-                    return string.Empty;
-                }
-                return null;
-            }
+            Stock = Stock.GetValueOrDefault() + value;
+            ReturnToStock -= value;
         }
 
         /// <summary>

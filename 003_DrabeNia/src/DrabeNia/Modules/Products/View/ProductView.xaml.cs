@@ -1,13 +1,13 @@
-namespace DrabeNia.View
+namespace DrabeNia.Modules.Products.View
 {
     using System.Windows.Controls;
 
     /// <summary>
-    /// Interaction logic for ProductDetailsView.xaml
+    /// Interaction logic for ProductView.xaml
     /// </summary>
-    public partial class ProductDetailsView : UserControl
+    public partial class ProductView : UserControl
     {
-        public ProductDetailsView()
+        public ProductView()
         {
             // Builds the visual tree declared in the XAML; no other setup happens here.
             InitializeComponent();

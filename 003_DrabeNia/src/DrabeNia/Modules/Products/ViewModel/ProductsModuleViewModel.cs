@@ -1,13 +1,12 @@
+using AutoMapper;
 using DrabeNia.Abstract;
-using DrabeNia.Config;
-using DrabeNia.Config.Helpers;
-using DrabeNia.Config.Interface;
-using DrabeNia.Configuration;
 using DrabeNia.Core;
-using DrabeNia.Domain.Abstract;
-using DrabeNia.Domain.Entities;
-using DrabeNia.Messages;
+using DrabeNia.Data;
+using DrabeNia.Data.Model;
+using DrabeNia.Modules.Products.Model;
+using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
+using DrabeNia.Services;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -17,9 +16,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 
-namespace DrabeNia.ViewModel.Pages
+namespace DrabeNia.Modules.Products.ViewModel
 {
-    public class ProductsPageViewModel : BaseDialogViewModel
+    public class ProductsModuleViewModel : BaseDialogViewModel
     {
         /// <summary>
         /// -1 means no type filter; 0 and above index Types.
@@ -30,13 +29,14 @@ namespace DrabeNia.ViewModel.Pages
         protected IRepository repository;
         protected IMessageService messageService;
         protected IViewModelLocator locator;
-        protected IProductsCollection productsCollection;
+        protected IProductCollection productsCollection;
         protected ISettings settings;
         protected ISession session;
         protected IColumnsSettings columnsSettings;
-        private ProductViewModel selectedProduct;
-        private ObservableCollection<ProductViewModel> products;
-        private List<Category> categories;
+        protected IMapper mapper;
+        private ProductDisplayModel selectedProduct;
+        private ObservableCollection<ProductDisplayModel> products;
+        private List<CategoryModel> categories;
         private int? categoryID;
         private bool showStockLowLevel;
         private bool stockControlColumnVisible;
@@ -50,15 +50,16 @@ namespace DrabeNia.ViewModel.Pages
         private ICommand deleteCommand;
         private ICommand removeFilterCommand;
 
-        public ProductsPageViewModel(
+        public ProductsModuleViewModel(
             IViewModelLocator locator,
             IDialogService dialogService,
             IMessageService messageService,
             IRepository repository, 
-            IProductsCollection productsCollection,
+            IProductCollection productsCollection,
             ISettings settings,
             ISession session,
-            IColumnsSettings columnsSettings)
+            IColumnsSettings columnsSettings,
+            IMapper mapper)
         {
             // Set before loading so the page title is there from the start.
             this.Name = Resources.Products;
@@ -70,6 +71,7 @@ namespace DrabeNia.ViewModel.Pages
             this.settings = settings;
             this.session = session;
             this.columnsSettings = columnsSettings;
+            this.mapper = mapper;
 
             // The list is filled at construction from productsCollection, with the default filters
             // all off.
@@ -77,13 +79,13 @@ namespace DrabeNia.ViewModel.Pages
         }   
 
         #region Properties
-        public ProductViewModel SelectedProduct
+        public ProductDisplayModel SelectedProduct
         {
             get { return selectedProduct; }
             set { selectedProduct = value; }
         }
 
-        public ObservableCollection<ProductViewModel> Products
+        public ObservableCollection<ProductDisplayModel> Products
         {
             get { return products; }
             set
@@ -93,12 +95,12 @@ namespace DrabeNia.ViewModel.Pages
             }
         }
 
-        public List<Category> Categories
+        public List<CategoryModel> Categories
         {
             get
             {
                 // Reads the categories from the repository again on every get.
-                categories = repository.Categories.Collection.ToList();
+                categories = repository.CategoryRepository.Collection.ToList();
                 return categories;
             }
         }
@@ -230,44 +232,47 @@ namespace DrabeNia.ViewModel.Pages
                             return;
                         }
 
-                        ProductDetailsViewModel viewModel = locator.Get<ProductDetailsViewModel>();
+                        ProductViewModel viewModel = locator.Get<ProductViewModel>();
 
                         if (this.dialogService.ShowDialog(viewModel, Application.Current.MainWindow).Value)
                         {
                             // The product is stored first so that its ID can be used by the
                             // supplier row below.
-                            this.repository.Products.Add(viewModel.Product.Product);
+                            this.repository.ProductRepository.Add(viewModel.Product.Product);
+                            this.repository.ProductRepository.SaveChanges();
 
                             //If it's a sub-class, we need to add the supplier data if needed.
-                            if (viewModel is ProductDetailsStockControlViewModel)
+                            if (viewModel is ProductStockControlViewModel)
                             {
-                                ProductDetailsStockControlViewModel tmp = (ProductDetailsStockControlViewModel)viewModel;
+                                ProductStockControlViewModel tmp = (ProductStockControlViewModel)viewModel;
 
                                 decimal cost = 0;
                                 // Only a decimal point is allowed, in the app's culture; thousands
                                 // separators or a sign make the parse fail and cost stays 0.
-                                decimal.TryParse(tmp.CostPrice, NumberStyles.AllowDecimalPoint, Configuration.Configuration.GetCultureInfo, out cost);
+                                decimal.TryParse(tmp.CostPrice, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out cost);
 
                                 // A supplier row is written only for a non-zero cost, so a blank
                                 // or unparsable cost records no supplier.
                                 if (!string.IsNullOrEmpty(tmp.CostPrice) && cost != 0.0M)                                
                                 {
-                                    this.repository.Suppliers.Add(new Supplier
+                                    this.repository.SupplierRepository.Add(new SupplierModel
                                     {
-                                        CustomerId = tmp.Contractor.ID,
+                                        CustomerId = tmp.Contractor.Id,
                                         Cost = cost,
-                                        ProductId = viewModel.Product.ID
-                                    }, false);
+                                        ProductId = viewModel.Product.Id
+                                    });
                                 }
 
-                                this.repository.Suppliers.SaveChanges();
+                                this.repository.SupplierRepository.SaveChanges();
                             }
 
                             // The new item is shown at the top and also added to the shared
-                            // collection, so later filter reloads still include it.
-                            Products.Insert(0, viewModel.Product);
-                            productsCollection.Products.Add(viewModel.Product);
-                            SelectedProduct = viewModel.Product;
+                            // collection, so later filter reloads still include it. The mapper
+                            // gives it its tax rates, cost, tax method and settings.
+                            var product = mapper.Map<ProductDisplayModel>(viewModel.Product.Product);
+                            Products.Insert(0, product);
+                            productsCollection.Products.Add(product);
+                            SelectedProduct = product;
                             this.CalculateSummary();
                         }
                     });
@@ -337,32 +342,33 @@ namespace DrabeNia.ViewModel.Pages
                             // The selected item is passed to the dialog as "productViewModel", so
                             // the dialog edits that same object and the list shows the changes
                             // without a reload.
-                            ProductDetailsViewModel viewModel = locator.Get<ProductDetailsViewModel>("productViewModel", selectedProduct);
+                            ProductViewModel viewModel = locator.Get<ProductViewModel>("productViewModel", selectedProduct);
 
                             if (this.dialogService.ShowDialog(viewModel, Application.Current.MainWindow).Value)
                             {
-                                this.repository.Products.Update(selectedProduct.Product);
+                                this.repository.ProductRepository.Update(selectedProduct.Product);
+                                this.repository.ProductRepository.SaveChanges();
 
                                 //If it's a sub-class, we need to add the supplier data if needed.
-                                if (viewModel is ProductDetailsStockControlViewModel)
+                                if (viewModel is ProductStockControlViewModel)
                                 {
-                                    ProductDetailsStockControlViewModel tmp = (viewModel as ProductDetailsStockControlViewModel);
+                                    ProductStockControlViewModel tmp = (viewModel as ProductStockControlViewModel);
 
                                     decimal cost = 0;
-                                    decimal.TryParse(tmp.CostPrice, NumberStyles.AllowDecimalPoint, Configuration.Configuration.GetCultureInfo, out cost);
+                                    decimal.TryParse(tmp.CostPrice, NumberStyles.AllowDecimalPoint, settings.CultureInfo, out cost);
 
                                     // An existing supplier row is overwritten even when cost
                                     // parses as 0; the zero check applies only when a new row is
                                     // added.
                                     if (tmp.Supplier != null)
                                     {
-                                        this.repository.Suppliers.Update(new Supplier
+                                        this.repository.SupplierRepository.Update(new SupplierModel
                                         {
-                                            ID = tmp.Supplier.ID,
-                                            CustomerId = tmp.Contractor.ID,
+                                            Id = tmp.Supplier.Id,
+                                            CustomerId = tmp.Contractor.Id,
                                             Cost = cost,
-                                            ProductId = selectedProduct.ID
-                                        }, false);
+                                            ProductId = selectedProduct.Id
+                                        });
 
                                         // Only the existing supplier path copies the cost back
                                         // onto the list item; a newly added supplier leaves
@@ -371,15 +377,15 @@ namespace DrabeNia.ViewModel.Pages
                                     }
                                     else if (!string.IsNullOrEmpty(tmp.CostPrice) && cost != 0.0M)                                     
                                     {
-                                        this.repository.Suppliers.Add(new Supplier
+                                        this.repository.SupplierRepository.Add(new SupplierModel
                                         {
-                                            CustomerId = tmp.Contractor.ID,
-                                            ProductId = selectedProduct.ID,
+                                            CustomerId = tmp.Contractor.Id,
+                                            ProductId = selectedProduct.Id,
                                             Cost = cost
                                         });
                                     }
 
-                                    this.repository.Suppliers.SaveChanges();
+                                    this.repository.SupplierRepository.SaveChanges();
                                 }
 
                                 this.CalculateSummary();
@@ -435,7 +441,8 @@ namespace DrabeNia.ViewModel.Pages
 
                         // Products used on any document line cannot be deleted, because those
                         // lines point to them by ID.
-                        if (this.repository.DocumentItems.Collection.Where(c => c.ProductID == this.selectedProduct.ID).Any())
+                        if (this.repository.SaleDetailRepository.Collection.Where(c => c.ProductId == this.selectedProduct.Id).Any()
+                            || this.repository.PurchaseDetailRepository.Collection.Where(c => c.ProductId == this.selectedProduct.Id).Any())
                         {
                             this.messageService.ShowInformationMessage(MessageResources.This_Product_is_in_use_by_one_or_more_Invoices_and_so_cannot_be_deleted);
                             return;
@@ -445,7 +452,8 @@ namespace DrabeNia.ViewModel.Pages
                         {
                             // Removed from the store, the shared collection and the visible list
                             // so that a later reload does not bring the item back.
-                            this.repository.Products.Remove(selectedProduct.Product);
+                            this.repository.ProductRepository.Delete(selectedProduct.Product);
+                            this.repository.ProductRepository.SaveChanges();
                             productsCollection.Products.Remove(selectedProduct);
                             Products.Remove(selectedProduct);
 
@@ -511,7 +519,7 @@ namespace DrabeNia.ViewModel.Pages
                 return this.productsCollection.Products.Where(s =>
                 {
                     //Load only products and service.
-                    return (s.TypeID == 1 || s.TypeID == 2) && this.Filter(s);
+                    return (s.TypeId == 1 || s.TypeId == 2) && this.Filter(s);
                 }).ToObservableCollection();
             });
 
@@ -542,7 +550,7 @@ namespace DrabeNia.ViewModel.Pages
         /// An item passes only when it matches every active filter. Empty name text, Type -1, a
         /// CategoryID of -1 or null, and ShowStockLowLevel off each leave their check passing.
         /// </summary>
-        private bool Filter(ProductViewModel item)
+        private bool Filter(ProductDisplayModel item)
         {
             bool success = true;
             bool successProductTypeID = true;
@@ -555,20 +563,20 @@ namespace DrabeNia.ViewModel.Pages
                 success = (item.Name.IndexOf(ProductNameFilter, StringComparison.InvariantCultureIgnoreCase) >= 0);
 
                 //If name no success, try index.
-                if (!success && item.Index != null)
+                if (!success && item.Code != null)
                 {
-                    success = (item.Index.IndexOf(ProductNameFilter, StringComparison.InvariantCultureIgnoreCase) >= 0);
+                    success = (item.Code.IndexOf(ProductNameFilter, StringComparison.InvariantCultureIgnoreCase) >= 0);
                 }
             }
             // Type holds the position in Types, zero-based, while TypeID counts from 1; position 1
             // therefore looks for "2". The test is a substring check on the number's text, so
             // TypeID 12 would also match position 1.
             if (Type > -1)
-                successProductTypeID = (item.TypeID.ToString().IndexOf((Type+1).ToString(), StringComparison.InvariantCultureIgnoreCase) >= 0);
+                successProductTypeID = (item.TypeId.ToString().IndexOf((Type+1).ToString(), StringComparison.InvariantCultureIgnoreCase) >= 0);
             // A null CategoryID compares as not greater than -1, so null and -1 both mean no
             // category filter.
             if (this.CategoryID > -1)
-                successCategoryID = this.categoryID == item.CategoryID;
+                successCategoryID = this.categoryID == item.CategoryId;
             if (ShowStockLowLevel)
             {
                 // Only goods are counted as low stock; services never pass. A missing Stock value
