@@ -25,5 +25,17 @@ namespace DrabeNia.Data.Model
         public string CustomField3 { get; set; }
         public DateTime? CustomDate { get; set; }
         public string AdditionalNotes { get; set; }
+
+        /// <summary>
+        /// Two purchases are equal when every stored field is, so an edited purchase can be told
+        /// from its unchanged copy.
+        /// </summary>
+        public override bool Equals(object obj) => obj is PurchaseModel p &&
+            Id == p.Id && TypeId == p.TypeId && UserId == p.UserId && SupplierId == p.SupplierId && PaymentMethodId == p.PaymentMethodId &&
+            Number == p.Number && Total == p.Total && TotalDue == p.TotalDue && PurchaseDate == p.PurchaseDate && DueDate == p.DueDate &&
+            Paid == p.Paid && ReferenceNumber == p.ReferenceNumber && Message == p.Message && CustomField1 == p.CustomField1 &&
+            CustomField2 == p.CustomField2 && CustomField3 == p.CustomField3 && CustomDate == p.CustomDate && AdditionalNotes == p.AdditionalNotes;
+
+        public override int GetHashCode() => Id.GetHashCode();
     }
 }

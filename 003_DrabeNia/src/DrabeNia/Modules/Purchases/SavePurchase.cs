@@ -51,12 +51,13 @@ namespace DrabeNia.Modules.Purchases
 					supplierModel.CustomerId = purchaseViewModel.Customer.Id;
 				}
 
-				// FIFO leaves the cost unchanged here; only AVERAGE and LIFO recompute it.
-				if (!isCurrentSale && _settings.Configuration.CostingMethod != (int)CostingMethodType.FIFO)
+				// Manual leaves the cost unchanged here; only moving average and last purchase
+				// recompute it.
+				if (!isCurrentSale && _settings.Configuration.CostingMethod != (int)CostingMethods.Manual)
 				{
 					decimal cost = 0;
 
-					if (_settings.Configuration.CostingMethod == (int)CostingMethodType.AVERAGE)
+					if (_settings.Configuration.CostingMethod == (int)CostingMethods.MovingAverage)
 					{
 						// Stock already includes this purchase, so old stock is Stock minus
 						// Quantity. Example: cost 10, stock 15, buying 5 for 60 gives 60 + 10*10 =
@@ -73,7 +74,7 @@ namespace DrabeNia.Modules.Purchases
 							cost = Math.Round(net, _settings.DecimalPlaces);
 						}
 					}
-					else if (_settings.Configuration.CostingMethod == (int)CostingMethodType.LIFO)
+					else if (_settings.Configuration.CostingMethod == (int)CostingMethods.LastPurchase)
 					{
 						cost = item.UnitPrice;
 					}
@@ -147,7 +148,7 @@ namespace DrabeNia.Modules.Purchases
 
 			// Checks the stored delivery address, not the edited one, to choose between update and
 			// insert.
-			var result = _repository.AddressRepository.Collection.Where(s => s.DocumentId == purchaseModel.Id && s.TypeId == (int)AddressType.Delivery).Any();
+			var result = _repository.AddressRepository.Collection.Where(s => s.DocumentId == purchaseModel.Id && s.TypeId == (int)AddressType.PurchaseDelivery).Any();
 
 			if (result)
 			{

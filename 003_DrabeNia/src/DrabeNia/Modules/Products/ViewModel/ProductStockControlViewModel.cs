@@ -113,11 +113,12 @@ namespace DrabeNia.Modules.Products.ViewModel
         }
 
         /// <summary>
-        /// White is the default; only CheckIfLowLevel changes it.
+        /// White is the default; only CheckIfLowLevel changes it. It is the name of the colour,
+        /// which the view turns into a brush.
         /// </summary>
-        Brush stockColor = Brushes.White;
+        string stockColor = nameof(Brushes.White);
 
-        public Brush StockColor
+        public string StockColor
         {
             get { return stockColor; }
             set
@@ -247,14 +248,14 @@ namespace DrabeNia.Modules.Products.ViewModel
                 // A null stock fails both comparisons and falls through to white.
                 if(stock == 0)
                 {
-                    StockColor = Brushes.Red;
+                    StockColor = nameof(Brushes.Red);
                 }
                 else if(stock <= lowStockLevel)
                 {
-                    StockColor = Brushes.LightCoral;
+                    StockColor = nameof(Brushes.LightCoral);
                 }else
                 {
-                    StockColor = Brushes.White;
+                    StockColor = nameof(Brushes.White);
                 }
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using DrabeNia.Core;
+using DrabeNia.Data;
 using DrabeNia.Properties;
 
 namespace DrabeNia.Modules.Purchases.Model

@@ -111,6 +111,8 @@ namespace DrabeNia.Modules.Purchases.View
 		private void _this_Loaded(object sender, RoutedEventArgs e)
 		{
 			_customersDropdown.comboBox.Focus();
+			// The editor stores its size when its dialog window closes.
+			Window.GetWindow(this).Closed += (s, a) => ((PurchaseViewModel)DataContext).WindowClosedCommand.Execute(s);
 		}
 
         #region Drag and Drop of Rows

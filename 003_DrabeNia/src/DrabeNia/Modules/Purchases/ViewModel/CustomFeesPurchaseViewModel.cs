@@ -75,13 +75,13 @@ namespace DrabeNia.Modules.Purchases.ViewModel
 
             // Type 2 takes a percentage of the items' subtotal and type 3 of their total; any
             // other type uses fee.Value as a fixed amount.
-            if (fee.TypeId == 2)
+            if (fee.TypeId == (int)FeeType.PercentageOfTheSubtotal)
             {
                 // Only lines already in PurchaseItems count, including fee lines added earlier by
                 // hand, so adding the same percentage fee twice gives different amounts.
                 unitPrice = GetPercentageAmountOfTheTotal(fee.Value, PurchaseItems.Sum(s => s.SubTotal));
             }
-            else if (fee.TypeId == 3)
+            else if (fee.TypeId == (int)FeeType.PercentageOfTheTotal)
             {
                 unitPrice = GetPercentageAmountOfTheTotal(fee.Value, PurchaseItems.Sum(s => s.Total));
             }
@@ -104,14 +104,14 @@ namespace DrabeNia.Modules.Purchases.ViewModel
             {
                 PurchaseItemDisplayModel sale = null;
 
-                if (fee.TypeId == 2)
+                if (fee.TypeId == (int)FeeType.PercentageOfTheSubtotal)
                 {
                     // The base includes fees added earlier in this loop, so the result depends on
                     // order: with 100 of items, a fixed fee of 10 and a 5% fee, the percentage is
                     // taken on 110, giving 5.5.
                     sale = GetFeeItem(fee, GetPercentageAmountOfTheTotal(fee.Value, PurchaseItems.Concat(FeeItems).Sum(s => s.SubTotal)));
                 }
-                else if (fee.TypeId == 3)
+                else if (fee.TypeId == (int)FeeType.PercentageOfTheTotal)
                 {
                     sale = GetFeeItem(fee, GetPercentageAmountOfTheTotal(fee.Value, PurchaseItems.Concat(FeeItems).Sum(s => s.Total)));
                 }

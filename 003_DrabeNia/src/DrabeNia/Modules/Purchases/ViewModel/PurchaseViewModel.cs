@@ -68,7 +68,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
         private decimal subTotal;
         private decimal taxTotal;
 
-        private Brush paidColor;
+        private string paidColor;
 
         private bool exclamationImageVisibility;
 
@@ -515,7 +515,10 @@ namespace DrabeNia.Modules.Purchases.ViewModel
             }
         }
 
-        public Brush PaidColor
+        /// <summary>
+        /// The name of the balance colour, which the view turns into a brush.
+        /// </summary>
+        public string PaidColor
         {
             get
             {
@@ -773,7 +776,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
 
                             if (customer == null)
                             {
-                                customer = _mapper.Map<CustomerDisplayModel>(customersList.SelectedCustomer);
+                                customer = customersList.SelectedCustomer;
                                 customers.Add(customer);
                             }
 
@@ -803,7 +806,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                                 DocumentId = Purchase.Id,
                                 Name = Customer.Name,
                                 Data = Address.Data,
-                                TypeId = (int)AddressType.Delivery
+                                TypeId = (int)AddressType.PurchaseDelivery
                             };
                         }
                     }, null);
@@ -884,13 +887,13 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                     {
                         if (Customer == null)
                         {
-                            AddError(nameof(Customer), "Select Customer.");
+                            AddError(nameof(Customer), "Select Supplier.");
                             return;
                         }
 
-                        // A number counts as a duplicate only for the same supplier and only when
-                        // it is non-empty. The user may still choose to save.
-                        var exists = _repository.PurchaseRepository.Collection.Where(x => x.SupplierId == supplier.Id && !string.IsNullOrEmpty(x.Number) && x.Number.Equals(purchase.Number)).Any();
+                        // A number counts as a duplicate only for another purchase of the same
+                        // supplier and only when it is non-empty. The user may still choose to save.
+                        var exists = _repository.PurchaseRepository.Collection.Where(x => x.Id != purchase.Id && x.SupplierId == supplier.Id && !string.IsNullOrEmpty(x.Number) && x.Number.Equals(purchase.Number)).Any();
 
                         if (exists)
                         {
@@ -1021,7 +1024,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
 
             delivery = _repository.AddressRepository.
                         Collection.
-                        Where(s => s.TypeId == (int)AddressType.Delivery && s.DocumentId == purchase.Id).
+                        Where(s => s.TypeId == (int)AddressType.PurchaseDelivery && s.DocumentId == purchase.Id).
                         FirstOrDefault();
 
             PurchaseItems = new ObservableCollection<PurchaseItemDisplayModel>();
@@ -1238,19 +1241,19 @@ namespace DrabeNia.Modules.Purchases.ViewModel
             if (Balance <= 0)
             {
                 isPaid = true;
-                PaidColor = Brushes.PaleGreen;
+                PaidColor = nameof(Brushes.PaleGreen);
             }
             else
             {
                 if (PaymentDueDate >= DateTime.Today)
                 {
                     isPaid = false;
-                    PaidColor = Brushes.LightCoral;
+                    PaidColor = nameof(Brushes.LightCoral);
                 }
                 else
                 {
                     isPaid = false;
-                    PaidColor = Brushes.Red;
+                    PaidColor = nameof(Brushes.Red);
                 }
             }
         }
@@ -1346,7 +1349,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                     DocumentId = Purchase.Id,
                     Name = supplier.DeliveryName,
                     Data = supplier.DeliveryAddress,
-                    TypeId = (int)AddressType.Delivery
+                    TypeId = (int)AddressType.PurchaseDelivery
                 };
             }
         }
