@@ -104,6 +104,36 @@ namespace DrabeNia.Tests
         }
 
         [Fact]
+        public void StockControlDialogSavesStockLowLevelAndCost()
+        {
+            var (repository, settings) = Company();
+            var model = Stocked(repository, "Bolt", 4);
+            model.StockLowLevel = 5;
+            repository.ProductRepository.Update(model);
+            repository.ProductRepository.SaveChanges();
+            repository.CustomerRepository.Add(new CustomerModel { Name = "Parts Co", IsSupplier = true });
+            repository.CustomerRepository.SaveChanges();
+            var bolt = Collection(repository, settings).Products.Single(p => p.Name == "Bolt");
+
+            var dialog = new ProductStockControlViewModel(bolt, null, settings, settings.Configuration, repository, new ExclusiveTaxMethod(settings)) { CurrentWindowService = new FakeWindow() };
+            Assert.Equal(("N/A", "LightCoral"), (dialog.Contractor.Name, dialog.StockColor));
+            Assert.NotNull(dialog.Categories);
+            // What the add and subtract inventory dialogs leave behind: 4 + 10 - 3.
+            dialog.Stock = 11;
+            dialog.StockLowLevel = "2";
+            dialog.CostPrice = "2.50";
+            dialog.Contractor = dialog.Contractors.Single(c => c.Name == "Parts Co");
+            dialog.Price1 = "20";
+            Assert.Equal(("White", (decimal?)17.5m), (dialog.StockColor, dialog.Profit1));
+            dialog.SaveCommand.Execute(null);
+            repository.ProductRepository.Update(bolt.Product);
+            repository.ProductRepository.SaveChanges();
+
+            var stored = NewRepositories().ProductRepository.Collection.Single(p => p.Name == "Bolt");
+            Assert.Equal(((decimal?)11m, (decimal?)2m), (stored.Stock, stored.StockLowLevel));
+        }
+
+        [Fact]
         public void ListFiltersByTypeCategoryTextAndLowStock()
         {
             var (repository, settings) = Company();
