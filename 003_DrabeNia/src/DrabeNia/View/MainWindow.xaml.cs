@@ -21,6 +21,8 @@ namespace DrabeNia.View
         {
             if (e.NewValue is MainViewModel vm)
             {
+                InputBindings.Add(new KeyBinding(vm.NewPurchaseCommand, vm.Keys.CreateNewPurchaseInvoiceKey.ConvertToInputKey(),
+                    vm.Keys.CreateNewPurchaseInvoiceModifier.ConvertToInputKeyModifier()));
                 InputBindings.Add(new KeyBinding(vm.NewExpenseCommand, vm.Keys.CreateNewExpenseKey.ConvertToInputKey(),
                     vm.Keys.CreateNewExpenseModifier.ConvertToInputKeyModifier()));
             }

@@ -10,6 +10,8 @@ using DrabeNia.Modules.Backup.ViewModel;
 using DrabeNia.Modules.Categories.ViewModel;
 using DrabeNia.Modules.Customers.ViewModel;
 using DrabeNia.Modules.Expenses.ViewModel;
+using DrabeNia.Modules.Products.ViewModel;
+using DrabeNia.Modules.Purchases.ViewModel;
 using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
 using DrabeNia.Services;
@@ -29,10 +31,11 @@ namespace DrabeNia.ViewModel
         private readonly IGlobalSettings globalSettings;
         private readonly IAppSettings appSettings;
         private readonly IRegisterService registerService;
+        private readonly ISettings settings;
         private object selectedModule;
 
         public MainViewModel(IViewModelLocator locator, IDialogService dialogService, IMessageService messageService, ISession session,
-            IGlobalSettings globalSettings, IAppSettings appSettings, IRegisterService registerService, IKeysSettings keys)
+            IGlobalSettings globalSettings, IAppSettings appSettings, IRegisterService registerService, IKeysSettings keys, ISettings settings)
         {
             this.locator = locator;
             this.dialogService = dialogService;
@@ -41,10 +44,13 @@ namespace DrabeNia.ViewModel
             this.globalSettings = globalSettings;
             this.appSettings = appSettings;
             this.registerService = registerService;
+            this.settings = settings;
             Keys = keys;
 
             var user = session.CurrentUser;
+            if (user.HasAccessToPurchases) Modules.Add(Purchases = locator.Get<PurchasesModuleViewModel>());
             if (user.HasAccessToExpenses) Modules.Add(Expenses = locator.Get<ExpenseModuleViewModel>());
+            if (user.HasAccessToProducts) Modules.Add(locator.Get<ProductsModuleViewModel>());
             if (user.HasAccessToCustomers) Modules.Add(locator.Get<CustomerModuleViewModel>());
             if (user.HasAccessToCateogories) Modules.Add(locator.Get<CategoryModuleViewModel>());
             SelectedModule = Modules.Count > 0 ? Modules[0] : null;
@@ -60,13 +66,25 @@ namespace DrabeNia.ViewModel
             set { selectedModule = value; OnPropertyChanged(); }
         }
 
+        public PurchasesModuleViewModel Purchases { get; }
+
         public ExpenseModuleViewModel Expenses { get; }
 
         public bool IsLoginOn => globalSettings.UseLogin;
 
-        private ICommand newExpenseCommand, companiesCommand, backupCommand, usersCommand, changePasswordCommand,
+        private ICommand newPurchaseCommand, newExpenseCommand, companiesCommand, configurationCommand, importProductsCommand,
+            exportProductsCommand, productsTemplateCommand, backupCommand, usersCommand, changePasswordCommand,
             importCustomersCommand, importSuppliersCommand, exportCustomersCommand, customersTemplateCommand, exportCommand,
             registerCommand, aboutCommand, exitCommand;
+
+        /// <summary>
+        /// Opens the Purchases tab and a new purchase invoice.
+        /// </summary>
+        public ICommand NewPurchaseCommand => newPurchaseCommand ?? (newPurchaseCommand = new RelayCommand(param =>
+        {
+            SelectedModule = Purchases;
+            Purchases.NewPurchaseCommand.Execute(param);
+        }, param => Purchases != null));
 
         /// <summary>
         /// Opens the Expenses tab and its new expense dialog.
@@ -88,6 +106,18 @@ namespace DrabeNia.ViewModel
                 appSettings.StartCompanyID = companies.SelectedBusiness.Id;
                 appSettings.ApplicationRestart = true;
                 session.ExitProgram();
+            }
+        }));
+
+        /// <summary>
+        /// The settings are for administrators: with the login on, others log in as one first.
+        /// </summary>
+        public ICommand ConfigurationCommand => configurationCommand ?? (configurationCommand = new RelayCommand(param =>
+        {
+            if (LogInAsAdministrator(param))
+            {
+                dialogService.ShowDialog(locator.Get<ConfigurationViewModel>(), param, Settings.Default.ConfigurationWindow_Height,
+                    Settings.Default.ConfigurationWindow_Width, ResizeMode.CanResizeWithGrip);
             }
         }));
 
@@ -128,6 +158,23 @@ namespace DrabeNia.ViewModel
 
         public ICommand CustomersTemplateCommand => customersTemplateCommand ?? (customersTemplateCommand = new RelayCommand(param =>
             locator.Get<IExportImportCustomers>().SaveTemplate()));
+
+        /// <summary>
+        /// Imported products keep their stock when the stock control is on.
+        /// </summary>
+        public ICommand ImportProductsCommand => importProductsCommand ?? (importProductsCommand = new RelayCommand(param =>
+        {
+            var import = locator.Get<IExportImportProducts>();
+            import.SetStockControl = settings.Configuration.UseStockControl;
+            var list = LoadCsv(import, MessageResources.Import_products_by_CSV_file);
+            if (list != null) import.Import(list);
+        }));
+
+        public ICommand ExportProductsCommand => exportProductsCommand ?? (exportProductsCommand = new RelayCommand(param =>
+            locator.Get<IExportImportProducts>().Export()));
+
+        public ICommand ProductsTemplateCommand => productsTemplateCommand ?? (productsTemplateCommand = new RelayCommand(param =>
+            locator.Get<IExportImportProducts>().SaveTemplate()));
 
         public ICommand ExportCommand => exportCommand ?? (exportCommand = new RelayCommand(param =>
             locator.Get<IExport>().ExportInvoiceAddress(param)));
