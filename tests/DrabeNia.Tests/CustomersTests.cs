@@ -97,12 +97,16 @@ namespace DrabeNia.Tests
             var vm = Wait(Module(repository), m => m.Customers.Count == 4);
             vm.ContractorNameFilter = "STORES";
             Wait(vm, m => m.Customers.Count == 1 && m.Customers[0].Name == "Beta Stores");
+            // Each change reloads the list; every step waits for its own result.
             vm.ContractorNameFilter = "";
+            Wait(vm, m => m.Customers.Count == 4);
             vm.ShowCustomers = false;
+            Wait(vm, m => m.Customers.Count == 2);
             vm.ShowOthers = false;
             Wait(vm, m => m.Customers.Count == 1 && m.Customers[0].Name == "Parts Co");
-            vm.ShowSuppliers = false;
             vm.ShowCustomers = true;
+            Wait(vm, m => m.Customers.Count == 3);
+            vm.ShowSuppliers = false;
             Wait(vm, m => m.Customers.Select(c => c.Name).SequenceEqual(new[] { "Acme Ltd", "Beta Stores" }));
         }
 

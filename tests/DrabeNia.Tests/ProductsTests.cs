@@ -148,15 +148,19 @@ namespace DrabeNia.Tests
             Func<string[]> names = () => vm.Products?.Select(p => p.Name).OrderBy(n => n).ToArray();
             Assert.True(SpinWait.SpinUntil(() => names()?.Length == 3, 5000));
 
+            // Each change reloads the list; every step waits for its own result.
             vm.Type = 1;
             Assert.True(SpinWait.SpinUntil(() => names().SequenceEqual(new[] { "Fitting" }), 5000));
             vm.Type = -1;
+            Assert.True(SpinWait.SpinUntil(() => names().Length == 3, 5000));
             vm.CategoryID = 7;
             Assert.True(SpinWait.SpinUntil(() => names().SequenceEqual(new[] { "Bolt" }), 5000));
             vm.CategoryID = -1;
+            Assert.True(SpinWait.SpinUntil(() => names().Length == 3, 5000));
             vm.ShowStockLowLevel = true;
             Assert.True(SpinWait.SpinUntil(() => names().SequenceEqual(new[] { "Bolt" }), 5000));
             vm.ShowStockLowLevel = false;
+            Assert.True(SpinWait.SpinUntil(() => names().Length == 3, 5000));
             vm.ProductNameFilter = "b-9";
             Assert.True(SpinWait.SpinUntil(() => names().SequenceEqual(new[] { "Bolt" }), 5000));
         }

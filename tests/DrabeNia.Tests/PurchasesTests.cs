@@ -199,8 +199,8 @@ namespace DrabeNia.Tests
             company.NewPurchase("OTHER-7");
 
             var module = new PurchasesModuleViewModel(null, null, null, company.Repository, company.Mapper, company.Settings, null, company.Products, null);
-            Assert.True(SpinWait.SpinUntil(() => module.Purchases?.Count == 2, 5000));
-            Assert.Equal(216m, module.TotalAmount);
+            // The totals follow the list, once it is loaded.
+            Assert.True(SpinWait.SpinUntil(() => module.Purchases?.Count == 2 && module.TotalAmount == 216m, 5000));
             module.SearchText = "other";
             Assert.True(SpinWait.SpinUntil(() => module.Purchases.Count == 1, 5000));
             module.DateFrom = DateTime.Today.AddDays(1);
