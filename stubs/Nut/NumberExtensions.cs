@@ -39,6 +39,7 @@ namespace Nut
             { "pln", new[] { new Unit("zloty", "zlotys"), new Unit("grosz", "groszy") } },
             { "inr", new[] { new Unit("rupee", "rupees"), new Unit("paisa", "paise") } },
             { "ars", new[] { new Unit("peso", "pesos"), new Unit("centavo", "centavos") } },
+            { "gbp", new[] { new Unit("pound", "pounds"), new Unit("penny", "pence") } },
             { "eur:es", new[] { new Unit("euro", "euros"), new Unit("céntimo", "céntimos") } },
             { "eur:fr", new[] { new Unit("euro", "euros"), new Unit("centime", "centimes") } },
             { "ars:es", new[] { new Unit("peso", "pesos"), new Unit("centavo", "centavos") } },

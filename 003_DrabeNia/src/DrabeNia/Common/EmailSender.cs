@@ -41,18 +41,25 @@ namespace DrabeNia.Common
 
             m.Attachments.Add(attachment);
             m.Save(tempPath, true);
+            // Disposing releases the attachment file, so the next draft can overwrite it.
+            m.Dispose();
 
-            // The default shell execute opens the saved file with whatever program the system
+            // The shell execute opens the saved file with whatever program the system
             // associates with its extension.
-            Process.Start(tempPath);
+            Process.Start(new ProcessStartInfo(tempPath) { UseShellExecute = true });
         }
 
         private FlowDocument LoadFlowDocument()
         {
             FlowDocument document = new FlowDocument();
 
-            // The signature argument is a path to an RTF file, not signature text. FileMode.Open
-            // throws if the file is missing.
+            // The signature argument is a path to an RTF file, not signature text. A signature
+            // that was never saved gives an empty document.
+            if (!File.Exists(signature))
+            {
+                return document;
+            }
+
             using (FileStream fs = new FileStream(signature, FileMode.Open))
             {
                 TextRange range = new TextRange(document.ContentStart, document.ContentEnd);

@@ -1,3 +1,4 @@
+using DrabeNia.Data;
 using DrabeNia.Data.Model;
 using DrabeNia.Modules.Settings;
 
@@ -26,7 +27,7 @@ namespace DrabeNia.Print
         public decimal Total { get; set; }
         public ProductType Type { get; set; }
         public int FeeID { get; set; }
-        public FeeCalculationMethod FeeType { get; set; }
+        public FeeType FeeType { get; set; }
         public FeePlacementType Placement { get; set; }
         public ICustomizeDocument CustomizeDocument { get; set; }
     }

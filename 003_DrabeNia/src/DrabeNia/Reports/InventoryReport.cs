@@ -27,7 +27,7 @@ namespace DrabeNia.Reports
             addReportDate = true;
         }
 
-        public override string ReportTitle => documentText.GetString(key: "InventoryReport");
+        public override string ReportTitle => documentText.GetString(resourceName: "InventoryReport");
 
         private void ReportQuerry()
         {
@@ -70,7 +70,7 @@ namespace DrabeNia.Reports
             StepsQuantity = 2;
             StepValue = 100f / StepsQuantity;
 
-            List<DrabeNia.Reports.DetailItem> detailItems = GetOrderedDetailItems(details: dis);
+            List<DrabeNia.Reports.DetailItem> detailItems = GetOrderedDetailItems(items: dis);
             PerformStep();
 
             ReportItems = new List<ReportItem>
@@ -118,7 +118,7 @@ namespace DrabeNia.Reports
             report.AddColumn(c.CustomerName, new ReportCell());
             report.AddColumn(c.Stock, new ReportCell());
             report.AddColumn(c.Cost, new ReportCell());
-            report.AddColumn(c.Price, new ReportCell { Value = $"{documentText.GetString(key: "Total")}:", TextAlignment = System.Windows.TextAlignment.Right });
+            report.AddColumn(c.Price, new ReportCell { Value = $"{documentText.GetString(resourceName: "Total")}:", TextAlignment = System.Windows.TextAlignment.Right });
             report.AddColumn(c.Price2, new ReportCell());
             report.AddColumn(c.Price3, new ReportCell());
             report.AddColumn(c.Price4, new ReportCell());

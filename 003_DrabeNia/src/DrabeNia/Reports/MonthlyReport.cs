@@ -26,7 +26,7 @@ namespace DrabeNia.Reports
             CreateReport += CreateFlowReport;
         }
 
-        public override string ReportTitle => documentText.GetString(key: "MonthlyReport");
+        public override string ReportTitle => documentText.GetString(resourceName: "MonthlyReport");
 
         private void ReportQuerry()
         {
@@ -66,7 +66,7 @@ namespace DrabeNia.Reports
                 .Where(c =>
                         c.IssueDate.Year == year &&
                         (filter.GroupBy == GroupByReport.Quarter && c.IssueDate.GetQuarter() == quarter ||
-                        filter.GroupBy == GroupByReport.Year ||
+                        filter.GroupBy == GroupByReport.NoGropuing ||
                         filter.GroupBy == GroupByReport.Month))
                 .GroupBy(c => new
                 {
@@ -87,7 +87,7 @@ namespace DrabeNia.Reports
                     Balance = g.Sum(s => s.Total) - g.Sum(s => s.Payments)
                 });
 
-            return GetOrderedDetailItems(details: d);
+            return GetOrderedDetailItems(items: d);
         }
 
         private FlowDocument CreateFlowReport(FlowDocument fd)
@@ -100,7 +100,7 @@ namespace DrabeNia.Reports
 
             foreach (Table item in report.TableItems)
             {
-                Paragraph para = new Paragraph(new Run(text: $"{documentText.GetString(key: "Year")} {ReportItems[i++].RowName}")
+                Paragraph para = new Paragraph(new Run(text: $"{documentText.GetString(resourceName: "Year")} {ReportItems[i++].RowName}")
                 {
                     FontFamily = new FontFamily(familyName: "Tahoma"),
                     FontWeight = System.Windows.FontWeights.SemiBold,
@@ -113,23 +113,23 @@ namespace DrabeNia.Reports
 
             int offset = 0;
 
-            report.Columns[0].SetSummaryCell(text: $"{documentText.GetString(key: "GrandTotal")}:", alignment: System.Windows.TextAlignment.Right);
-            report.Columns[1].SetSummaryCell(text: ReportItems.Sum(s => s.Invoices).ToString());
-            report.Columns[2].SetSummaryCell(text: ReportItems.Sum(s => s.SubTotal).ToString(format: Format, provider: settings.CultureInfo));
-            report.Columns[3].SetSummaryCell(text: ReportItems.Sum(s => s.Tax).ToString(format: Format, provider: settings.CultureInfo));
+            report.Columns[0].SetSummaryCell(value: $"{documentText.GetString(resourceName: "GrandTotal")}:", textAllignment: System.Windows.TextAlignment.Right);
+            report.Columns[1].SetSummaryCell(value: ReportItems.Sum(s => s.Invoices).ToString());
+            report.Columns[2].SetSummaryCell(value: ReportItems.Sum(s => s.SubTotal).ToString(format: Format, provider: settings.CultureInfo));
+            report.Columns[3].SetSummaryCell(value: ReportItems.Sum(s => s.Tax).ToString(format: Format, provider: settings.CultureInfo));
             if (settings.Configuration.UseTaxRate2)
             {
-                report.Columns[4].SetSummaryCell(text: ReportItems.Sum(s => s.Tax2).ToString(format: Format, provider: settings.CultureInfo));
+                report.Columns[4].SetSummaryCell(value: ReportItems.Sum(s => s.Tax2).ToString(format: Format, provider: settings.CultureInfo));
                 offset++;
             }
             if (settings.Configuration.UseTaxRate3)
             {
-                report.Columns[4 + offset].SetSummaryCell(text: ReportItems.Sum(s => s.Tax3).ToString(format: Format, provider: settings.CultureInfo));
+                report.Columns[4 + offset].SetSummaryCell(value: ReportItems.Sum(s => s.Tax3).ToString(format: Format, provider: settings.CultureInfo));
                 offset++;
             }
-            report.Columns[4 + offset].SetSummaryCell(text: ReportItems.Sum(s => s.Total).ToString(format: Format, provider: settings.CultureInfo));
-            report.Columns[5 + offset].SetSummaryCell(text: ReportItems.Sum(s => s.Payments).ToString(format: Format, provider: settings.CultureInfo));
-            report.Columns[6 + offset].SetSummaryCell(text: ReportItems.Sum(s => s.Balance).ToString(format: Format, provider: settings.CultureInfo));
+            report.Columns[4 + offset].SetSummaryCell(value: ReportItems.Sum(s => s.Total).ToString(format: Format, provider: settings.CultureInfo));
+            report.Columns[5 + offset].SetSummaryCell(value: ReportItems.Sum(s => s.Payments).ToString(format: Format, provider: settings.CultureInfo));
+            report.Columns[6 + offset].SetSummaryCell(value: ReportItems.Sum(s => s.Balance).ToString(format: Format, provider: settings.CultureInfo));
 
             PerformStep();
 
@@ -145,7 +145,7 @@ namespace DrabeNia.Reports
 
             ReportColumns c = new ReportColumns(documentText: documentText, repository: _repository, settings: settings);
 
-            report.AddColumn(c.Month, new ReportCell { Value = $"{documentText.GetString(key: "Total")}:", TextAlignment = System.Windows.TextAlignment.Right });
+            report.AddColumn(c.Month, new ReportCell { Value = $"{documentText.GetString(resourceName: "Total")}:", TextAlignment = System.Windows.TextAlignment.Right });
             report.AddColumn(c.Invoices);
             report.AddColumn(c.SubTotal);
             report.AddColumn(c.TaxRate);

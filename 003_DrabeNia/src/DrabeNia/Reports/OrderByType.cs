@@ -1,4 +1,3 @@
-using DrabeNia.Data.Sql;
 
 namespace DrabeNia.Reports
 {

@@ -1,9 +1,7 @@
 using DrabeNia.Abstract;
 using DrabeNia.Data;
-using DrabeNia.Helpers;
 using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.Print;
-using DrabeNia.Reports.Abstract;
 using DrabeNia.Reports.Columns;
 using System;
 using System.Collections.Generic;
@@ -87,7 +85,7 @@ namespace DrabeNia.Reports
                 reportItem.Amount = g.Sum(s => s.Amount);
                 // Details are built only when grouping is on. Each call also advances progress by
                 // one step.
-                reportItem.Details = filter.GroupBy != GroupByReport.None ? GetDetailItems(g.Key.Year) : new List<DetailItem>();
+                reportItem.Details = filter.GroupBy != GroupByReport.NoGropuing ? GetDetailItems(g.Key.Year) : new List<DetailItem>();
                 reportItem.Profit = g.Sum(s => s.SubTotal) - g.Sum(s => s.Amount);
                 // Worked example: sales 1000 and expenses 800 give a profit of 200, shown as
                 // "20.00%" of sales. Sales 500 and expenses 800 give -300, shown as "-37.50%" of

@@ -144,7 +144,7 @@ namespace DrabeNia.Reports
 
             // Column indexes here must match the order columns are added in LoadReport: date,
             // invoices, subtotal, tax, optional Tax2 and Tax3, then total, payments, balance.
-            report.Columns[0].SetSummaryCell($"{documentText.GetString(nameof(documentText.GrandTotal))}:", TextAlignment.Right);
+            report.Columns[0].SetSummaryCell($"{documentText.GetString("GrandTotal")}:", TextAlignment.Right);
             report.Columns[1].SetSummaryCell(ReportItems.Sum(s => s.Invoices).ToString());
             report.Columns[2].SetSummaryCell(ReportItems.Sum(s => s.SubTotal).ToString(Format, settings.CultureInfo));
             report.Columns[3].SetSummaryCell(ReportItems.Sum(s => s.Tax).ToString(Format, settings.CultureInfo));

@@ -13,7 +13,7 @@ using System.Windows.Media;
 namespace DrabeNia.Reports
 {
     /// <summary>
-    /// Report of payments made on expense purchase invoices. LoadReport must run before the
+    /// Report of payments made on purchase invoices. LoadReport must run before the
     /// document is built, since it sets the filter and creates the column layout that
     /// CreateFlowReport fills.
     /// </summary>
@@ -42,10 +42,10 @@ namespace DrabeNia.Reports
                          join d in _repository.PurchaseRepository.Collection on p.PurchaseId equals d.Id
                          join c in _repository.CustomerRepository.Collection on d.SupplierId equals c.Id
                          join m in _repository.PaymentMethodRepository.Collection on d.PaymentMethodId equals m.Id
-                         where d.TypeId == (int)InvoiceType.Expense
+                         where d.TypeId == (int)DocumentType.Purchase
                          where filter.DateFrom == null || p.PaymentDate.CompareTo((DateTime)filter.DateFrom) >= 0
                          where filter.DateTo == null || p.PaymentDate.CompareTo((DateTime)filter.DateTo) <= 0
-                         where (filter.Contractor != null && c.Name == filter.Contractor.Name) || filter.Contractor == null
+                         where (filter.Contractor != null && c.Id == filter.Contractor.Id) || filter.Contractor == null
                          select new DetailItem
                          {
                              CustomerName = c.Name,

@@ -6,9 +6,7 @@ using System.Windows;
 using System.Windows.Documents;
 
 using DrabeNia.Abstract;
-using DrabeNia.Collections;
 using DrabeNia.Data;
-using DrabeNia.Data.Querry;
 using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.Print;
 using DrabeNia.Reports.Columns;

@@ -197,8 +197,8 @@ namespace DrabeNia.Reports
             {
                 return from d in _repository.SaleRepository.Collection
                        where (d.Type == DocumentType.Invoice ||
-                              d.Type == DocumentType.CreditReceipt ||
-                              d.Type == DocumentType.CreditNote ||
+                              d.Type == DocumentType.ReturnInvoice ||
+                              d.Type == DocumentType.CreditInvoice ||
                               (settings.Configuration.IncludeReceiptInReports && d.Type == DocumentType.Receipt))
                              && (!filter.DateFrom.HasValue ||
                                  d.SaleDate.CompareTo(filter.DateFrom.Value) >= 0)
@@ -227,8 +227,8 @@ namespace DrabeNia.Reports
                 var temp = from p in _repository.SalePaymentRepository.Collection
                            join d in _repository.SaleRepository.Collection on p.SaleId equals d.Id
                            where (d.Type == DocumentType.Invoice ||
-                                  d.Type == DocumentType.CreditReceipt ||
-                                  d.Type == DocumentType.CreditNote ||
+                                  d.Type == DocumentType.ReturnInvoice ||
+                                  d.Type == DocumentType.CreditInvoice ||
                                   (settings.Configuration.IncludeReceiptInReports && d.Type == DocumentType.Receipt))
                                  && (!filter.DateFrom.HasValue ||
                                       p.PaymentDate.CompareTo(filter.DateFrom.Value) >= 0)
@@ -348,12 +348,12 @@ namespace DrabeNia.Reports
 
         /// <summary>
         /// Profit per line is subtotal minus cost times quantity, with a missing cost counted as 0.
-        /// For example, subtotal 100, cost 30, quantity 2 gives 100 - 60 = 40. Credit notes and
-        /// credit receipts add the cost term instead of subtracting it.
+        /// For example, subtotal 100, cost 30, quantity 2 gives 100 - 60 = 40. Credit invoices and
+        /// return invoices add the cost term instead of subtracting it.
         /// </summary>
         protected decimal? Profit(SaleModel d, SaleDetailModel t, ProductModel p)
         {
-            if (d.Type == DocumentType.CreditNote || d.Type == DocumentType.CreditReceipt)
+            if (d.Type == DocumentType.CreditInvoice || d.Type == DocumentType.ReturnInvoice)
             {
                 return t.SubTotal + (t.Cost.GetValueOrDefault() * t.Quantity);
             }

@@ -106,7 +106,7 @@ namespace DrabeNia.Reports
                         {
                             d,
                             rowname = d.Document.SaleDate,
-                            InvoiceNumber = d.Document.Type == DocumentType.Credit && creditInvoiceSettings.CreditNumerationLinkedToInvoice ?
+                            InvoiceNumber = d.Document.Type == DocumentType.CreditInvoice && creditInvoiceSettings.CreditNumerationLinkedToInvoice ?
                                 $"{d.Document.Number.ConvertToNumber()} ({"C"})" : d.Document.Number.ConvertToNumber(),
                             CustomerName = _customer.Name
                         } into f

@@ -45,8 +45,8 @@ namespace DrabeNia.Reports
                     m => (int?)m.Id,
                     (c, m) => new { c, m })
                 .Where(c => ((c.c.d.d.Type == DocumentType.Invoice ||
-                        c.c.d.d.Type == DocumentType.InvoiceExport ||
-                        c.c.d.d.Type == DocumentType.InvoiceRO) &&
+                        c.c.d.d.Type == DocumentType.CreditInvoice ||
+                        c.c.d.d.Type == DocumentType.ReturnInvoice) &&
                            (filter.DateFrom == null || c.c.d.p.PaymentDate.CompareTo(filter.DateFrom.Value) >= 0) &&
                            (filter.DateTo == null || c.c.d.p.PaymentDate.CompareTo(filter.DateTo.Value) <= 0) &&
                            ((filter.Contractor != null && c.c.c.Name == filter.Contractor.Name) || filter.Contractor == null)))

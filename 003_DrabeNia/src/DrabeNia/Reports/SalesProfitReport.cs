@@ -1,6 +1,5 @@
 using DrabeNia.Abstract;
 using DrabeNia.Data;
-using DrabeNia.domin.Invoices;
 using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.Print;
 using DrabeNia.Reports.Columns;
@@ -15,7 +14,7 @@ using System.Windows.Media;
 namespace DrabeNia.Reports
 {
     /// <summary>
-    /// Sales profit report: product and insurance lines only, grouped per period, with one detail
+    /// Sales profit report: product and service lines only, grouped per period, with one detail
     /// row per invoice date and a grand total row.
     /// </summary>
     public class SalesProfitReport : ReportBase
@@ -43,7 +42,7 @@ namespace DrabeNia.Reports
             // The month key holds the month (1-12), the quarter, or 0 with no grouping, so each
             // year gives one group when ungrouped; GetDetailItems must filter by the same key.
             var groupedResult = BaseQuerry.Where(d => d.ProductType == (int)ProductType.Product ||
-            d.ProductType == (int)ProductType.Insurance).GroupBy(d => new
+            d.ProductType == (int)ProductType.Service).GroupBy(d => new
             {
                 RowName = GetMonthOrQuarter(d.InvoiceDate),
                 year = d.InvoiceDate.Year,
@@ -81,7 +80,7 @@ namespace DrabeNia.Reports
             // row.
             var detailsResult = BaseQuerry.Where(d =>
             (d.ProductType == (int)ProductType.Product ||
-             d.ProductType == (int)ProductType.Insurance)
+             d.ProductType == (int)ProductType.Service)
             && d.InvoiceDate.Year == year &&
             (filter.GroupBy == GroupByReport.Month && d.InvoiceDate.Month == month ||
              (filter.GroupBy == GroupByReport.Quarter && d.InvoiceDate.GetQuarter() == month) ||

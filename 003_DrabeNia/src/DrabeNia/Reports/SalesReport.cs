@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using DrabeNia.Abstract;
 using DrabeNia.Data;
-using DrabeNia.domin.Invoices;
 using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.Print;
 using DrabeNia.Reports.Columns;

@@ -11,7 +11,7 @@ namespace DrabeNia.Modules.Settings
     public class Currency
     {
         public static List<string> AmountInWordsLanguages = new List<string> { "en", "es", "fr", "ru", "tr", "ua", "bg", "am", "pl", "hi", "be" };
-        public static List<string> AmountInWordsCurrency = new List<string> { "usd", "eur", "rub", "try", "uah", "bgn", "etb", "pln", "inr", "ars" };
+        public static List<string> AmountInWordsCurrency = new List<string> { "usd", "eur", "rub", "try", "uah", "bgn", "etb", "pln", "inr", "ars", "gbp" };
 
         private static List<Currency> currencies;
 

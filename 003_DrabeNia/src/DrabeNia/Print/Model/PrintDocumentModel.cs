@@ -1,6 +1,7 @@
 namespace DrabeNia.Print.Model
 {
     using DrabeNia.Abstract;
+    using DrabeNia.Data;
     using Data.Model;
     using Modules.Sales;
     using System;

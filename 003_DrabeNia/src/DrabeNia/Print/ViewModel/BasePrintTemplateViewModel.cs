@@ -101,9 +101,9 @@ namespace DrabeNia.Print.ViewModel
 
                     var currency = "usd";
                     var language = "en";
-                    // Takes the part of the language setting after its first three characters, so
-                    // the setting must be at least three characters long or Substring throws.
-                    var amountLanguage = settings.Configuration.TextOnDocumentsLanguage.Substring(3).ToLower();
+                    // Takes the language part (the first two characters) of the language setting, so
+                    // the setting must be at least two characters long or Substring throws.
+                    var amountLanguage = settings.Configuration.TextOnDocumentsLanguage.Substring(0, 2).ToLower();
 
                     // Falls back to usd and en when the configured currency or language is not in
                     // the supported lists.
@@ -189,7 +189,7 @@ namespace DrabeNia.Print.ViewModel
                 // queried again on every read.
                 if (billingAddress == null)
                 {
-                    billingAddress = repository.AddressRepository.Collection.Where(s => s.DocumentId == Document.Id && s.TypeId == (int)Domain.AddressType.Billing).FirstOrDefault();
+                    billingAddress = repository.AddressRepository.Collection.Where(s => s.DocumentId == Document.Id && s.TypeId == (int)AddressType.Billing).FirstOrDefault();
                 }
                     return billingAddress;
             }
@@ -208,7 +208,7 @@ namespace DrabeNia.Print.ViewModel
 
                 if (shippingAddress == null)
                 {
-                    shippingAddress = repository.AddressRepository.Collection.Where(s => s.DocumentId == Document.Id && s.TypeId == (int)Domain.AddressType.Shipping).FirstOrDefault();
+                    shippingAddress = repository.AddressRepository.Collection.Where(s => s.DocumentId == Document.Id && s.TypeId == (int)AddressType.Delivery).FirstOrDefault();
                 }
 
                 return shippingAddress;
@@ -724,9 +724,9 @@ namespace DrabeNia.Print.ViewModel
 
         protected PrintTemplateSummaryItem GetSubtotal()
         {
-            // Only items with Placement Undefind count toward the subtotal; items with any other
+            // Only items with Placement OnTop count toward the subtotal; items with any other
             // placement are left out.
-            var subtotal = Items.Where(s => s.Placement == FeePlacementType.Undefind ).Sum(s => s.SubTotal);
+            var subtotal = Items.Where(s => s.Placement == FeePlacementType.OnTop).Sum(s => s.SubTotal);
 
             return new PrintTemplateSummaryItem
             { 
@@ -766,7 +766,7 @@ namespace DrabeNia.Print.ViewModel
             // Sums, per earlier sale of this customer, its TotalDue minus the payments dated on or
             // before this document's issue date. The left join via GroupJoin/DefaultIfEmpty keeps
             // sales with no payments; they group to a single null payment, which the null filter
-            // drops, so their payments sum to 0. Only invoices, orders and cash sales dated on or
+            // drops, so their payments sum to 0. Only invoices, credit and return invoices dated on or
             // before the issue date count, and this document itself is excluded. Example: two
             // earlier invoices of 100 and 50 with 30 paid in time gives 150 - 30 = 120.
             var balances = repository.SaleRepository.Collection
@@ -776,9 +776,9 @@ namespace DrabeNia.Print.ViewModel
                                                                (d, temp) => new { d, temp })
                                                      .SelectMany(c => c.temp.DefaultIfEmpty(),
                                                                  (c, p) => new { c, p })
-                                                     .Where(c => (c.c.d.Type == Domain.DocumentType.Invoice
-                                                            || c.c.d.Type == Domain.DocumentType.Order
-                                                            || c.c.d.Type == Domain.DocumentType.Cash) 
+                                                     .Where(c => (c.c.d.Type == DocumentType.Invoice
+                                                            || c.c.d.Type == DocumentType.CreditInvoice
+                                                            || c.c.d.Type == DocumentType.ReturnInvoice) 
                                                             && c.c.d.CustomerId == Document.CustomerId
                                                             && c.c.d.SaleDate <= Document.IssueDate
                                                             && c.c.d.Id != Document.Id)

@@ -124,10 +124,10 @@ namespace DrabeNia.Print.ViewModel
         public override bool BankVisibility => _customizeSaleDocument.ShowBankAccountOnInvoice;
 
         /// <summary>
-        /// Only fees placed on the line appear as item rows. Sub and AfterTax fees are listed in
+        /// Only lines placed on top appear as item rows. Include and Exclude fees are listed in
         /// SummaryItems instead.
         /// </summary>
-        public List<PrintTemplateItem> ItemsSource => Items.Where(s => s.Placement == FeePlacementType.Line).ToList();
+        public List<PrintTemplateItem> ItemsSource => Items.Where(s => s.Placement == FeePlacementType.OnTop).ToList();
 
         private List<PrintTemplateSummaryItem> summaryItems;
         public List<PrintTemplateSummaryItem> SummaryItems
@@ -146,22 +146,22 @@ namespace DrabeNia.Print.ViewModel
                         this.summaryItems.Add(GetSubtotal());
                     }
 
-                    this.summaryItems.AddRange(GetItems(this.Items.Where(c => (c.FeeType == FeeCalculationMethod.Percent || c.FeeType == FeeCalculationMethod.Amount)
-                    && (c.Placement == FeePlacementType.Sub))));
+                    this.summaryItems.AddRange(GetItems(this.Items.Where(c => (c.FeeType == FeeType.PercentageOfTheSubtotal || c.FeeType == FeeType.FixedAmunt)
+                    && (c.Placement == FeePlacementType.Include))));
 
                     if (CustomizeDocument.ShowTaxTotal)
                     {
                         this.summaryItems.AddRange(GetTaxRates(this.Items));
                     }
 
-                    this.summaryItems.AddRange(GetItems(this.Items.Where(s => s.FeeType == FeeCalculationMethod.Fixed && s.Placement == FeePlacementType.Sub)));
+                    this.summaryItems.AddRange(GetItems(this.Items.Where(s => s.FeeType == FeeType.PercentageOfTheTotal && s.Placement == FeePlacementType.Include)));
 
                     if (CustomizeDocument.ShowTotal)
                     {
                         this.summaryItems.Add(GetTotal());
                     }
 
-                    this.summaryItems.AddRange(GetItems(this.Items.Where(s => s.Placement == FeePlacementType.AfterTax)));
+                    this.summaryItems.AddRange(GetItems(this.Items.Where(s => s.Placement == FeePlacementType.Exclude)));
 
                     if (CustomizeDocument.ShowPaid)
                     {
@@ -227,7 +227,7 @@ namespace DrabeNia.Print.ViewModel
                             TaxRate3 = t3,
                             Total = d.Total,
                             Type = p.Type,
-                            FeeType = (FeeCalculationMethod)(f == null ? 1 : f.TypeId),
+                            FeeType = (FeeType)(f == null ? 1 : f.TypeId),
                             Placement = (FeePlacementType)(f == null ? 1 : f.PlacementId)
                         };
 

@@ -4,7 +4,6 @@ using DrabeNia.Core;
 using DrabeNia.Data.Model;
 using DrabeNia.Modules.Settings.DocumentMessages;
 using DrabeNia.Properties;
-using DrabeNia.Windows;
 using System;
 using System.Windows.Input;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using DrabeNia.Abstract;
 using DrabeNia.Data;
 using DrabeNia.Data.Model;
-using DrabeNia.Formatters;
 using DrabeNia.Modules.Settings.DocumentMessages;
 using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.Shared;
@@ -148,7 +147,7 @@ namespace DrabeNia.Print.ViewModel
 
             // When SelectAllDue is set the date range is ignored entirely. When ShowOnlyUnpaid is
             // set, only documents not marked paid are kept; otherwise paid state is ignored.
-            var SalesPaymentsFiltered = SalesPayments.Where(c => c.d.CustomerId == Customer.Id && (c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditMemo || c.d.Type == DocumentType.Estimate) &&
+            var SalesPaymentsFiltered = SalesPayments.Where(c => c.d.CustomerId == Customer.Id && (c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditInvoice || c.d.Type == DocumentType.ReturnInvoice) &&
                                        ((!c.d.Paid && Properties.Settings.Default.ShowOnlyUnpaid) || (!Properties.Settings.Default.ShowOnlyUnpaid)) &&
                                        (Properties.Settings.Default.SelectAllDue ||
                                        ((!filter.DateFrom.HasValue || c.d.SaleDate.CompareTo(filter.DateFrom.Value) >= 0)
@@ -179,7 +178,7 @@ namespace DrabeNia.Print.ViewModel
                                    let nx = repository.SalePaymentRepository.Collection.Where(s => s.SaleId == d.Id).Select(s => s.Amount).Sum()
                                    select new { d, nx };
 
-            var result1 = aggregateResults.Where(c => c.d.CustomerId == Customer.Id && (c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditMemo || c.d.Type == DocumentType.Estimate) &&
+            var result1 = aggregateResults.Where(c => c.d.CustomerId == Customer.Id && (c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditInvoice || c.d.Type == DocumentType.ReturnInvoice) &&
                                                       ((!c.d.Paid && Properties.Settings.Default.ShowOnlyUnpaid) || (!Properties.Settings.Default.ShowOnlyUnpaid)) &&
                                                       (Properties.Settings.Default.SelectAllDue ||
                                                       ((!filter.DateFrom.HasValue || c.d.SaleDate.CompareTo(filter.DateFrom.Value) >= 0)
@@ -203,8 +202,8 @@ namespace DrabeNia.Print.ViewModel
                 .Where(d =>
                     d.CustomerId == Customer.Id &&
                     (d.Type == DocumentType.Invoice ||
-                    d.Type == DocumentType.CreditMemo ||
-                    d.Type == DocumentType.Estimate) &&
+                    d.Type == DocumentType.CreditInvoice ||
+                    d.Type == DocumentType.ReturnInvoice) &&
                     (!filter.DateFrom.HasValue || d.SaleDate.CompareTo(filter.DateFrom.Value) >= 0) &&
                     (!filter.DateTo.HasValue || d.SaleDate.CompareTo(filter.DateTo.Value) <= 0))
                 .Select(d => new StatementItem
@@ -227,7 +226,7 @@ namespace DrabeNia.Print.ViewModel
             // Payments are filtered by their own payment date, not by the date of the document
             // they settle, so a payment in range can refer to a document outside it.
             var customerPayments = repository.SalePaymentRepository.Collection.Join(repository.SaleRepository.Collection, p => p.SaleId, d => d.Id, (p, d) => new { p, d })
-                .Where(c => c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditMemo || c.d.Type == DocumentType.Estimate)
+                .Where(c => c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditInvoice || c.d.Type == DocumentType.ReturnInvoice)
                 .Where(c => c.d.CustomerId == filter.Contractor.Id)
                 .Where(c =>
                     (!filter.DateFrom.HasValue || c.p.PaymentDate.CompareTo(filter.DateFrom.Value) >= 0) &&
@@ -279,13 +278,13 @@ namespace DrabeNia.Print.ViewModel
             Decimal amount = repository.SaleRepository.Collection.Where(d =>
                 d.CustomerId == filter.Contractor.Id &&
                 (d.Type == DocumentType.Invoice ||
-                d.Type == DocumentType.CreditMemo ||
-                d.Type == DocumentType.Estimate) &&
+                d.Type == DocumentType.CreditInvoice ||
+                d.Type == DocumentType.ReturnInvoice) &&
                 d.SaleDate < date)
             .Select(s => s.TotalDue).Sum();
 
             Decimal payment = repository.SalePaymentRepository.Collection.Join(repository.SaleRepository.Collection, p => p.SaleId, d => d.Id, (p, d) => new { p, d })
-                .Where(c => c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditMemo || c.d.Type == DocumentType.Estimate)
+                .Where(c => c.d.Type == DocumentType.Invoice || c.d.Type == DocumentType.CreditInvoice || c.d.Type == DocumentType.ReturnInvoice)
                 .Where(c => c.d.CustomerId == filter.Contractor.Id && c.p.PaymentDate < date)
                 .Select(c => new { payment = c.p.Amount }).Sum(s => s.payment);
 

@@ -233,9 +233,9 @@ namespace DrabeNia.Modules.Reports.ViewModel
             {
                 if (products == null)
                 {
-                    // Only products and parts are offered, sorted by name; other product types are
+                    // Only products and services are offered, sorted by name; other product types are
                     // left out of this filter.
-                    products = this.repository.ProductRepository.Collection.Where(x => x.Type == ProductType.Product || x.Type == ProductType.Part).OrderBy(x => x.Name).ToList();
+                    products = this.repository.ProductRepository.Collection.Where(x => x.Type == ProductType.Product || x.Type == ProductType.Service).OrderBy(x => x.Name).ToList();
                 }
                 return products;
             }
