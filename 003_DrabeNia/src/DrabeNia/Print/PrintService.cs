@@ -41,17 +41,18 @@ namespace DrabeNia.Print
         }
 
         /// <summary>
-        /// Every read appends all local and connected queues to the cached list again, so repeated
-        /// reads leave duplicates.
+        /// The local and connected queues, read once and cached.
         /// </summary>
         public List<string> Printers
         {
             get
             {
-                if (printers == null)
+                if (printers != null)
                 {
-                    printers = new List<string>();
+                    return printers;
                 }
+
+                printers = new List<string>();
                 var localPrinters = new PrintServer();
 
                 var printerList = localPrinters.GetPrintQueues(new[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections });
@@ -64,7 +65,7 @@ namespace DrabeNia.Print
         }
         /// <summary>
         /// Picks the saved printer when it is in the printer list, otherwise the system default,
-        /// which is then saved. Read Printers first, or the list is null here.
+        /// which is then saved.
         /// </summary>
         private PrintQueue PrintQueue
         {
@@ -72,7 +73,7 @@ namespace DrabeNia.Print
             {
                 if (printQueue == null)
                 {
-                    var printer = printers.Where(x => x == _settings.DocumentSettings.SelectedPrinterName).FirstOrDefault();
+                    var printer = Printers.Where(x => x == _settings.DocumentSettings.SelectedPrinterName).FirstOrDefault();
 
                     if (string.IsNullOrEmpty(_settings.DocumentSettings.SelectedPrinterName) || string.IsNullOrEmpty(printer))
                     {

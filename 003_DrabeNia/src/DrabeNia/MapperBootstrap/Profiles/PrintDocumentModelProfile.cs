@@ -1,5 +1,4 @@
 using AutoMapper;
-using Simplinv.Helpers;
 using DrabeNia.Common;
 using DrabeNia.Data;
 using DrabeNia.Data.Model;

@@ -50,7 +50,13 @@ namespace DrabeNia.Print.ViewModel
 
         public  string FullLogoPath { get; set; }
 
-        public Thickness Margins { get; set; }
+        /// <summary>
+        /// Held boxed, so that the view model's logic loads and can be tested where WPF does not
+        /// run (a Thickness field needs WPF to lay out the class).
+        /// </summary>
+        public Thickness Margins { get => (Thickness)(margins ?? new Thickness()); set => margins = value; }
+
+        private object margins;
 
         public IDocument  Document { get; set; }
 

@@ -57,8 +57,8 @@ namespace DrabeNia.Print.ViewModel
         }
 
         /// <summary>
-        /// ShowAll and ShowDateRange form a pair. Each setter sets its own flag to true and the
-        /// other to false.
+        /// ShowAll and ShowDateRange form a pair. Each setter sets its own flag to the value and the
+        /// other to its opposite.
         /// </summary>
         public bool ShowAll
         {
@@ -75,8 +75,8 @@ namespace DrabeNia.Print.ViewModel
             }
             set
             {
-                showAll = true;
-                dateRange = false;
+                showAll = value;
+                dateRange = !value;
 
                 if (value)
                 {
@@ -104,8 +104,8 @@ namespace DrabeNia.Print.ViewModel
             }
             set
             {
-                dateRange = true;
-                showAll = false;
+                dateRange = value;
+                showAll = !value;
 
                 if (value)
                 {
