@@ -4,7 +4,6 @@ using DrabeNia.Core;
 using DrabeNia.Data.Model;
 using DrabeNia.Modules.Settings.DocumentMessages;
 using DrabeNia.Properties;
-using DrabeNia.Windows;
 using System;
 using System.Windows.Input;
 
@@ -58,8 +57,8 @@ namespace DrabeNia.Print.ViewModel
         }
 
         /// <summary>
-        /// ShowAll and ShowDateRange form a pair. Each setter sets its own flag to true and the
-        /// other to false.
+        /// ShowAll and ShowDateRange form a pair. Each setter sets its own flag to the value and the
+        /// other to its opposite.
         /// </summary>
         public bool ShowAll
         {
@@ -76,8 +75,8 @@ namespace DrabeNia.Print.ViewModel
             }
             set
             {
-                showAll = true;
-                dateRange = false;
+                showAll = value;
+                dateRange = !value;
 
                 if (value)
                 {
@@ -105,8 +104,8 @@ namespace DrabeNia.Print.ViewModel
             }
             set
             {
-                dateRange = true;
-                showAll = false;
+                dateRange = value;
+                showAll = !value;
 
                 if (value)
                 {
