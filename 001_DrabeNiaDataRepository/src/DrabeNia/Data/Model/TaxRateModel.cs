@@ -9,5 +9,11 @@ namespace DrabeNia.Data.Model
         public string Name { get; set; }
         public decimal Rate { get; set; }
         public bool IsActive { get; set; }
+
+        /// <summary>
+        /// As printed in a document's tax summary: tax rate 1 by name only, every other rate with
+        /// its percentage, e.g. "VAT 20%".
+        /// </summary>
+        public override string ToString() => Id == 1 ? Name : string.Format("{0} {1}%", Name, Rate);
     }
 }

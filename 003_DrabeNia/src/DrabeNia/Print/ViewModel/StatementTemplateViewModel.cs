@@ -241,10 +241,10 @@ namespace DrabeNia.Print.ViewModel
                     Type = StatementItemType.Payment
                 }).ToList();
 
-            // The opening balance is everything owed before the earliest document in range:
-            // documents dated earlier minus payments dated earlier. For example, 500 invoiced and
-            // 200 paid before the first listed document gives a starting balance of 300.
-            Decimal? balance = GetCustomerBalance(customerInvoices.OrderBy(s => s.Date).First().Date);
+            // The opening balance is everything owed before the earliest document or payment in
+            // range: documents dated earlier minus payments dated earlier. For example, 500
+            // invoiced and 200 paid before the first listed item gives a starting balance of 300.
+            Decimal? balance = GetCustomerBalance(customerInvoices.Concat(customerPayments).OrderBy(s => s.Date).First().Date);
 
             // Documents and payments are merged and sorted by date so the running balance follows
             // the order in which money was owed and paid. A payment and a document on the same
