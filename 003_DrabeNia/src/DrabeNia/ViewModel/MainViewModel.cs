@@ -12,6 +12,7 @@ using DrabeNia.Modules.Customers.ViewModel;
 using DrabeNia.Modules.Expenses.ViewModel;
 using DrabeNia.Modules.Products.ViewModel;
 using DrabeNia.Modules.Purchases.ViewModel;
+using DrabeNia.Modules.Reports.ViewModel;
 using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
 using DrabeNia.Services;
@@ -53,6 +54,7 @@ namespace DrabeNia.ViewModel
             if (user.HasAccessToProducts) Modules.Add(locator.Get<ProductsModuleViewModel>());
             if (user.HasAccessToCustomers) Modules.Add(locator.Get<CustomerModuleViewModel>());
             if (user.HasAccessToCateogories) Modules.Add(locator.Get<CategoryModuleViewModel>());
+            if (user.HasAccesToReports) Modules.Add(locator.Get<ReportModuleViewModel>());
             SelectedModule = Modules.Count > 0 ? Modules[0] : null;
         }
 
