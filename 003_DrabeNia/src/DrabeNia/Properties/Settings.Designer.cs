@@ -90,6 +90,30 @@ namespace DrabeNia.Properties
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("700")]
+        public double DocumentDetailWindow_Height
+        {
+            get => ((double)(this["DocumentDetailWindow_Height"]));
+            set => this["DocumentDetailWindow_Height"] = value;
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("1000")]
+        public double DocumentDetailWindow_Width
+        {
+            get => ((double)(this["DocumentDetailWindow_Width"]));
+            set => this["DocumentDetailWindow_Width"] = value;
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        public int DocumentDetailWindow_WindowState
+        {
+            get => ((int)(this["DocumentDetailWindow_WindowState"]));
+            set => this["DocumentDetailWindow_WindowState"] = value;
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string ExternalTemplatesPath
         {

@@ -104,11 +104,11 @@ namespace DrabeNia.ViewModel
             get { return quantity; }
             set
             {
-                // The limit applies only to stockable products on invoices and consignments to
-                // customers, and only while negative inventory is not allowed.
-                if (_settings.Configuration.UseStockControl && product.TypeId == (int)DrabeNia.Data.ProductType.Stockable)
+                // The limit applies only to stockable products on invoices and receipts, and only
+                // while negative inventory is not allowed.
+                if (_settings.Configuration.UseStockControl && product.TypeId == (int)DrabeNia.Data.ProductType.Product)
                 {
-                    if ((_saleModel.Type == DrabeNia.Data.DocumentType.Invoice || _saleModel.Type == DrabeNia.Data.DocumentType.ConsignmentToCustomer) && !_settings.Configuration.AllowInventoryNegative)
+                    if ((_saleModel.Type == DrabeNia.Data.DocumentType.Invoice || _saleModel.Type == DrabeNia.Data.DocumentType.Receipt) && !_settings.Configuration.AllowInventoryNegative)
                     {
                         // A stock of null counts as 0. StockControl is read with .Value, so it has
                         // to be set for stockable products here.

@@ -26,8 +26,11 @@ namespace DrabeNia.Modules.Sales
 
             _repository.SaleRepository.Update(sale);
 
-            _repository.AddressRepository.Update(billingAddress);
-            if (_repository.AddressRepository.Collection.Where(s => s.DocumentId == sale.Id && s.TypeId == (int)AddressBookType.Delivery).Any())
+            if (_repository.AddressRepository.Collection.Where(s => s.DocumentId == sale.Id && s.TypeId == (int)AddressType.Billing).Any())
+                _repository.AddressRepository.Update(billingAddress);
+            else
+                _repository.AddressRepository.Add(billingAddress);
+            if (_repository.AddressRepository.Collection.Where(s => s.DocumentId == sale.Id && s.TypeId == (int)AddressType.Delivery).Any())
                 _repository.AddressRepository.Update(deliveryAddress);
             else
             {
@@ -42,7 +45,7 @@ namespace DrabeNia.Modules.Sales
             {
                 var saleItemModel = _mapper.Map<SaleDetailModel>(item);
 
-                if (item.State == ItemState.New)
+                if (item.State == ItemState.Added)
                 {
                     saleItemModel.SaleId = sale.Id;
                     _repository.SaleDetailRepository.Add(saleItemModel);
@@ -55,7 +58,7 @@ namespace DrabeNia.Modules.Sales
 
             foreach (var payment in saleViewModel.SalePayments.Concat<SalePaymentDisplayModel>(saleViewModel.RemovedPayments))
             {
-                if (payment.State == ItemState.New)
+                if (payment.State == ItemState.Added)
                 {
                     _repository.SalePaymentRepository.Add(payment.Payment);
                 }

@@ -12,7 +12,7 @@ namespace DrabeNia.Modules.Sales.Model
     /// <summary>
     /// Line item on a sale document. Edits that affect totals raise ItemChanged so the owner can
     /// recalculate, and text edits move State from Unchanged to Changed. A sale takes its
-    /// quantity out of stock.
+    /// quantity out of stock and a credit puts it back.
     /// </summary>
     public class SaleItemDisplayModel : BaseViewModel, IItemChanged
     {
@@ -33,10 +33,10 @@ namespace DrabeNia.Modules.Sales.Model
             set
             {
                 // Hands back the stock this line had taken from the old product before the new
-                // product takes its place, so a quantity of 5 calls StockChanged(5).
+                // product takes its place, so a sold quantity of 5 calls StockChanged(5).
                 if (product != null)
                 {
-                    product.StockChanged(quantity);
+                    product.StockChanged(quantity * StockDirection * -1);
                 }
 
                 product = value;
@@ -165,9 +165,9 @@ namespace DrabeNia.Modules.Sales.Model
                     {
                         Product.Stock = 0;
                     }
-                    // Only the difference is applied, so raising the quantity from 3 to 5 takes 2
-                    // from stock and lowering it from 5 to 2 gives 3 back.
-                    Product.StockChanged(quantity - value);
+                    // Only the difference is applied, so on an invoice raising the quantity from 3
+                    // to 5 takes 2 from stock and lowering it from 5 to 2 gives 3 back.
+                    Product.StockChanged((value - quantity) * StockDirection);
 
                     quantity = value;
                     OnPropertyChanged("Quantity");
@@ -342,6 +342,22 @@ namespace DrabeNia.Modules.Sales.Model
         }
 
         public bool IsEditing { get; set; }
+
+        /// <summary>
+        /// How the line moves stock: a quotation or proforma leaves it alone (0), a credit or
+        /// return invoice puts its quantity back (1), and any other sale takes it out (-1).
+        /// </summary>
+        public int StockDirection => GetStockDirection(DocumentType);
+
+        public static int GetStockDirection(DocumentType documentType)
+        {
+            if (documentType == DocumentType.Quotation || documentType == DocumentType.Proforma)
+            {
+                return 0;
+            }
+
+            return documentType == DocumentType.CreditInvoice || documentType == DocumentType.ReturnInvoice ? 1 : -1;
+        }
 
         /// <summary>
         /// Sets the change to reflect a altered v key value.

@@ -41,10 +41,10 @@ namespace DrabeNia.Modules.Sales.View
 
         private void _dataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            var items = _dataGrid.Items;
+            var items = (System.ComponentModel.IEditableCollectionView)_dataGrid.Items;
             if (items.IsEditingItem || items.IsAddingNew)
                 _dataGrid.InputBindings.Remove(_addKey);
-            else
+            else if (!_dataGrid.InputBindings.Contains(_addKey))
                 _dataGrid.InputBindings.Add(_addKey);
         }
 

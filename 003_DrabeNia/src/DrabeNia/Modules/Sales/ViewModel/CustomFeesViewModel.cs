@@ -335,6 +335,8 @@ namespace DrabeNia.Modules.Sales.ViewModel
                     item = GetFeeItem(fee, fee.Value);
 
                 FeeItems.Add(item);
+                // The fee line is not in SaleItems, so it gets its taxes and totals here.
+                locator.Get<ITaxMethod>().CalculateTaxes(item);
             }
         }
 

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace DrabeNia.View
+namespace DrabeNia.Modules.Sales.View
 {
     /// <summary>
     /// Interaction logic for AddItem.xaml

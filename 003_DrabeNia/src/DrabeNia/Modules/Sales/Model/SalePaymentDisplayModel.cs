@@ -1,32 +1,32 @@
 using System;
 using DrabeNia.Core;
-using DrabeNia.Domain.Entities;
+using DrabeNia.Data.Model;
 
-namespace DrabeNia.ViewModel
+namespace DrabeNia.Modules.Sales.Model
 {
     /// <summary>
     /// One payment row. Edits mark it Changed and amount edits refresh the owner's balance.
     /// </summary>
-    public class PaymentItemViewModel:BaseViewModel
+    public class SalePaymentDisplayModel:BaseViewModel
     {
         public Action CalculateBalance;
         public ItemState State = ItemState.Unchanged;
 
-        public PaymentItemViewModel()
+        public SalePaymentDisplayModel()
         {
 
         }
 
-        private Payment payment;
+        private SalePaymentModel payment;
 
-        public Payment Payment
+        public SalePaymentModel Payment
         {
             // Created on first access, so Payment is never null when read.
             get
             {
                 if (payment == null)
                 {
-                    payment = new Payment();
+                    payment = new SalePaymentModel();
                 }
                 return payment;
             }
