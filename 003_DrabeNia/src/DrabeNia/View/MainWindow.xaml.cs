@@ -21,11 +21,21 @@ namespace DrabeNia.View
         {
             if (e.NewValue is MainViewModel vm)
             {
+                AddNewSaleKey("Invoice", vm.Keys.CreateNewInvoiceKey, vm.Keys.CreateNewInvoiceModifier);
+                AddNewSaleKey("Proforma", vm.Keys.CreateNewProformaKey, vm.Keys.CreateNewProformaModifier);
+                AddNewSaleKey("Quotation", vm.Keys.CreateNewQuotationKey, vm.Keys.CreateNewQuotationModifier);
+                AddNewSaleKey("CreditInvoice", vm.Keys.CreateNewCreditInvoiceKey, vm.Keys.CreateNewCreditInvoiceModifier);
                 InputBindings.Add(new KeyBinding(vm.NewPurchaseCommand, vm.Keys.CreateNewPurchaseInvoiceKey.ConvertToInputKey(),
                     vm.Keys.CreateNewPurchaseInvoiceModifier.ConvertToInputKeyModifier()));
                 InputBindings.Add(new KeyBinding(vm.NewExpenseCommand, vm.Keys.CreateNewExpenseKey.ConvertToInputKey(),
                     vm.Keys.CreateNewExpenseModifier.ConvertToInputKeyModifier()));
             }
+
+            void AddNewSaleKey(string type, string key, string modifier) =>
+                InputBindings.Add(new KeyBinding(((MainViewModel)e.NewValue).NewSaleCommand, key.ConvertToInputKey(), modifier.ConvertToInputKeyModifier())
+                {
+                    CommandParameter = type
+                });
         }
     }
 }

@@ -13,6 +13,7 @@ using DrabeNia.Modules.Expenses.ViewModel;
 using DrabeNia.Modules.Products.ViewModel;
 using DrabeNia.Modules.Purchases.ViewModel;
 using DrabeNia.Modules.Reports.ViewModel;
+using DrabeNia.Modules.Sales.ViewModel;
 using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
 using DrabeNia.Services;
@@ -49,6 +50,7 @@ namespace DrabeNia.ViewModel
             Keys = keys;
 
             var user = session.CurrentUser;
+            Modules.Add(Sales = locator.Get<SalesModuleViewModel>());
             if (user.HasAccessToPurchases) Modules.Add(Purchases = locator.Get<PurchasesModuleViewModel>());
             if (user.HasAccessToExpenses) Modules.Add(Expenses = locator.Get<ExpenseModuleViewModel>());
             if (user.HasAccessToProducts) Modules.Add(locator.Get<ProductsModuleViewModel>());
@@ -68,16 +70,27 @@ namespace DrabeNia.ViewModel
             set { selectedModule = value; OnPropertyChanged(); }
         }
 
+        public SalesModuleViewModel Sales { get; }
+
         public PurchasesModuleViewModel Purchases { get; }
 
         public ExpenseModuleViewModel Expenses { get; }
 
         public bool IsLoginOn => globalSettings.UseLogin;
 
-        private ICommand newPurchaseCommand, newExpenseCommand, companiesCommand, configurationCommand, importProductsCommand,
+        private ICommand newSaleCommand, newPurchaseCommand, newExpenseCommand, companiesCommand, configurationCommand, importProductsCommand,
             exportProductsCommand, productsTemplateCommand, backupCommand, usersCommand, changePasswordCommand,
             importCustomersCommand, importSuppliersCommand, exportCustomersCommand, customersTemplateCommand, exportCommand,
             registerCommand, aboutCommand, exitCommand;
+
+        /// <summary>
+        /// Opens the Sales tab and a new document of the type the parameter names.
+        /// </summary>
+        public ICommand NewSaleCommand => newSaleCommand ?? (newSaleCommand = new RelayCommand(param =>
+        {
+            SelectedModule = Sales;
+            Sales.NewSaleCommand.Execute(param);
+        }));
 
         /// <summary>
         /// Opens the Purchases tab and a new purchase invoice.

@@ -23,7 +23,7 @@ namespace DrabeNia.Modules.Sales.ViewModel
     /// The sale documents list: filtered by text, date, type and paid state, with totals, and the
     /// commands that create, edit, copy, convert and delete documents.
     /// </summary>
-    public class SalesModuleViewModel : BaseDialogViewModel
+    public partial class SalesModuleViewModel : BaseDialogViewModel
     {
         private readonly IViewModelLocator _locator;
         private readonly IDialogService _dialogService;
