@@ -5,6 +5,7 @@ using DrabeNia.Abstract;
 using DrabeNia.Infrastructure.IoC;
 using DrabeNia.Infrastructure.IoC.Modules;
 using DrabeNia.Properties;
+using DrabeNia.Services;
 using DrabeNia.View;
 using DrabeNia.ViewModel;
 
@@ -50,6 +51,11 @@ namespace DrabeNia
             if (!appSettings.ManualBackup && appSettings.BackupWhileProgramRunning)
             {
                 IoCKernel.Get<IBackup>().CreateRecuringBackup(appSettings.BackupMinutes);
+            }
+
+            if (IoCKernel.Get<IWebClientService>().UpdateAvailable())
+            {
+                IoCKernel.Get<IMessageService>().ShowInformationMessage(MessageResources.New_version_is_available);
             }
         }
     }
