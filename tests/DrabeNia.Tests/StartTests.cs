@@ -1,10 +1,8 @@
 using System.IO;
 using System.Linq;
-using AutoMapper;
 using DrabeNia.Data.Model;
 using DrabeNia.Domain.XmlRepository;
 using DrabeNia.Infrastructure;
-using DrabeNia.MapperBootstrap.Profiles;
 using DrabeNia.Modules.Settings;
 using DrabeNia.Properties;
 using DrabeNia.ViewModel;
@@ -14,8 +12,6 @@ namespace DrabeNia.Tests
 {
     public class StartTests
     {
-        private static IMapper Mapper() => new MapperConfiguration(cfg => cfg.AddProfile(new BusinessModelProfile())).CreateMapper();
-
         private static void ClearCompanies(XmlRepositories repository)
         {
             foreach (var business in repository.BusinessRepository.Collection.ToList()) repository.BusinessRepository.Delete(business);
@@ -28,7 +24,7 @@ namespace DrabeNia.Tests
             var repository = new XmlRepositories(TestAppData.Paths, TestAppData.Crypto());
             ClearCompanies(repository);
             var session = new Session(TestAppData.Paths, null, null);
-            var companies = new CompaniesViewModel(repository, Mapper(), null, session, new AppSettings()) { CurrentWindowService = new FakeWindow() };
+            var companies = new CompaniesViewModel(repository, null, session, new AppSettings()) { CurrentWindowService = new FakeWindow() };
 
             companies.NewBusinessName = " First Ltd ";
             companies.AddCommand.Execute(null);
@@ -54,7 +50,7 @@ namespace DrabeNia.Tests
             session.CurrentCompany = other;
             var otherFolder = TestAppData.Paths.CompanyPath;
             session.CurrentCompany = inUse;
-            var companies = new CompaniesViewModel(repository, Mapper(), null, session, new AppSettings());
+            var companies = new CompaniesViewModel(repository, null, session, new AppSettings());
 
             Assert.True(companies.IsInUse(companies.SelectedBusiness));
             var removed = companies.Businesses.Single(b => b.Name == "Other");
@@ -73,7 +69,7 @@ namespace DrabeNia.Tests
             repository.BusinessRepository.Add(new BusinessModel { Name = "A", IsDefault = true });
             repository.BusinessRepository.Add(new BusinessModel { Name = "B" });
             repository.BusinessRepository.SaveChanges();
-            var companies = new CompaniesViewModel(repository, Mapper(), null, new Session(TestAppData.Paths, null, null), new AppSettings());
+            var companies = new CompaniesViewModel(repository, null, new Session(TestAppData.Paths, null, null), new AppSettings());
 
             companies.Businesses.Single(b => b.Name == "B").IsDefault = true;
 

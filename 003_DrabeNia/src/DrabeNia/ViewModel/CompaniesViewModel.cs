@@ -6,6 +6,7 @@ using DrabeNia.Abstract;
 using DrabeNia.Core;
 using DrabeNia.Data;
 using DrabeNia.Data.Model;
+using DrabeNia.MapperBootstrap.Profiles;
 using DrabeNia.Model;
 using DrabeNia.Properties;
 using DrabeNia.Services;
@@ -19,17 +20,18 @@ namespace DrabeNia.ViewModel
     public class CompaniesViewModel : BaseDialogViewModel
     {
         private readonly IBusinessRepository<BusinessModel> businessRepository;
-        private readonly IMapper mapper;
+        // The dialog opens at start, before the program's mapping is loaded, so it maps with its
+        // own profile.
+        private readonly IMapper mapper = new MapperConfiguration(cfg => cfg.AddProfile<BusinessModelProfile>()).CreateMapper();
         private readonly IMessageService messageService;
         private readonly ISession session;
         private readonly IAppSettings appSettings;
         private BusinessDisplayModel selectedBusiness;
         private string newBusinessName;
 
-        public CompaniesViewModel(IRepository repository, IMapper mapper, IMessageService messageService, ISession session, IAppSettings appSettings)
+        public CompaniesViewModel(IRepository repository, IMessageService messageService, ISession session, IAppSettings appSettings)
         {
             businessRepository = repository.BusinessRepository;
-            this.mapper = mapper;
             this.messageService = messageService;
             this.session = session;
             this.appSettings = appSettings;
