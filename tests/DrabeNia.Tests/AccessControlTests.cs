@@ -37,16 +37,6 @@ namespace DrabeNia.Tests
             return repository;
         }
 
-        private class FakeSession : ISession
-        {
-            public UserModel CurrentUser { get; set; }
-            public BusinessModel CurrentCompany { get; set; }
-            public void AddExitEventHandler() { }
-            public void ExitProgram() { }
-            public void RestoreExitProgram() { }
-            public void MainWindowTitle() { }
-        }
-
         [Fact]
         public void LoginWithTheRightPasswordSetsTheSessionUserAndAWrongOneOrANonAdministratorWhereOneIsNeededIsRefused()
         {

@@ -13,7 +13,6 @@ using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.Print;
 using DrabeNia.Print.Model;
 using DrabeNia.Print.ViewModel;
-using Ninject.Modules;
 using Xunit;
 
 namespace DrabeNia.Tests
@@ -25,32 +24,6 @@ namespace DrabeNia.Tests
     /// </summary>
     public class PrintTests
     {
-        /// <summary>Resolves the texts and settings the template view models ask for; messages stay null.</summary>
-        private class Locator : IViewModelLocator
-        {
-            private readonly Dictionary<Type, object> items;
-            public Locator(params (Type type, object item)[] items) => this.items = items.ToDictionary(i => i.type, i => i.item);
-            public T Get<T>() => items.TryGetValue(typeof(T), out var item) ? (T)item : default;
-            public T Get<T>(string name) => throw new NotSupportedException();
-            public T Get<T>(string parameterName, object ob) => throw new NotSupportedException();
-            public T Get<T>(string parameter1Name, object ob, string parameter2Name, object ob2) => throw new NotSupportedException();
-            public void LoadModule<T>(T module) where T : NinjectModule => throw new NotSupportedException();
-        }
-
-        private class Session : ISession
-        {
-            public UserModel CurrentUser { get; set; }
-            public BusinessModel CurrentCompany { get; set; } = new BusinessModel { Name = "Shop", BankAccounts = new List<BankAccountModel>
-            {
-                new BankAccountModel { AccountName = "Old", AccountNumber = "1" },
-                new BankAccountModel { AccountName = "Shop Ltd", BankName = "City Bank", SortCode = "12-34-56", AccountNumber = "87654321", IBAN = "GB00CITY", IsDefault = true },
-            } };
-            public void AddExitEventHandler() { }
-            public void ExitProgram() { }
-            public void RestoreExitProgram() { }
-            public void MainWindowTitle() { }
-        }
-
         private static PrintSaleTemplateViewModel Invoice(ReportsTests.Company company, InvoiceSettings invoiceSettings)
         {
             var r = company.Repository;
@@ -58,8 +31,8 @@ namespace DrabeNia.Tests
             var document = new PrintSaleDocumentModel { Id = sale.Id, TypeId = sale.TypeId, DocumentType = sale.Type, CustomerId = sale.CustomerId, Customer = company.Anna,
                 Number = sale.Number, Total = 120m, TotalDue = 120m, Payments = 100m, Balance = 20m, IssueDate = sale.SaleDate, DueDate = sale.DueDate, PurchaseOrder = "PO-9" };
             var settings = company.Settings;
-            var locator = new Locator((typeof(IInvoiceText), new InvoiceText(settings.Configuration, settings.DocumentSettings)), (typeof(InvoiceSettings), invoiceSettings));
-            return new PrintSaleTemplateViewModel(document, settings, r, TestAppData.Paths, locator, new Session());
+            var locator = new FakeLocator((typeof(IInvoiceText), new InvoiceText(settings.Configuration, settings.DocumentSettings)), (typeof(InvoiceSettings), invoiceSettings));
+            return new PrintSaleTemplateViewModel(document, settings, r, TestAppData.Paths, locator, new FakeSession { CurrentCompany = Shop() });
         }
 
         private static ReportsTests.Company Company()
@@ -72,6 +45,12 @@ namespace DrabeNia.Tests
             company.Repository.AddressRepository.SaveChanges();
             return company;
         }
+
+        private static BusinessModel Shop() => new BusinessModel { Name = "Shop", BankAccounts = new List<BankAccountModel>
+            {
+                new BankAccountModel { AccountName = "Old", AccountNumber = "1" },
+                new BankAccountModel { AccountName = "Shop Ltd", BankName = "City Bank", SortCode = "12-34-56", AccountNumber = "87654321", IBAN = "GB00CITY", IsDefault = true },
+            } };
 
         [Fact]
         public void InvoicePrintModelCarriesLinesTaxesTotalsAddressesBankAndAmountInWords()
@@ -120,7 +99,7 @@ namespace DrabeNia.Tests
             var filter = new StatementOptionsViewModel(settings, null, null) { Contractor = company.Anna };
             options(filter);
             var statement = new StatementTemplateViewModel(settings, company.Repository, TestAppData.Paths, new StatementText(settings.Configuration, settings.DocumentSettings),
-                new Locator((typeof(ITextOnDocument), new DocumentText(settings.Configuration, settings.DocumentSettings))), new Session(), filter);
+                new FakeLocator((typeof(ITextOnDocument), new DocumentText(settings.Configuration, settings.DocumentSettings))), new FakeSession { CurrentCompany = Shop() }, filter);
             Assert.Equal("1 High St", statement.StatementAddress.Split(Environment.NewLine)[0]);
             return statement.ItemsSource;
         }

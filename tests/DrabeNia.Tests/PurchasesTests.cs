@@ -13,7 +13,6 @@ using DrabeNia.Modules.Purchases;
 using DrabeNia.Modules.Purchases.ViewModel;
 using DrabeNia.Modules.Settings;
 using DrabeNia.Services;
-using Ninject.Modules;
 using Xunit;
 
 namespace DrabeNia.Tests
@@ -24,18 +23,6 @@ namespace DrabeNia.Tests
     /// </summary>
     public class PurchasesTests
     {
-        /// <summary>Resolves what the purchase editor asks the kernel for: the tax method (and no session).</summary>
-        public class Locator : IViewModelLocator
-        {
-            private readonly ISettings settings;
-            public Locator(ISettings settings) => this.settings = settings;
-            public T Get<T>() => typeof(T) == typeof(ITaxMethod) ? (T)(object)new ExclusiveTaxMethod(settings) : default;
-            public T Get<T>(string name) => throw new NotSupportedException();
-            public T Get<T>(string parameterName, object ob) => throw new NotSupportedException();
-            public T Get<T>(string parameter1Name, object ob, string parameter2Name, object ob2) => throw new NotSupportedException();
-            public void LoadModule<T>(T module) where T : NinjectModule => throw new NotSupportedException();
-        }
-
         public class NoCursor : IUiService
         {
             public void WaitCursor() { }
@@ -85,7 +72,7 @@ namespace DrabeNia.Tests
 
             public PurchaseViewModel Editor()
             {
-                var locator = new Locator(Settings);
+                var locator = new FakeLocator((typeof(ITaxMethod), new ExclusiveTaxMethod(Settings)));
                 return new PurchaseViewModel(null, Repository, null, locator, Products, Settings, Mapper, new SavePurchase(Repository, Mapper, Settings), new NoCursor())
                 {
                     CustomFeesViewModel = new CustomFeesPurchaseViewModel(Settings, Repository, locator, Products, null, null),

@@ -15,7 +15,6 @@ using DrabeNia.Modules.Sales.Model;
 using DrabeNia.Modules.Sales.ViewModel;
 using DrabeNia.Modules.Settings;
 using DrabeNia.Services;
-using Ninject.Modules;
 using Xunit;
 
 namespace DrabeNia.Tests
@@ -27,33 +26,13 @@ namespace DrabeNia.Tests
     /// </summary>
     public class SalesTests
     {
-        /// <summary>Resolves what the sale editor asks the kernel for: the tax method and the numbering settings of each type.</summary>
-        private class Locator : IViewModelLocator
-        {
-            private readonly ISettings settings;
-            private readonly Dictionary<Type, object> numbering = new Dictionary<Type, object>
-            {
-                [typeof(InvoiceSettings)] = new InvoiceSettings(),
-                [typeof(QuotationSettings)] = new QuotationSettings(),
-                [typeof(ProformaSettings)] = new ProformaSettings(),
-                [typeof(CreditInvoiceSettings)] = new CreditInvoiceSettings(),
-                [typeof(ReceiptSettings)] = new ReceiptSettings()
-            };
-            public Locator(ISettings settings) => this.settings = settings;
-            public T Get<T>() => typeof(T) == typeof(ITaxMethod) ? (T)(object)new ExclusiveTaxMethod(settings) : numbering.TryGetValue(typeof(T), out var n) ? (T)n : default;
-            public T Get<T>(string name) => throw new NotSupportedException();
-            public T Get<T>(string parameterName, object ob) => throw new NotSupportedException();
-            public T Get<T>(string parameter1Name, object ob, string parameter2Name, object ob2) => throw new NotSupportedException();
-            public void LoadModule<T>(T module) where T : NinjectModule => throw new NotSupportedException();
-        }
-
         private class Company
         {
             public XmlRepositories Repository = new XmlRepositories(TestAppData.Paths, TestAppData.Crypto());
             public SettingsFactory Settings = new SettingsFactory();
             public IMapper Mapper;
             public ProductCollection Products;
-            public Locator Locator;
+            public FakeLocator Locator;
             public int CustomerId, BoltId, NutId, FeeProductId;
 
             public Company()
@@ -76,7 +55,10 @@ namespace DrabeNia.Tests
                     cfg.AddProfile<SaleItemModelProfile>();
                 }).CreateMapper();
                 Products = new ProductCollection(Mapper, Repository, new ExclusiveTaxMethod(Settings), Settings);
-                Locator = new Locator(Settings);
+                // What the sale editor asks the kernel for: the tax method and each type's numbering settings.
+                Locator = new FakeLocator((typeof(ITaxMethod), new ExclusiveTaxMethod(Settings)), (typeof(InvoiceSettings), new InvoiceSettings()),
+                    (typeof(QuotationSettings), new QuotationSettings()), (typeof(ProformaSettings), new ProformaSettings()),
+                    (typeof(CreditInvoiceSettings), new CreditInvoiceSettings()), (typeof(ReceiptSettings), new ReceiptSettings()));
             }
 
             private int Product(string name, ProductType type, decimal? stock)

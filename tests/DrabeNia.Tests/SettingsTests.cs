@@ -285,14 +285,5 @@ namespace DrabeNia.Tests
             Assert.DoesNotContain(NewRepositories().CustomFeeRepository.Collection, f => f.Id == fee.Id);
         }
 
-        private class FakeSession : ISession
-        {
-            public UserModel CurrentUser { get; set; }
-            public BusinessModel CurrentCompany { get; set; }
-            public void AddExitEventHandler() { }
-            public void ExitProgram() { }
-            public void RestoreExitProgram() { }
-            public void MainWindowTitle() { }
-        }
     }
 }

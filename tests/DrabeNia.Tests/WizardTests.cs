@@ -9,7 +9,6 @@ using DrabeNia.Modules.Settings;
 using DrabeNia.Modules.Wizard;
 using DrabeNia.Modules.Wizard.Abstract;
 using DrabeNia.Modules.Wizard.ViewModel;
-using Ninject.Modules;
 using Xunit;
 
 namespace DrabeNia.Tests
@@ -21,34 +20,14 @@ namespace DrabeNia.Tests
     public class WizardTests
     {
         /// <summary>
-        /// Stands for ViewModelLocator (Ninject plans the properties of what it resolves, and
-        /// SettingsFactory's name WPF types): builds a type from its one constructor, taking the
-        /// services given.
-        /// </summary>
-        private class Locator : IViewModelLocator
-        {
-            public readonly Dictionary<Type, object> Services = new Dictionary<Type, object>();
-            public T Get<T>() => (T)Get(typeof(T));
-            private object Get(Type type)
-            {
-                if (Services.TryGetValue(type, out var service)) return service;
-                var constructor = type.GetConstructors().Single();
-                return constructor.Invoke(constructor.GetParameters().Select(p => Get(p.ParameterType)).ToArray());
-            }
-            public T Get<T>(string name) => throw new NotSupportedException();
-            public T Get<T>(string parameterName, object ob) => throw new NotSupportedException();
-            public T Get<T>(string parameter1Name, object ob, string parameter2Name, object ob2) => throw new NotSupportedException();
-            public void LoadModule<T>(T module) where T : NinjectModule => throw new NotSupportedException();
-        }
-
-        /// <summary>
         /// Builds the wizard with the services BootModule and WizardModule bind, on the current
         /// company folder, runs the page choices and Finish, and returns the settings it used.
         /// </summary>
         private static ISettings RunWizard(Action<WizardViewModel> choosePages)
         {
             var settings = new SettingsFactory();
-            var locator = new Locator();
+            var locator = new FakeLocator();
+            locator.Build = locator.Construct;
             locator.Services[typeof(ISettings)] = settings;
             locator.Services[typeof(IRepository)] = new XmlRepositories(TestAppData.Paths, TestAppData.Crypto());
             locator.Services[typeof(IViewModelLocator)] = locator;
