@@ -69,4 +69,12 @@ namespace DrabeNia.Tests
         public T Get<T>(string parameter1Name, object ob, string parameter2Name, object ob2) => throw new NotSupportedException();
         public void LoadModule<T>(T module) where T : NinjectModule => throw new NotSupportedException();
     }
+
+    /// <summary>
+    /// No wait cursor where there is no screen.
+    /// </summary>
+    public class FakeUiService : IUiService
+    {
+        public void WaitCursor() { }
+    }
 }

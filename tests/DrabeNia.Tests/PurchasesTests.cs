@@ -23,11 +23,6 @@ namespace DrabeNia.Tests
     /// </summary>
     public class PurchasesTests
     {
-        public class NoCursor : IUiService
-        {
-            public void WaitCursor() { }
-        }
-
         private class Company
         {
             public XmlRepositories Repository = new XmlRepositories(TestAppData.Paths, TestAppData.Crypto());
@@ -73,7 +68,7 @@ namespace DrabeNia.Tests
             public PurchaseViewModel Editor()
             {
                 var locator = new FakeLocator((typeof(ITaxMethod), new ExclusiveTaxMethod(Settings)));
-                return new PurchaseViewModel(null, Repository, null, locator, Products, Settings, Mapper, new SavePurchase(Repository, Mapper, Settings), new NoCursor())
+                return new PurchaseViewModel(null, Repository, null, locator, Products, Settings, Mapper, new SavePurchase(Repository, Mapper, Settings), new FakeUiService())
                 {
                     CustomFeesViewModel = new CustomFeesPurchaseViewModel(Settings, Repository, locator, Products, null, null),
                     CurrentWindowService = new FakeWindow()

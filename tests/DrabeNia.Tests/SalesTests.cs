@@ -78,7 +78,7 @@ namespace DrabeNia.Tests
             }
 
             public SaleViewModel Editor() => new SaleViewModel(null, Repository, null, Locator, Products, Settings, Mapper,
-                new SaveNewSale(Repository, Mapper), new SaveEditSale(Repository, Mapper), new PurchasesTests.NoCursor())
+                new SaveNewSale(Repository, Mapper), new SaveEditSale(Repository, Mapper), new FakeUiService())
             {
                 CustomFeesViewModel = new CustomFeesViewModel(Settings, Repository, Locator, Products, null, null),
                 InputBarcodeViewModel = new InputBarcodeControlViewModel(Products, Settings),
