@@ -107,5 +107,22 @@ namespace DrabeNia.Tests
             Assert.ThrowsAny<System.Exception>(() => boot.RunDefaultCompany());
             Assert.True(appSettings.ShowCompanyWindow);
         }
+    
+        [Fact]
+        public void TheMainWindowOpensTheModulesTheUserMayUse()
+        {
+            var requested = new System.Collections.Generic.List<System.Type>();
+            var locator = new FakeLocator { Build = type => { requested.Add(type); return null; } };
+            var clerk = new UserModel { Name = "clerk", HasAccessToProducts = true };
+            var globalSettings = new GlobalConfig { UseLogin = true };
+
+            new MainViewModel(locator, null, null, new FakeSession { CurrentUser = clerk }, globalSettings, new AppSettings(), null, new Modules.KeysSettings(), null);
+            Assert.Equal(new[] { "SalesModuleViewModel", "ProductsModuleViewModel" }, requested.Select(t => t.Name));
+
+            requested.Clear();
+            globalSettings.UseLogin = false;
+            new MainViewModel(locator, null, null, new FakeSession { CurrentUser = clerk }, globalSettings, new AppSettings(), null, new Modules.KeysSettings(), null);
+            Assert.Equal(7, requested.Count);
+        }
     }
 }

@@ -49,14 +49,18 @@ namespace DrabeNia.ViewModel
             this.settings = settings;
             Keys = keys;
 
+            // As elsewhere, the permissions count only with the login on and for a user who is not
+            // an administrator.
             var user = session.CurrentUser;
+            bool Allowed(bool access) => !globalSettings.UseLogin || user.IsAdministrator || access;
+
             Modules.Add(Sales = locator.Get<SalesModuleViewModel>());
-            if (user.HasAccessToPurchases) Modules.Add(Purchases = locator.Get<PurchasesModuleViewModel>());
-            if (user.HasAccessToExpenses) Modules.Add(Expenses = locator.Get<ExpenseModuleViewModel>());
-            if (user.HasAccessToProducts) Modules.Add(locator.Get<ProductsModuleViewModel>());
-            if (user.HasAccessToCustomers) Modules.Add(locator.Get<CustomerModuleViewModel>());
-            if (user.HasAccessToCateogories) Modules.Add(locator.Get<CategoryModuleViewModel>());
-            if (user.HasAccesToReports) Modules.Add(locator.Get<ReportModuleViewModel>());
+            if (Allowed(user.HasAccessToPurchases)) Modules.Add(Purchases = locator.Get<PurchasesModuleViewModel>());
+            if (Allowed(user.HasAccessToExpenses)) Modules.Add(Expenses = locator.Get<ExpenseModuleViewModel>());
+            if (Allowed(user.HasAccessToProducts)) Modules.Add(locator.Get<ProductsModuleViewModel>());
+            if (Allowed(user.HasAccessToCustomers)) Modules.Add(locator.Get<CustomerModuleViewModel>());
+            if (Allowed(user.HasAccessToCateogories)) Modules.Add(locator.Get<CategoryModuleViewModel>());
+            if (Allowed(user.HasAccesToReports)) Modules.Add(locator.Get<ReportModuleViewModel>());
             SelectedModule = Modules.Count > 0 ? Modules[0] : null;
         }
 
