@@ -38,10 +38,15 @@ namespace DrabeNia.Reports
             }
         }
 
+        /// <summary>
+        /// The lines the report counts: every sale line here.
+        /// </summary>
+        protected virtual IEnumerable<BaseQuerryItem> ReportLines => BaseQuerry;
+
         private void ReportQuerry()
         {
             // Unlike the profit report, no product type filter is applied here.
-            var groupedResult = BaseQuerry.GroupBy(d => new
+            var groupedResult = ReportLines.GroupBy(d => new
             {
                 RowName = GetMonthOrQuarter(d.InvoiceDate),
                 year = d.InvoiceDate.Year,
@@ -76,7 +81,7 @@ namespace DrabeNia.Reports
         private List<DetailItem> GetDetailItems(int year, int month)
         {
             PerformStep();
-            var detailsResult = BaseQuerry.Where(d => d.InvoiceDate.Year == year && (filter.GroupBy == GroupByReport.Month &&
+            var detailsResult = ReportLines.Where(d => d.InvoiceDate.Year == year && (filter.GroupBy == GroupByReport.Month &&
                    d.InvoiceDate.Month == month ||
                    (filter.GroupBy == GroupByReport.Quarter && d.InvoiceDate.GetQuarter() == month) || (filter.GroupBy == GroupByReport.NoGropuing)))
                    .GroupBy(d => new { d.ProductCode, d.ProductName })
