@@ -74,6 +74,7 @@ namespace DrabeNia.Modules.Sales.ViewModel
             displayQuote = settings.Configuration.DisplayQuote;
             displayCreditInvoice = settings.Configuration.DisplayCreditInvoice;
             displayReceipt = settings.Configuration.DisplayReceipt;
+            displayReceipt = settings.Configuration.DisplayReceipt;
 
             DateFilter = new DateFilter(settings);
             DateFilter.Refresh = LoadData;
