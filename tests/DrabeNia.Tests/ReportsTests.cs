@@ -43,10 +43,10 @@ namespace DrabeNia.Tests
         }
 
         /// <summary>
-        /// Last year: January invoices 1 (Anna, Sam, 2 widgets, paid in January by cash) and 2
-        /// (Bert, a service, due in January, 100 paid in February by card); February invoice 3
-        /// (Anna, unpaid), a credit invoice for Anna's widget and a quotation; purchases of
-        /// widgets in January (paid) and February (unpaid).
+        /// Last year, every document paid by cash: January invoices 1 (Anna, Sam, 2 widgets, paid
+        /// in January) and 2 (Bert, a service, due in January, 100 paid in February); February
+        /// invoice 3 (Anna, unpaid), a credit invoice for Anna's widget and a quotation; purchases
+        /// of widgets in January (paid) and February (unpaid).
         /// </summary>
         public class Company
         {
@@ -55,7 +55,7 @@ namespace DrabeNia.Tests
             public CustomerModel Anna, Bert, Supplier;
             public SalesmanModel Sam;
             public ProductModel Widget, Repair;
-            public PaymentMethodModel Cash, Card;
+            public PaymentMethodModel Cash;
             public int Year = DateTime.Today.Year - 1;
 
             public Company()
@@ -80,7 +80,6 @@ namespace DrabeNia.Tests
                 r.SupplierRepository.Add(new SupplierModel { CustomerId = Supplier.Id, ProductId = Widget.Id, Cost = 25m });
                 r.SupplierRepository.SaveChanges();
                 r.PaymentMethodRepository.Add(Cash = new PaymentMethodModel { Name = "Cash" });
-                r.PaymentMethodRepository.Add(Card = new PaymentMethodModel { Name = "Card" });
                 r.PaymentMethodRepository.SaveChanges();
 
                 var i1 = Sale(DocumentType.Invoice, "1", Anna, Day(1, 10), Day(1, 20), Sam, (Widget, 2m, 50m, 30m));
@@ -88,8 +87,8 @@ namespace DrabeNia.Tests
                 Sale(DocumentType.Invoice, "3", Anna, Day(2, 3), DateTime.Today.AddDays(-40), Sam, (Widget, 1m, 50m, 30m));
                 Sale(DocumentType.CreditInvoice, "1", Anna, Day(2, 10), Day(2, 10), Sam, (Widget, 1m, -50m, 30m));
                 Sale(DocumentType.Quotation, "1", Anna, Day(2, 12), Day(2, 12), Sam, (Widget, 9m, 50m, 30m));
-                r.SalePaymentRepository.Add(new SalePaymentModel { SaleId = i1.Id, Amount = 120m, PaymentDate = Day(1, 15), PaymentMethodId = Cash.Id });
-                r.SalePaymentRepository.Add(new SalePaymentModel { SaleId = i2.Id, Amount = 100m, PaymentDate = Day(2, 5), PaymentMethodId = Card.Id });
+                r.SalePaymentRepository.Add(new SalePaymentModel { SaleId = i1.Id, Amount = 120m, PaymentDate = Day(1, 15) });
+                r.SalePaymentRepository.Add(new SalePaymentModel { SaleId = i2.Id, Amount = 100m, PaymentDate = Day(2, 5) });
                 r.SalePaymentRepository.SaveChanges();
 
                 var p1 = Purchase("P-1", Day(1, 5), true, 10m);

@@ -234,6 +234,19 @@ namespace DrabeNia.Tests
         }
 
         [Fact]
+        public void ACreditInvoiceOfADiscountedLineCreditsItLessTheDiscount()
+        {
+            var company = new Company();
+            var editor = company.Editor();
+            editor.CreateNewSale(DocumentType.Invoice);
+            editor.Customer = editor.Customers.Single();
+            company.Line(editor, company.BoltId, 3, 8m).Discount = 2m;
+            var invoice = company.Save(editor);
+
+            Assert.Equal(-22m, company.Convert(invoice, DocumentType.CreditInvoice).SaleItems.Single().SubTotal);
+        }
+
+        [Fact]
         public void ListFiltersAndTotalsAndDeletingAnInvoiceRemovesItsLinesPaymentsAndAddressesAndReturnsStock()
         {
             var company = new Company();

@@ -41,7 +41,7 @@ namespace DrabeNia.Reports
                     c => c.Id,
                     (d, c) => new { d, c })
                 .Join(_repository.PaymentMethodRepository.Collection,
-                    c => c.d.p.PaymentMethodId,
+                    c => c.d.d.PaymentMethodId,
                     m => (int?)m.Id,
                     (c, m) => new { c, m })
                 .Where(c => ((c.c.d.d.Type == DocumentType.Invoice ||

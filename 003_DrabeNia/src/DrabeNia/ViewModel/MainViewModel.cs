@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using DrabeNia.Abstract;
@@ -10,6 +11,7 @@ using DrabeNia.Modules.Backup.ViewModel;
 using DrabeNia.Modules.Categories.ViewModel;
 using DrabeNia.Modules.Customers.ViewModel;
 using DrabeNia.Modules.Expenses.ViewModel;
+using DrabeNia.Modules.Products;
 using DrabeNia.Modules.Products.ViewModel;
 using DrabeNia.Modules.Purchases.ViewModel;
 using DrabeNia.Modules.Reports.ViewModel;
@@ -162,14 +164,14 @@ namespace DrabeNia.ViewModel
         {
             var import = locator.Get<IExportImportCustomers>();
             var list = LoadCsv(import, MessageResources.Import_customers_from_CSV_file);
-            if (list != null) import.Import(list);
+            if (list != null && import.Import(list)) ReloadModule<CustomerModuleViewModel>();
         }));
 
         public ICommand ImportSuppliersCommand => importSuppliersCommand ?? (importSuppliersCommand = new RelayCommand(param =>
         {
             var import = locator.Get<IExportImportCustomers>();
             var list = LoadCsv(import, MessageResources.Import_customers_from_CSV_file);
-            if (list != null) import.ImportSuppliers(list);
+            if (list != null && import.ImportSuppliers(list)) ReloadModule<CustomerModuleViewModel>();
         }));
 
         public ICommand ExportCustomersCommand => exportCustomersCommand ?? (exportCustomersCommand = new RelayCommand(param =>
@@ -186,7 +188,11 @@ namespace DrabeNia.ViewModel
             var import = locator.Get<IExportImportProducts>();
             import.SetStockControl = settings.Configuration.UseStockControl;
             var list = LoadCsv(import, MessageResources.Import_products_by_CSV_file);
-            if (list != null) import.Import(list);
+            if (list != null && import.Import(list))
+            {
+                locator.Get<IProductCollection>().LoadProducts();
+                ReloadModule<ProductsModuleViewModel>();
+            }
         }));
 
         public ICommand ExportProductsCommand => exportProductsCommand ?? (exportProductsCommand = new RelayCommand(param =>
@@ -234,12 +240,30 @@ namespace DrabeNia.ViewModel
 
         private System.Collections.Generic.List<T> LoadCsv<T>(IExportImport<T> import, string question) where T : class
         {
-            if (messageService.ShowQuestionMessage(question) && dialogService.OpenFileDialog() == true)
+            var dialog = new Microsoft.Win32.OpenFileDialog
             {
-                return import.Load(dialogService.FileName);
+                Title = Resources.Select_CSV_file_to_import,
+                DefaultExt = "csv",
+                Filter = $"CSV (*.csv)|*.csv|{MessageResources.AllFiles} (*.*)|*.*"
+            };
+            if (messageService.ShowQuestionMessage(question) && dialog.ShowDialog() == true)
+            {
+                return import.Load(dialog.FileName);
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// A module's tab loads its list when it is made, so after an import its tab is made again.
+        /// </summary>
+        private void ReloadModule<T>()
+        {
+            int index = Modules.IndexOf(Modules.OfType<T>().FirstOrDefault());
+            if (index < 0) return;
+            bool selected = SelectedModule == Modules[index];
+            Modules[index] = locator.Get<T>();
+            if (selected) SelectedModule = Modules[index];
         }
     }
 }

@@ -12,6 +12,5 @@ namespace DrabeNia.Data.Model
         public string Note { get; set; }
         public DateTime PaymentDate { get; set; }
         public decimal Amount { get; set; }
-        public int? PaymentMethodId { get; set; }
     }
 }

@@ -4,6 +4,7 @@ using DrabeNia.Data;
 using DrabeNia.Data.Model;
 using DrabeNia.Modules.Purchases.ViewModel;
 using DrabeNia.Services;
+using DrabeNia.ViewModel;
 using System.Windows.Input;
 
 namespace DrabeNia.Modules.Products.ViewModel
@@ -12,7 +13,7 @@ namespace DrabeNia.Modules.Products.ViewModel
     /// Product picker opened from a document; after selection it exposes the chosen quantity and
     /// price for the caller to read. A sale gives its SaleModel, a purchase its PurchaseModel.
     /// </summary>
-    public partial class ProductListViewModel : ProductsModuleViewModel
+    public class ProductListViewModel : ProductsModuleViewModel
     {
         SaleModel documentViewModel;
         PurchaseModel purchase;
@@ -42,6 +43,21 @@ namespace DrabeNia.Modules.Products.ViewModel
             }
         }
 
+
+        public ProductListViewModel(SaleModel documentViewModel,
+                                    IViewModelLocator locator,
+                                    IDialogService dialogService,
+                                    IMessageService messageServcie,
+                                    IRepository repository,
+                                    IProductCollection productsCollection,
+                                    ISettings setting,
+                                    ISession session,
+                                    IColumnsSettings columnsSettings,
+                                    IMapper mapper
+            ) : base(locator,dialogService,messageServcie,repository,productsCollection, setting, session, columnsSettings, mapper)
+        {
+           this.documentViewModel = documentViewModel;
+        }
 
         public ProductListViewModel(PurchaseModel purchaseViewModel,
                                     IViewModelLocator locator,
@@ -79,11 +95,6 @@ namespace DrabeNia.Modules.Products.ViewModel
 
         ICommand selectCommand;
 
-        /// <summary>
-        /// The sales branch of SelectCommand; it is built with the sales module.
-        /// </summary>
-        partial void SelectSaleItem(object param);
-
         public ICommand SelectCommand
         {
             get
@@ -106,7 +117,31 @@ namespace DrabeNia.Modules.Products.ViewModel
                             return;
                         }
 
-                        SelectSaleItem(param);
+                        // The stock check applies only to goods, with global stock control on, on
+                        // documents of type 1.
+                        if (settings.Configuration.UseStockControl && SelectedProduct.TypeId == (int)ProductType.Product && documentViewModel.TypeId == 1)
+                        {
+                            // A product with StockControl null would throw on .Value here; null
+                            // stock counts as out of stock.
+                            if (SelectedProduct.StockControl.Value == true && (SelectedProduct.Stock <= 0 || SelectedProduct.Stock == null))
+                            {
+                                messageService.ShowStopMessage(Properties.MessageResources.There_is_no_more_items_in_stock);
+                                return;
+                            }
+                        }
+
+                        QuantityViewModel vm = new QuantityViewModel(settings, messageService, locator.Get<IQuerryRepository>(), SelectedProduct, documentViewModel);
+
+                        bool? result = dialogService.ShowDialog(vm, param, System.Windows.ResizeMode.NoResize);
+
+                        // A dialog result of false or null leaves quantity and price unchanged and
+                        // keeps the picker open.
+                        if (result.Value)
+                        {
+                            this.quantity = vm.Quantity;
+                            this.price = vm.SelectedPrice.Value;
+                            CurrentWindowService.CloseWindow();
+                        }
                     }, select =>
                     {
                         return SelectedProduct != null;

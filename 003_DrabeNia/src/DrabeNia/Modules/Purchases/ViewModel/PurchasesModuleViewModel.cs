@@ -7,6 +7,9 @@ using DrabeNia.Data.Model;
 using DrabeNia.Modules.Products;
 using DrabeNia.Modules.Purchases.Model;
 using DrabeNia.Modules.Settings;
+using DrabeNia.Print;
+using DrabeNia.Print.Model;
+using DrabeNia.Print.ViewModel;
 using DrabeNia.Properties;
 using DrabeNia.Services;
 using System;
@@ -23,7 +26,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
     /// The purchase invoices list: filtered by text and purchase date, with totals, and the
     /// commands that add, edit, copy, delete and print purchases.
     /// </summary>
-    public partial class PurchasesModuleViewModel : BaseDialogViewModel
+    public class PurchasesModuleViewModel : BaseDialogViewModel
     {
         private readonly IViewModelLocator _locator;
         private readonly IDialogService _dialogService;
@@ -46,6 +49,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
         private ICommand createSimilarCommand;
         private ICommand deletePurchaseCommand;
         private ICommand columnsVisibleCommand;
+        private ICommand printCommand;
 
         public string Name { get; set; } = Resources.Purchases;
 
@@ -258,6 +262,22 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                         _columnsSettings.Save();
                     }
                 }));
+            }
+        }
+
+        public ICommand PrintCommand
+        {
+            get
+            {
+                return printCommand ?? (printCommand = new RelayCommand(param =>
+                {
+                    UiServices.WaitCursor();
+
+                    IPrintDocument printDocument = _locator.Get<IPrintDocument>("document", _mapper.Map<PrintPurchaseDocumentModel>(SelectedPurchase));
+                    PrintDialogViewModel dialog = _locator.Get<PrintDialogViewModel>("printDocument", printDocument);
+
+                    _dialogService.ShowDialog(dialog, ResizeMode.NoResize);
+                }, param => SelectedPurchase != null));
             }
         }
 

@@ -1064,6 +1064,7 @@ namespace DrabeNia.Modules.Sales.ViewModel
                 foreach (var item in SaleItems)
                 {
                     item.UnitPrice = item.UnitPrice * -1;
+                    item.Discount = item.Discount * -1;
                 }
             }
 

@@ -7,6 +7,9 @@ using DrabeNia.Data;
 using DrabeNia.Modules.Products;
 using DrabeNia.Modules.Sales.Model;
 using DrabeNia.Modules.Settings;
+using DrabeNia.Print;
+using DrabeNia.Print.Model;
+using DrabeNia.Print.ViewModel;
 using DrabeNia.Properties;
 using DrabeNia.Services;
 using System;
@@ -23,7 +26,7 @@ namespace DrabeNia.Modules.Sales.ViewModel
     /// The sale documents list: filtered by text, date, type and paid state, with totals, and the
     /// commands that create, edit, copy, convert and delete documents.
     /// </summary>
-    public partial class SalesModuleViewModel : BaseDialogViewModel
+    public class SalesModuleViewModel : BaseDialogViewModel
     {
         private readonly IViewModelLocator _locator;
         private readonly IDialogService _dialogService;
@@ -52,6 +55,7 @@ namespace DrabeNia.Modules.Sales.ViewModel
         private ICommand convertToInvoiceCommand;
         private ICommand deleteSaleCommand;
         private ICommand columnsVisibleCommand;
+        private ICommand printCommand;
 
         public string Name { get; set; } = Resources.Sales;
 
@@ -73,7 +77,6 @@ namespace DrabeNia.Modules.Sales.ViewModel
             displayProforma = settings.Configuration.DisplayProforma;
             displayQuote = settings.Configuration.DisplayQuote;
             displayCreditInvoice = settings.Configuration.DisplayCreditInvoice;
-            displayReceipt = settings.Configuration.DisplayReceipt;
             displayReceipt = settings.Configuration.DisplayReceipt;
 
             DateFilter = new DateFilter(settings);
@@ -378,6 +381,22 @@ namespace DrabeNia.Modules.Sales.ViewModel
                         _columnsSettings.Save();
                     }
                 }));
+            }
+        }
+
+        public ICommand PrintCommand
+        {
+            get
+            {
+                return printCommand ?? (printCommand = new RelayCommand(param =>
+                {
+                    UiServices.WaitCursor();
+
+                    IPrintDocument printDocument = _locator.Get<IPrintDocument>("document", _mapper.Map<PrintSaleDocumentModel>(SelectedSale));
+                    PrintDialogViewModel dialog = _locator.Get<PrintDialogViewModel>("printDocument", printDocument);
+
+                    _dialogService.ShowDialog(dialog, ResizeMode.NoResize);
+                }, param => SelectedSale != null));
             }
         }
 
