@@ -87,6 +87,7 @@ namespace DrabeNia.Tests
             var general = new SettingsViewModel(settings.Configuration) { PaymentTerm = "30", PrintDocumentAfterWrite = true, ShowPostalCodeBeforeCity = true };
             var texts = new TextOnDocumentsViewModel(new DocumentText(settings.Configuration, settings.DocumentSettings));
             texts.Items[0].CustomName = "Invoice to";
+            texts.Items.Single(i => i.DefaultName == "Amount").CustomName = "Net";
             var statement = new StatementSettingsViewModel(settings.DocumentSettings, new StatementText(settings.Configuration, settings.DocumentSettings)) { ShowBank = true };
             statement.Items.Last().CustomName = "Owing";
             var layout = new PageLayoutViewModel(settings.DocumentSettings) { SelectedFormat = "A5", MarginLeft = 33, PageAutoMargins = false };
@@ -98,7 +99,7 @@ namespace DrabeNia.Tests
 
             var read = new SettingsFactory();
             Assert.Equal(("30", true, true), (read.Configuration.PaymentTerm, read.Configuration.PrintDocumentAfterWrite, read.Configuration.ShowPostalCodeBeforeCity));
-            Assert.Equal("Invoice to", read.DocumentSettings.BillingAddressName);
+            Assert.Equal(("Invoice to", "Net"), (read.DocumentSettings.BillingAddressName, read.DocumentSettings.AmountColumn));
             Assert.Equal(("Owing", true), (read.DocumentSettings.StatementBalanceTotal, read.DocumentSettings.ShowBankOnStatement));
             Assert.Equal((11, 793.7, 33.0, false), (read.DocumentSettings.PageMediaSizeName, read.DocumentSettings.PageHeight, read.DocumentSettings.PageMarginLeft, read.DocumentSettings.PageAutoMargins));
         }

@@ -247,8 +247,7 @@ public class DocumentText : BaseDocumentText, ITextOnDocument, IBankAccountText
 
     /// <summary>
     /// Copies CustomName from the backing fields, so each property must have been read at least
-    /// once, for example by building Items, or the field is null and the copy throws. AmountColumn
-    /// is not written back here.
+    /// once, for example by building Items, or the field is null and the copy throws.
     /// </summary>
     public void SaveTextOnDocuments()
     {
@@ -270,6 +269,7 @@ public class DocumentText : BaseDocumentText, ITextOnDocument, IBankAccountText
         documentSettings.Tax2Column = tax2Column.CustomName;
         documentSettings.Tax3Column = tax3Column.CustomName;
         documentSettings.PercentColumn = percentColumn.CustomName;
+        documentSettings.AmountColumn = amountColumn.CustomName;
         documentSettings.SubtotalColumn = subtotalColumn.CustomName;
         documentSettings.TotalColumn = totalAmountColumn.CustomName;
         documentSettings.SubtotalInSummary = subtotalSummary.CustomName;

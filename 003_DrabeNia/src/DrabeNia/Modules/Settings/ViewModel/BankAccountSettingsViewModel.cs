@@ -90,6 +90,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                             BankName = bankAccountVM.BankName,
                             SortCode = bankAccountVM.SortCode,
                             AccountNumber = bankAccountVM.Number,
+                            IBAN = bankAccountVM.IBAN,
                             IsDefault = bankAccountVM.IsDefault
                         };
 
@@ -124,6 +125,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                     bankAccountVM.BankName = SelectedBankAccount.BankAccount.BankName;
                     bankAccountVM.SortCode = SelectedBankAccount.BankAccount.SortCode;
                     bankAccountVM.Number = SelectedBankAccount.BankAccount.AccountNumber;
+                    bankAccountVM.IBAN = SelectedBankAccount.BankAccount.IBAN;
                     bankAccountVM.IsDefault = SelectedBankAccount.BankAccount.IsDefault;
 
                     bool? result = dialogService.ShowDialog(bankAccountVM, param, System.Windows.ResizeMode.CanResize);
@@ -140,6 +142,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         SelectedBankAccount.BankName = bankAccountVM.BankName;
                         SelectedBankAccount.SortCode = bankAccountVM.SortCode;
                         SelectedBankAccount.Number = bankAccountVM.Number;
+                        SelectedBankAccount.BankAccount.IBAN = bankAccountVM.IBAN;
                         repository.BusinessRepository.UpdateBankAccount(SelectedBankAccount.BankAccount, true);
                     }
                 }, canExecute => SelectedBankAccount != null));

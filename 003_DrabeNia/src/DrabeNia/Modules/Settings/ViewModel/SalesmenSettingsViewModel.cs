@@ -88,10 +88,10 @@ namespace DrabeNia.Modules.Settings.ViewModel
                                 Name = editModel.Name,
                                 IsActive = true
                             };
-                            var salesmanViewModel = new SalesmanViewModel(Salesman);
-                            Salesmen.Add(salesmanViewModel);
                             _repository.SalesmanRepository.Add(Salesman);
                             _repository.SalesmanRepository.SaveChanges();
+                            var salesmanViewModel = new SalesmanViewModel(Salesman);
+                            Salesmen.Add(salesmanViewModel);
                             if (editModel.IsDefault)
                                 DefaultSalesman = salesmanViewModel;
                         }
