@@ -15,7 +15,9 @@ namespace DrabeNia.View
         }
 
         /// <summary>
-        /// Binds the global hotkeys from the keyboard settings to the main window's commands.
+        /// Binds the global hotkeys from the keyboard settings to the main window's commands. Key
+        /// and Modifiers are set as the views' XAML key bindings set them, so a key with no
+        /// modifier is taken as well.
         /// </summary>
         private void _mainWindow_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
@@ -25,15 +27,16 @@ namespace DrabeNia.View
                 AddNewSaleKey("Proforma", vm.Keys.CreateNewProformaKey, vm.Keys.CreateNewProformaModifier);
                 AddNewSaleKey("Quotation", vm.Keys.CreateNewQuotationKey, vm.Keys.CreateNewQuotationModifier);
                 AddNewSaleKey("CreditInvoice", vm.Keys.CreateNewCreditInvoiceKey, vm.Keys.CreateNewCreditInvoiceModifier);
-                InputBindings.Add(new KeyBinding(vm.NewPurchaseCommand, vm.Keys.CreateNewPurchaseInvoiceKey.ConvertToInputKey(),
-                    vm.Keys.CreateNewPurchaseInvoiceModifier.ConvertToInputKeyModifier()));
-                InputBindings.Add(new KeyBinding(vm.NewExpenseCommand, vm.Keys.CreateNewExpenseKey.ConvertToInputKey(),
-                    vm.Keys.CreateNewExpenseModifier.ConvertToInputKeyModifier()));
+                InputBindings.Add(new KeyBinding { Command = vm.NewPurchaseCommand, Key = vm.Keys.CreateNewPurchaseInvoiceKey.ConvertToInputKey(),
+                    Modifiers = vm.Keys.CreateNewPurchaseInvoiceModifier.ConvertToInputKeyModifier() });
+                InputBindings.Add(new KeyBinding { Command = vm.NewExpenseCommand, Key = vm.Keys.CreateNewExpenseKey.ConvertToInputKey(),
+                    Modifiers = vm.Keys.CreateNewExpenseModifier.ConvertToInputKeyModifier() });
             }
 
             void AddNewSaleKey(string type, string key, string modifier) =>
-                InputBindings.Add(new KeyBinding(((MainViewModel)e.NewValue).NewSaleCommand, key.ConvertToInputKey(), modifier.ConvertToInputKeyModifier())
+                InputBindings.Add(new KeyBinding
                 {
+                    Command = ((MainViewModel)e.NewValue).NewSaleCommand, Key = key.ConvertToInputKey(), Modifiers = modifier.ConvertToInputKeyModifier(),
                     CommandParameter = type
                 });
         }

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using DrabeNia.Modules.AccessControl.ViewModel;
 
 namespace DrabeNia.Modules.AccessControl.View
 {
@@ -11,6 +12,8 @@ namespace DrabeNia.Modules.AccessControl.View
         public UsersView()
         {
             InitializeComponent();
+            // The dialog window closes only when the users' close check allows it.
+            Loaded += (s, e) => Window.GetWindow(this).Closing += (w, c) => c.Cancel = !((UsersViewModel)DataContext).CanClose();
         }
     }
 }

@@ -233,5 +233,19 @@ namespace DrabeNia.Modules.AccessControl.ViewModel
 
         #endregion
 
+        /// <summary>
+        /// With the login on, the dialog closes only when an administrator is among the users, so
+        /// nobody is locked out of the program.
+        /// </summary>
+        public bool CanClose()
+        {
+            if (globalSettings.UseLogin && !Users.Any(s => s.IsAdministrator))
+            {
+                messageService.ShowStopMessage(MessageResources.AddUserAdministratorOrDisableShowLoginWindow);
+                return false;
+            }
+
+            return true;
+        }
     }
 }

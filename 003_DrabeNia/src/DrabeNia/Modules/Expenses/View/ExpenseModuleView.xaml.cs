@@ -19,8 +19,8 @@ namespace DrabeNia.Modules.Expenses.View
         {
             if (e.NewValue is ExpenseModuleViewModel vm)
             {
-                InputBindings.Add(new KeyBinding(vm.NewExpenseCommand, vm.Keys.CreateNewExpenseKey.ConvertToInputKey(),
-                    vm.Keys.CreateNewExpenseModifier.ConvertToInputKeyModifier()));
+                InputBindings.Add(new KeyBinding { Command = vm.NewExpenseCommand, Key = vm.Keys.CreateNewExpenseKey.ConvertToInputKey(),
+                    Modifiers = vm.Keys.CreateNewExpenseModifier.ConvertToInputKeyModifier() });
             }
         }
     }
