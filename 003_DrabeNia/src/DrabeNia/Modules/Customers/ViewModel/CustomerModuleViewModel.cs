@@ -451,9 +451,6 @@ namespace DrabeNia.Modules.Customers.ViewModel
                             // print document is created from those options.
                             printOptions.Contractor = selectedCustomer.Customer;
 
-                            // Wait cursor.
-                            UiServices.WaitCursor();
-
                             IPrintDocument printDocument = locator
                                .Get<IPrintDocument>("filter", printOptions);
 
