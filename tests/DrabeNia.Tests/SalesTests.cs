@@ -157,6 +157,17 @@ namespace DrabeNia.Tests
         }
 
         [Fact]
+        public void ALineAddedFromAProductFindsItsTaxRateAmongTheEditorsRates()
+        {
+            var company = new Company();
+            var editor = company.Editor();
+            editor.CreateNewSale(DocumentType.Invoice);
+            var line = company.Line(editor, company.BoltId, 3, 10m);
+            // The tax rate cell is a combo box over the editor's TaxRates that selects the line's rate.
+            Assert.Equal("VAT", editor.TaxRates[editor.TaxRates.IndexOf(line.TaxRate)].Name);
+        }
+
+        [Fact]
         public void AnAutomaticPercentageFeeGetsItsTotalsAndFollowsTheLines()
         {
             var company = new Company();

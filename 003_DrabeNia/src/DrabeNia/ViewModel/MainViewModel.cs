@@ -244,7 +244,7 @@ namespace DrabeNia.ViewModel
             {
                 Title = Resources.Select_CSV_file_to_import,
                 DefaultExt = "csv",
-                Filter = $"CSV (*.csv)|*.csv|{MessageResources.AllFiles} (*.*)|*.*"
+                Filter = $"CSV (*.csv)|*.csv|{MessageResources.AllFiles}"
             };
             if (messageService.ShowQuestionMessage(question) && dialog.ShowDialog() == true)
             {

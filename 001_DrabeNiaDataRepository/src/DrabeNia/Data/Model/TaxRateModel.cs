@@ -15,5 +15,12 @@ namespace DrabeNia.Data.Model
         /// its percentage, e.g. "VAT 20%".
         /// </summary>
         public override string ToString() => Id == 1 ? Name : string.Format("{0} {1}%", Name, Rate);
+
+        /// <summary>
+        /// The repository makes new objects on every read, so a rate is the same rate as another of its Id.
+        /// </summary>
+        public override bool Equals(object obj) => obj is TaxRateModel t && Id == t.Id;
+
+        public override int GetHashCode() => Id.GetHashCode();
     }
 }

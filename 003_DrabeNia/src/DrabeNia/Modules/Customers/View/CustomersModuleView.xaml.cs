@@ -1,4 +1,6 @@
 using DrabeNia.Modules.Settings;
+using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
 
@@ -12,6 +14,13 @@ namespace DrabeNia.Modules.Customers.View
         public CustomersModuleView()
         {
             this.InitializeComponent();
+        }
+
+        private void _this_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The order saved by DataGrid_ColumnReordered, set in ascending order so that no column pushes another out of place.
+            foreach (var column in ColumnsSettings.Instance.Customers.Take(13).Select((c, i) => (c.DisplayIndex, i)).OrderBy(c => c.DisplayIndex))
+                _dataGrid.Columns[column.i].DisplayIndex = column.DisplayIndex;
         }
 
         /// <summary>

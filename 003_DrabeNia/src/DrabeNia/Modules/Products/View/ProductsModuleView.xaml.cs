@@ -1,4 +1,6 @@
 using DrabeNia.Modules.Settings;
+using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace DrabeNia.Modules.Products.View
@@ -8,6 +10,13 @@ namespace DrabeNia.Modules.Products.View
 		public ProductsModuleView()
 		{
 			InitializeComponent();
+		}
+
+		private void _this_Loaded(object sender, RoutedEventArgs e)
+		{
+			// The order saved by DataGrid_ColumnReordered, set in ascending order so that no column pushes another out of place.
+			foreach (var column in ColumnsSettings.Instance.Products.Take(14).Select((c, i) => (c.DisplayIndex, i)).OrderBy(c => c.DisplayIndex))
+				_dataGrid.Columns[column.i].DisplayIndex = column.DisplayIndex;
 		}
 
 		/// <summary>

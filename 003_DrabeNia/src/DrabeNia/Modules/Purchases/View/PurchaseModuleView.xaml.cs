@@ -1,4 +1,5 @@
 using DrabeNia.Modules.Settings;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Xceed.Wpf.Toolkit;
@@ -64,7 +65,9 @@ namespace DrabeNia.Modules.Purchases.View
 
         private void _this_Loaded(object sender, RoutedEventArgs e)
         {
-
+            // The order saved by _dataGrid_ColumnReordered, set in ascending order so that no column pushes another out of place.
+            foreach (var column in ColumnsSettings.Instance.Purchases.Take(14).Select((c, i) => (c.DisplayIndex, i)).OrderBy(c => c.DisplayIndex))
+                _dataGrid.Columns[column.i + 1].DisplayIndex = column.DisplayIndex;
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using DrabeNia.Modules.Settings;
 
@@ -10,6 +12,13 @@ namespace DrabeNia.Modules.Sales.View
         public SalesModuleView()
         {
             InitializeComponent();
+        }
+
+        private void _this_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The order saved by _dataGrid_ColumnReordered, set in ascending order so that no column pushes another out of place.
+            foreach (var column in ColumnsSettings.Instance.Documents.Take(16).Select((c, i) => (c.DisplayIndex, i)).OrderBy(c => c.DisplayIndex))
+                _dataGrid.Columns[column.i + 1].DisplayIndex = column.DisplayIndex;
         }
 
         private void _dataGrid_ColumnReordered(object sender, DataGridColumnEventArgs e)
