@@ -159,9 +159,9 @@ namespace DrabeNia.Concrete
 
         public void SaveDocumentCompanyPath(XDocument xDocument, string fileName)
         {
-            // Uses the companyPath field, which stays null until the CompanyPath getter has run
-            // once. Before that, Path.Combine throws ArgumentNullException.
-            xDocument.Save(Path.Combine(companyPath, fileName));
+            // Uses the CompanyPath getter, which rebuilds the folder from the current CompanyID.
+            // The folder is created when it does not exist yet.
+            xDocument.Save(Path.Combine(CompanyPath, fileName));
         }
 
         public XDocument LoadXDocumentCompanyPath(string fileName)
@@ -238,9 +238,8 @@ namespace DrabeNia.Concrete
 
         public string DocumentMessagePath(string fileName)
         {
-            // Like SaveDocumentCompanyPath, this depends on CompanyPath having been read at least
-            // once.
-            return Path.Combine(companyPath, fileName);
+            // Like SaveDocumentCompanyPath, this uses the folder of the current CompanyID.
+            return Path.Combine(CompanyPath, fileName);
         }
 
         public void DeleteCompanyFolder(string folderName)
