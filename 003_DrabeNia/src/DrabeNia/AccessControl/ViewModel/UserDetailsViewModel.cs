@@ -124,8 +124,8 @@ namespace DrabeNia.AccessControl.ViewModel
             get { return isAdmin; }
             set
             {
-                isAdmin = true;
-                isNormal = false;
+                isAdmin = value;
+                isNormal = !value;
                 OnPropertyChanged("IsAdmin");
                 OnPropertyChanged("IsNormal");
             }
