@@ -139,17 +139,17 @@ namespace DrabeNia.AccessControl.ViewModel
 
                     if (dialogService.ShowDialog(userDetailsViewModel, objects[1], ResizeMode.NoResize).Value is true)
                     {
+                        if (userRepository.Collection.Where(s => s.Name == userDetailsViewModel.UserName && s.ID != userToUpdate.User.ID).Any())
+                        {
+                            messageService.ShowStopMessage(MessageResources.User_with_that_name_already_exist);
+                            return;
+                        }
+
                         userToUpdate.Name = userDetailsViewModel.UserName;
                         userToUpdate.Password = userDetailsViewModel.Password;
                         userToUpdate.FirstName = userDetailsViewModel.FirstName;
                         userToUpdate.LastName = userDetailsViewModel.LastName;
                         userToUpdate.IsAdministrator = userDetailsViewModel.IsAdmin;
-
-                        if (userRepository.Collection.Where(s => s.Name == user.Name && s.ID != user.User.ID).Any())
-                        {
-                            messageService.ShowStopMessage(MessageResources.User_with_that_name_already_exist);
-                            return;
-                        }
 
                         userRepository.Update(userToUpdate.User);
                     }
