@@ -44,19 +44,23 @@ namespace DrabeNia.Behaviors
         }
 
         /// <summary>
-        /// Each change of Command adds another handler and never removes the earlier ones. Every
-        /// handler keeps the command it captured, so setting the property twice runs both commands
+        /// Each change of Command replaces the earlier handler, so only the current command runs
         /// on each double-click.
         /// </summary>
         private static void ItemDoubleClick(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             // The element must be a ListViewItem, because the cast result is used without a null
             // check.
             var command = (ICommand)e.NewValue;
-            (d as ListViewItem).MouseDoubleClick += delegate(object sender, MouseButtonEventArgs _e) 
-            {
+            (d as ListViewItem).MouseDoubleClick -= OnItemMouseDoubleClick;
+            if (command != null)
+                (d as ListViewItem).MouseDoubleClick += OnItemMouseDoubleClick;
+        }
+
+        private static void OnItemMouseDoubleClick(object sender, MouseButtonEventArgs _e) {
+            var command = GetCommand((DependencyObject)sender);
+            if (command != null)
                 // The parameter is the bound data object, not the ListViewItem itself.
                 command.Execute((sender as ListViewItem).DataContext);
-            };
         }
     }
 }
