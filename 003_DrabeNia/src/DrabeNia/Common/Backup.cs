@@ -99,7 +99,10 @@ namespace DrabeNia.Common
                 {
                     // When extraction fails or the user declines, the partly or fully extracted
                     // temp folder is removed.
-                    Directory.Delete(TempDirectory, true);
+                    if (Directory.Exists(TempDirectory))
+                    {
+                        Directory.Delete(TempDirectory, true);
+                    }
                     return false;
                 }
             }
