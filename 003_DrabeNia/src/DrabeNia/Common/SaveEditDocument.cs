@@ -63,6 +63,7 @@ namespace DrabeNia.Common
             {
                 if (item.State == ItemState.New)
                 {
+                    item.Payment.DocumentID = document.Document.ID;
                     repository.Payments.Add(item.Payment, false);
                 }
                 else if (item.State == ItemState.Changed)
