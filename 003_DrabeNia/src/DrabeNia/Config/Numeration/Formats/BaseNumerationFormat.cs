@@ -98,12 +98,11 @@ namespace DrabeNia.Config.Numeration.Formats
         /// </summary>
         protected string GetNextNumberFormat1(DateTime date)
         {
-            Regex regex = new Regex("^[0-9]*$");
+            Regex regex = new Regex("^[0-9]+$");
 
             string next = string.Empty;
 
-            // A number too long for int makes int.Parse throw here; an empty number matches the
-            // pattern and also throws.
+            // A number too long for int makes int.Parse throw here.
             var list = Documents
                 .Where(c => regex.IsMatch(c.Number))
                 .Select(c => new { c.Number })
