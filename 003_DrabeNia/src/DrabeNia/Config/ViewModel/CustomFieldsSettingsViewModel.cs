@@ -264,20 +264,20 @@ namespace DrabeNia.Config.ViewModel
         /// </summary>
         public void Save()
         {
-            // The backing fields are copied here, so each value is whatever the getter or setter
-            // last stored.
-            settings.CustomTextField1 = customTextField1;
-            settings.CustomTextField2 = customTextField2;
+            // The properties are read here, so a name that was never loaded or was cleared falls
+            // back to the stored name or the default.
+            settings.CustomTextField1 = CustomTextField1;
+            settings.CustomTextField2 = CustomTextField2;
             settings.CustomTextField3 = CustomTextField3;
-            settings.CustomDateField = customDateField;
+            settings.CustomDateField = CustomDateField;
 
             // Document list columns 11 to 14 hold the three custom text fields and the custom date
             // field, in the same order as the settings. Renaming a field renames its column
             // header.
-            columnsSettings.Documents[11].Name = customTextField1;
-            columnsSettings.Documents[12].Name = customTextField2;
-            columnsSettings.Documents[13].Name = customTextField3;
-            columnsSettings.Documents[14].Name = customDateField;
+            columnsSettings.Documents[11].Name = CustomTextField1;
+            columnsSettings.Documents[12].Name = CustomTextField2;
+            columnsSettings.Documents[13].Name = CustomTextField3;
+            columnsSettings.Documents[14].Name = CustomDateField;
 
             // Reading the property first loads the cached flag from settings if it is still null.
             // That keeps the cast on the backing field below from failing.
