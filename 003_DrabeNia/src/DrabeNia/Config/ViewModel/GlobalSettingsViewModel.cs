@@ -79,19 +79,19 @@ namespace DrabeNia.Config.ViewModel
         }
 
         /// <summary>
-        /// Uses the backing fields directly, so both language getters must already have been read,
-        /// for example by the bound view, before Save runs. Otherwise the fields are null here.
+        /// Reads the languages through their properties, so the stored values are loaded when the
+        /// getters have not been read yet, for example by the bound view.
         /// </summary>
         public void Save()
         {
             // Compares before overwriting so the notice is shown only when the interface language
             // actually changes.
-            if (Properties.Settings.Default.UserInterfaceLanguage != userInterfaceLanguage.Name)
+            if (Properties.Settings.Default.UserInterfaceLanguage != UserInterfaceLanguage.Name)
             {
                 messageService.ShowInformationMessage(MessageResources.Program_language_was_changed);
             }
-            Properties.Settings.Default.UserInterfaceLanguage = userInterfaceLanguage.Name;
-            settings.TextOnDocumentsLanguage = textLanguage.Name;
+            Properties.Settings.Default.UserInterfaceLanguage = UserInterfaceLanguage.Name;
+            settings.TextOnDocumentsLanguage = TextLanguage.Name;
         }
     }
 }
