@@ -57,14 +57,14 @@ namespace DrabeNia.Config.ViewModel
         }
 
         /// <summary>
-        /// Reads dataContextInvoice directly, so DataContextInvoice must have been accessed first
-        /// or this line fails on null. The format is stored as the integer value of the enum, not
+        /// Reads through DataContextInvoice, which creates the numeration view model if needed.
+        /// The format is stored as the integer value of the enum, not
         /// as its name.
         /// </summary>
         public void Save()
         {
-            documentSettings.InvoicePrefix = dataContextInvoice.Prefix;
-            documentSettings.InvoiceNumerationFormat = ((int)dataContextInvoice.SelectedFormat.Format).ToString();
+            documentSettings.InvoicePrefix = DataContextInvoice.Prefix;
+            documentSettings.InvoiceNumerationFormat = ((int)DataContextInvoice.SelectedFormat.Format).ToString();
             documentText.SaveInvoice();
             TopMessage.SaveDocument();
             BottomMessage.SaveDocument();
