@@ -209,14 +209,14 @@ namespace DrabeNia.Config.ViewModel
 
         /// <summary>
         /// When no file was chosen, logoSourcePath is still null when it is passed to logo.Save.
-        /// replaceLogo.Value requires ReplaceLogo to have been read already, otherwise it throws.
+        /// ReplaceLogo falls back to the stored setting when it was never read.
         /// </summary>
         private void SaveLogo()
         {
             logo.Save(logoSourcePath);
             settings.LogoHeight = this.LogoHeight;
             settings.LogoHorizontalAlignment = (int)this.LogoHorizontalAllignment;
-            settings.ReplaceDefaultLogo = replaceLogo.Value;
+            settings.ReplaceDefaultLogo = this.ReplaceLogo;
         }
 
         public void Save()
