@@ -415,7 +415,8 @@ namespace DrabeNia.ImportExport
             {
                 // Passing true lets a byte order mark override UTF-8. Files without one, such as
                 // the templates, are read as UTF-8.
-                StreamReader reader = new StreamReader(File.OpenRead(path), Encoding.UTF8, true);
+                using (StreamReader reader = new StreamReader(File.OpenRead(path), Encoding.UTF8, true))
+                {
 
                 List<CustomerImport> customers = new List<CustomerImport>();
 
@@ -465,6 +466,7 @@ namespace DrabeNia.ImportExport
                 }
                 // Returns null, not an empty list, when no data rows were read.
                 return customers.Count > 0 ? customers : null;
+                }
             }
             catch (IOException)
             {
@@ -488,24 +490,27 @@ namespace DrabeNia.ImportExport
 
             try
             {
-                StreamReader reader = new StreamReader(File.OpenRead(path), Encoding.UTF8, true);
+                using (StreamReader reader = new StreamReader(File.OpenRead(path), Encoding.UTF8, true))
+                {
 
                 List<ProductImport> products = new List<ProductImport>();
                 bool isHeader = true;
+                int offset = 0;
 
                 while (!reader.EndOfStream)
                 {
                     string[] line = reader.ReadLine().Split(';');
 
                     // Seven fields, Code through TaxRate, are required and Name must be non-empty,
-                    // while Code may be blank. Columns are read at fixed positions: 5 price, 6 tax
-                    // rate, 7 stock, 8 cost. Stock and Cost are read only when the row is long
-                    // enough.
-                    if (line.Count() >= 7 && !string.IsNullOrEmpty(line[1]))
+                    // while Code may be blank. Column 5 is the price, then tax rate, stock and
+                    // cost follow, shifted past any price columns the heading lists before
+                    // TaxRate. Stock and Cost are read only when the row is long enough.
+                    if (line.Count() >= 7 + offset && !string.IsNullOrEmpty(line[1]))
                     {
                         if (isHeader && line[0] == "Code" && line[1] == "Name")
                         {
                             isHeader = false;
+                            offset = Math.Max(0, Array.IndexOf(line, "TaxRate") - 6);
                             continue;
                         }
                         products.Add(new ProductImport()
@@ -516,9 +521,9 @@ namespace DrabeNia.ImportExport
                             Category = line[3],
                             Units = line[4],
                             Price1 = !string.IsNullOrEmpty(line[5]) ? this.ConvertPrice(line[5]) : null,
-                            TaxRate = !string.IsNullOrEmpty(line[6]) ? this.ConvertPrice(line[6]) : null,
-                            Stock = line.Length > 7 && !string.IsNullOrEmpty(line[7]) ? this.ConvertPrice(line[7]) : null,
-                            Cost = line.Length > 8 && !string.IsNullOrEmpty(line[8]) ? this.ConvertPrice(line[8]) : null,
+                            TaxRate = !string.IsNullOrEmpty(line[6 + offset]) ? this.ConvertPrice(line[6 + offset]) : null,
+                            Stock = line.Length > 7 + offset && !string.IsNullOrEmpty(line[7 + offset]) ? this.ConvertPrice(line[7 + offset]) : null,
+                            Cost = line.Length > 8 + offset && !string.IsNullOrEmpty(line[8 + offset]) ? this.ConvertPrice(line[8 + offset]) : null,
                         });
                     }
                     else
@@ -533,6 +538,7 @@ namespace DrabeNia.ImportExport
 
                 // Returns null, not an empty list, when no data rows were read.
                 return products.Count > 0 ? products : null;
+                }
             }
             catch (IOException)
             {
