@@ -143,8 +143,9 @@ namespace DrabeNia.ImportExport
             try
             {
                 // UTF-8 is the default, but a byte order mark in the file overrides it. The reader
-                // is never closed here.
-                var reader = new StreamReader(File.OpenRead(path), Encoding.UTF8, true);
+                // is closed when this block is left.
+                using (var reader = new StreamReader(File.OpenRead(path), Encoding.UTF8, true))
+                {
 
                 var collection = new List<ImportCustomerModel>();
                 while (!reader.EndOfStream)
@@ -194,6 +195,7 @@ namespace DrabeNia.ImportExport
                 }
 
                 return collection.Count > 0 ? collection : null;
+                }
             }
             catch (IOException)
             {
