@@ -23,16 +23,15 @@ namespace DrabeNia.MapperBootstrap.Profiles
                 .OrderByDescending(c => c.d.SaleDate)
                 .GroupBy(c => new { ProductID = c.i.ProductId }, c => new { Detail = c.i, c.d });
 
-            // The sale dates are read once, when the profile is built, so LastUsed reflects only
-            // sales that existed at that point. The descending sort before grouping is what makes
+            // The sale dates are read again on each mapping, so LastUsed reflects sales recorded
+            // after the profile is built. The descending sort before grouping is what makes
             // the first date in each group the latest one.
             var items = groups
                 .Select(g => new
                 {
                     g.Key.ProductID,
                     IssueDate = g.Select(s => s.d.SaleDate).FirstOrDefault()
-                })
-                .ToList();
+                });
 
             // CostPrice takes the first supplier row for the product, or 0 when there is none.
             // CategoryName is empty when no category matches. A zero TaxRate2Id or TaxRate3Id
