@@ -310,7 +310,7 @@ namespace DrabeNia.Modules.Expenses.ViewModel
                             CalculateSummary();
                         }
 
-                    });
+                    }, (param) => SelectedExpense != null);
                 }
                 return deleteCommand;
             }
