@@ -173,6 +173,21 @@ namespace DrabeNia.Tests
         }
 
         [Fact]
+        public void AnAutomaticFeeOnANewPurchaseGetsItsTaxesAndCountsInTheTotal()
+        {
+            TestAppData.NewCompany();
+            var company = new Company(CostingMethods.Manual);
+            company.Repository.CustomFeeRepository.Add(new CustomFeeModel { Name = "Freight", ProductId = company.NutId, TypeId = (int)FeeType.FixedAmunt, PlacementId = (int)FeePlacementType.OnTop, Value = 10m, IsActive = true, ApplyAuto = true, ApplyInPurchases = true });
+            company.Repository.CustomFeeRepository.SaveChanges();
+
+            var editor = company.Editor();
+            editor.CreateNewPurchase();
+
+            var fee = editor.CustomFeesViewModel.FeeItems.Single();
+            Assert.Equal((10m, 12m, 12m), (fee.SubTotal, fee.Total, editor.Total));
+        }
+
+        [Fact]
         public void ListFiltersAndDeletingAPurchaseRemovesItsLinesPaymentsAndStock()
         {
             TestAppData.NewCompany();

@@ -121,6 +121,8 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                 }
 
                 FeeItems.Add(sale);
+                // The fee line is not in PurchaseItems, so it gets its taxes and totals here.
+                locator.Get<ITaxMethod>().CalculateTaxes(sale);
             }
         }
 
