@@ -132,14 +132,21 @@ namespace DrabeNia.Modules.Reports.ViewModel
                    selectedReport is PurchasePaymentsReport ||
                    selectedReport is PurchaseOverdueReport)
                 {
+                    // The chosen Contractor is cleared when the list switches from customers to
+                    // suppliers, and kept when moving between two supplier reports.
+                    if (ContractorName != Resources.Supplier)
+                    {
+                        this.contractor = null;
+                        OnPropertyChanged(nameof(Contractor));
+                    }
                     ContractorName = Resources.Supplier;
-                    // The currently chosen Contractor is kept even though the list now holds other
-                    // parties; only ClearCustomer resets it.
                     this.Customers = this.repository.CustomerRepository.Collection.Where(s => s.IsSupplier).ToObservableCollection();
                 }
                 else if (ContractorName == Resources.Supplier)
                 {
                     ContractorName = Resources.Customer;
+                    this.contractor = null;
+                    OnPropertyChanged(nameof(Contractor));
                     this.Customers = this.repository.CustomerRepository.Collection.Where(s => s.IsCustomer).ToObservableCollection();
                 }
 
@@ -216,7 +223,7 @@ namespace DrabeNia.Modules.Reports.ViewModel
         {
             get => contractor;
             // Null is ignored, so a combo box clearing its selection cannot wipe the filter; only
-            // ClearCustomer clears it.
+            // ClearCustomer or a switch of the contractor list clears it.
             set
             {
                 if (value != null)
