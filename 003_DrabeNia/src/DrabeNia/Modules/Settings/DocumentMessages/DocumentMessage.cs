@@ -595,7 +595,7 @@ namespace DrabeNia.Modules.Settings.DocumentMessages
             {
                 // FileMode.Open requires the file to exist. A missing file raises
                 // FileNotFoundException, which is caught below as an IOException.
-                using (FileStream fs = new FileStream(filePath, FileMode.Open))
+                using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     System.IO.FileInfo fileInfo = new FileInfo(filePath);
                     // Recorded when the file is read. No code in these classes reads it.
