@@ -361,10 +361,9 @@ namespace DrabeNia.Modules.Settings.ViewModel
 
         public void Save()
         {
-            // This reads the fields directly. If ShowCurrencySymbolNextToValues was never read,
-            // the null Value throws. If SelectedDecimalPlaces was never read, the format is saved
-            // as just "C" or "N". "C" adds the currency symbol and "N" leaves it out.
-            this._settings.Configuration.NumberFormat = showCurrencySymbolNextToValues.Value ? "C" + selectedDecimalPlaces : "N" + selectedDecimalPlaces;
+            // This reads through the properties, so values the view never read are loaded from
+            // configuration first. "C" adds the currency symbol and "N" leaves it out.
+            this._settings.Configuration.NumberFormat = this.ShowCurrencySymbolNextToValues ? "C" + this.SelectedDecimalPlaces : "N" + this.SelectedDecimalPlaces;
             _settings.Configuration.ShowCurrency = this.ShowCurrencySymbolNextToValues;
             _settings.Configuration.CurrencyCulture = this.SelectedCurrency.Code;
             // Compares the stored flag, before it is overwritten below, with the new choice. When
@@ -374,7 +373,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
             {
                 _settings.CultureInfo = new CultureInfo(this.SelectedCurrency.Code);
             }
-            _settings.Configuration.UseCustomCurrencySettings = useCustomCurrencySettings.Value;
+            _settings.Configuration.UseCustomCurrencySettings = this.UseCustomCurrencySettings;
             // The ISO code typed by the user is kept only in custom mode; otherwise the selected
             // currency's code is used.
             _settings.Configuration.CurrencyISOCode = useCustomCurrencySettings.Value ? currencyISOCode : this.SelectedCurrency.ISOCode;
