@@ -281,7 +281,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         this.SelectedItem.IsModelChanged = true;
                     }
                 },
-                canExecute => SelectedItem != null));
+                canExecute => SelectedItem != null && SelectedItem.ID != -1));
             }
         }
 
@@ -318,7 +318,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         Fees.Remove(this.SelectedItem);
                     }
                 },
-                canExecute => SelectedItem != null));
+                canExecute => SelectedItem != null && SelectedItem.ID != -1));
             }
         }
 
