@@ -314,6 +314,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         // The product change is saved right away. The fee fields below are only
                         // saved when Save runs.
                         product.StockControl = fee.SelectedFeeType.TypeId == 1;
+                        product.Name = fee.Name;
                         _repository.ProductRepository.Update(product);
                         _repository.ProductRepository.SaveChanges();
 
