@@ -95,9 +95,9 @@ namespace DrabeNia.Modules.Settings.ViewModel
 
         public void Save()
         {
-            // Throws if IncludeReceiptInReports has never been read, because the backing field is
-            // still null.
-            _settings.Configuration.IncludeReceiptInReports = includeReceiptInReports.Value;
+            // Reads through the property, so a value that was never read falls back to the
+            // stored configuration.
+            _settings.Configuration.IncludeReceiptInReports = IncludeReceiptInReports;
             // Each part writes its own data, and nothing is rolled back if a later call throws.
             TopMessage.SaveDocument();
             BottomMessage.SaveDocument();
