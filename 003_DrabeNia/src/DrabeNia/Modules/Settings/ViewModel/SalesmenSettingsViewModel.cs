@@ -169,7 +169,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
 
             // 0 is stored when no default is chosen; LoadSalesmen matches it against salesperson
             // ids.
-            settings.Configuration.DefaultSalesmanID = DefaultSalesman != null ? DefaultSalesman.Id : 0;
+            settings.Configuration.DefaultSalesmanID = DefaultSalesman != null ? DefaultSalesman.Salesman.Id : 0;
         }
 
         /// <summary>
