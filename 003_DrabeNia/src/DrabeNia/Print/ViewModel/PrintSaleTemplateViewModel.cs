@@ -194,15 +194,15 @@ namespace DrabeNia.Print.ViewModel
 
             // Inner joins on the three tax rate ids drop any sale line whose TaxRateId, TaxRate2Id
             // or TaxRate3Id matches no tax rate. The custom fee join is a left join: a product
-            // with no fee still gives one row, and a product with several fees gives one row per
-            // fee.
+            // with no fee still gives one row, and a product with several fees gives one row,
+            // using the first fee.
             var items = from d in repository.SaleDetailRepository.Collection
                         join p in repository.ProductRepository.Collection on d.ProductId equals p.Id
                         join t in repository.TaxRateRepository.Collection on d.TaxRateId equals t.Id
                         join t2 in repository.TaxRateRepository.Collection on d.TaxRate2Id equals t2.Id
                         join t3 in repository.TaxRateRepository.Collection on d.TaxRate3Id equals t3.Id
                         join f in repository.CustomFeeRepository.Collection on p.Id equals f.ProductId into temp4
-                        from f in temp4.DefaultIfEmpty()
+                        from f in temp4.Take(1).DefaultIfEmpty()
                         where d.SaleId == Document.Id
                         orderby d.Index
                         select new PrintTemplateItem
