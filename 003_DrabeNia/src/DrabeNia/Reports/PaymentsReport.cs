@@ -37,7 +37,8 @@ namespace DrabeNia.Reports
             IEnumerable<DetailItem> items = from p in this._repository.SalePaymentRepository.Collection
                                             join d in this._repository.SaleRepository.Collection on p.SaleId equals d.Id
                                             join c in this._repository.CustomerRepository.Collection on d.CustomerId equals c.Id
-                                            join m in this._repository.PaymentMethodRepository.Collection on d.PaymentMethodId equals (int?)m.Id
+                                            join pm in this._repository.PaymentMethodRepository.Collection on d.PaymentMethodId equals (int?)pm.Id into methods
+                                            from m in methods.DefaultIfEmpty()
                                             where
                                             (!filter.DateFrom.HasValue || p.PaymentDate.CompareTo(filter.DateFrom.Value) >= 0) &&
                                             (!filter.DateTo.HasValue || p.PaymentDate.CompareTo(filter.DateTo.Value) <= 0) &&
@@ -49,7 +50,7 @@ namespace DrabeNia.Reports
                                                 PaymentDate = p.PaymentDate,
                                                 Note = p.Note,
                                                 Amount = p.Amount,
-                                                PaymentMethod = m.Name
+                                                PaymentMethod = m != null ? m.Name : string.Empty
                                             };
             if (filter.GroupBy == GroupByReport.Month || filter.GroupBy == GroupByReport.Quarter)
             {
