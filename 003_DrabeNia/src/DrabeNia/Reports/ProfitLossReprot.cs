@@ -157,6 +157,7 @@ namespace DrabeNia.Reports
 
             var groupExpense =
                 _repository.ExpenseRepository.Collection
+                .Where(e => !(filter.DateFrom.HasValue && e.Date.CompareTo(filter.DateFrom.Value) < 0 || filter.DateTo.HasValue && e.Date.CompareTo(filter.DateTo.Value) > 0))
                 .Where(e => e.Date.Year == year)
                 .GroupBy(e => new { RowName = GetMonthOrQuarter(e.Date), Month = filter.GroupBy == GroupByReport.Month ? e.Date.Month : filter.GroupBy == GroupByReport.Quarter ? e.Date.GetQuarter() : 0 })
                 .Select(g =>
