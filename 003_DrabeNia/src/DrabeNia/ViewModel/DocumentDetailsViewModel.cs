@@ -489,7 +489,7 @@ namespace DrabeNia.ViewModel
             {
                 issueDate = value;
                 if (Document.ID == 0)
-                    number = numeration.GetDefaultFormat().GetNextNumber(issueDate);
+                    Number = numeration.GetDefaultFormat().GetNextNumber(issueDate);
                 OnPropertyChanged("IssueDate");
             }
         }
@@ -847,7 +847,7 @@ namespace DrabeNia.ViewModel
                 if (Document.Type == DocumentType.Credit)
                 {
                     if (item.UnitPrice > 0 || item.TypeID == (int)ProductType.Discount)
-                        item.UnitPrice = (item.UnitPrice);
+                        item.UnitPrice = -(item.UnitPrice);
                 }
                 DocumentItems.Add(item);
                 item.CalculateSummary = CalculateSummary;
