@@ -34,7 +34,11 @@ namespace DrabeNia.ViewModel
             this.unitPrice = d.UnitPrice;
             this.subTotal = d.SubTotal;
             this.total = d.Total;
+            this.taxAmount = d.TaxAmount;
+            this.cost = d.Cost;
             this.quantityOriginal = d.Quantity;
+            this.quantity = d.Quantity;
+            this.quantityStr = d.Quantity.ToString(settings.GetCultureInfo);
             this.discount = d.Discount;
             this.productName = d.ProductName;
             this.units = d.Units;
