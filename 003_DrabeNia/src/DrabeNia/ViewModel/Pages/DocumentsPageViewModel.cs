@@ -822,7 +822,7 @@ namespace DrabeNia.ViewModel.Pages
                 if ((type == DocumentType.Invoice && !session.CurrentUser.CanIssueInvoice) ||
                     (type == DocumentType.ProformaInvoice && !session.CurrentUser.CanIssueProforma)||
                     (type == DocumentType.Quotation && !session.CurrentUser.CanIssueQuotation)||
-                    (type == DocumentType.CreditInvoice && !session.CurrentUser.CanIssueCreditInvoice))
+                    ((type == DocumentType.CreditInvoice || type == DocumentType.CreditInvoiceWithStockUpdate) && !session.CurrentUser.CanIssueCreditInvoice))
                 {
                     messageService.ShowStopMessage(MessageResources.You_dont_have_permissions_to_perform_this_action);
                     return false;
