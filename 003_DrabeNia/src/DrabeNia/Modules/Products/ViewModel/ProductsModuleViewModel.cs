@@ -412,7 +412,8 @@ namespace DrabeNia.Modules.Products.ViewModel
                         {
                             // Double click reuses the edit command, including its permission check
                             // and its need for a selected product.
-                            EditProductCommand.Execute(null);
+                            if (EditProductCommand.CanExecute(null))
+                                EditProductCommand.Execute(null);
                         },
                         param =>
                         {
