@@ -84,7 +84,8 @@ namespace DrabeNia.Modules.Products.ViewModel
                     // SelectCommand with the parent window.
                     mouseDoubleClickCommand = new RelayCommand(param =>
                     {
-                        SelectCommand.Execute(CurrentWindowService.GetParent());
+                        if (SelectCommand.CanExecute(null))
+                            SelectCommand.Execute(CurrentWindowService.GetParent());
 
                     }, null);
                 }
@@ -121,9 +122,9 @@ namespace DrabeNia.Modules.Products.ViewModel
                         // documents of type 1.
                         if (settings.Configuration.UseStockControl && SelectedProduct.TypeId == (int)ProductType.Product && documentViewModel.TypeId == 1)
                         {
-                            // A product with StockControl null would throw on .Value here; null
+                            // A product with StockControl null is treated as uncontrolled; null
                             // stock counts as out of stock.
-                            if (SelectedProduct.StockControl.Value == true && (SelectedProduct.Stock <= 0 || SelectedProduct.Stock == null))
+                            if (SelectedProduct.StockControl == true && (SelectedProduct.Stock <= 0 || SelectedProduct.Stock == null))
                             {
                                 messageService.ShowStopMessage(Properties.MessageResources.There_is_no_more_items_in_stock);
                                 return;
