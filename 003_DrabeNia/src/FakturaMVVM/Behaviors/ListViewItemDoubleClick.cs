@@ -39,14 +39,19 @@ namespace FakturaMVVM.Behaviors
 
         private static void ItemDoubleClick(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // Each change of Command adds another handler and none is removed, so the handler
-            // captures the value in effect when it was set.
+            // A single handler is kept per item; it reads the Command in effect at click time.
             var command = (ICommand)e.NewValue;
-            (d as ListViewItem).MouseDoubleClick += (sender, _e) =>
-            {
-                // The clicked row's DataContext becomes the command parameter.
+            (d as ListViewItem).MouseDoubleClick -= OnItemMouseDoubleClick;
+            if (command != null)
+                (d as ListViewItem).MouseDoubleClick += OnItemMouseDoubleClick;
+        }
+
+        private static void OnItemMouseDoubleClick(object sender, MouseButtonEventArgs _e)
+        {
+            var command = GetCommand((DependencyObject)sender);
+            // The clicked row's DataContext becomes the command parameter.
+            if (command != null)
                 command.Execute((sender as ListViewItem).DataContext);
-            };
         }
     }
 }
