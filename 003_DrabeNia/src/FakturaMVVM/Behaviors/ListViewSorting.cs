@@ -33,7 +33,7 @@ namespace FakturaMVVM.Behaviors
         {
             var _column = e.OriginalSource as GridViewColumnHeader;
             // Clicks from padding headers or other sources are ignored.
-            if (_column == null)
+            if (_column == null || _column.Column == null)
             {
                 return;
             }
