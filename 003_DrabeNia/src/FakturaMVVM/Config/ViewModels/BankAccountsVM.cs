@@ -108,6 +108,8 @@ namespace FakturaMVVM.Config.ViewModels
                         
                         // The dialog is filled from the selected account before it is shown.
                         // Cancelling therefore leaves the account as it was.
+                        if (CurrentBankAccount == null)
+                            return;
                         BankAccountDetailViewModel details = view.DataContext as BankAccountDetailViewModel;
                         details.Name = CurrentBankAccount.BankAccount.Name;
                         details.BankName = CurrentBankAccount.BankAccount.BankName;
@@ -153,6 +155,8 @@ namespace FakturaMVVM.Config.ViewModels
                 {
                     c_deleteAccountCommand = new RelayCommand((param) =>
                     {
+                        if (CurrentBankAccount == null)
+                            return;
                         if(Messages.ShowQuestionMessage(FakturaMVVM.Properties.MessageResources.Are_you_sure_you_want_to_remove_this_bank_account))
                         {
                             // Removed from the model first, then from the displayed list, and only
