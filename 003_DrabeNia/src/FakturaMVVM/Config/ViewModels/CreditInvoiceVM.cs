@@ -139,10 +139,10 @@ namespace FakturaMVVM.Config.ViewModels
             // Overwrites whatever the numeration view model's Prefix setter already wrote to the
             // same setting.
             Configuration.DocumentSettings.CreditInvoicePrefix = Prefix;
-            // Reads the field, not the property, so this throws NullReferenceException if
+            // Reads the property, so the numeration view model is built if
             // DataContextCreditInvoice was never read. The format is stored as its numeric enum
             // value, for example "2".
-            Configuration.DocumentSettings.CreditInvoiceNumerationFormat = ((int)dataContextCreditInvoice.SelectedNumeration.Format).ToString();
+            Configuration.DocumentSettings.CreditInvoiceNumerationFormat = ((int)DataContextCreditInvoice.SelectedNumeration.Format).ToString();
             Configuration.DocumentSettings.CreditNumerationLinkedToInvoice = DataContextCreditInvoice.CreditNumerationLinkedToInvoice;
             Configuration.DocumentText.SaveCreditInvoice();
             TopMessage.saveDocument();
