@@ -273,13 +273,12 @@ namespace FakturaMVVM.Config.ViewModels
 
         public void Save()
         {
-            // Labels 1, 2 and the date label come from their backing fields. If a label was never
-            // read, null is saved. Label 3 goes through its getter and therefore always saves its
+            // Every label goes through its getter and therefore always saves its
             // default or stored text.
-            Configuration.Settings.CustomTextField1 = customTextField1;
-            Configuration.Settings.CustomTextField2 = customTextField2;
+            Configuration.Settings.CustomTextField1 = CustomTextField1;
+            Configuration.Settings.CustomTextField2 = CustomTextField2;
             Configuration.Settings.CustomTextField3 = CustomTextField3;
-            Configuration.Settings.CustomDateField = customDateField;
+            Configuration.Settings.CustomDateField = CustomDateField;
             // Runs only when usage changed. The getter in the condition fills the backing field,
             // so the cast below never sees null. Documents indexes 11, 12 and 13 follow text
             // fields 1 to 3, and index 14 follows the date field.
