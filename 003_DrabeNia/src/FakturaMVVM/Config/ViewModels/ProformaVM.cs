@@ -92,9 +92,9 @@ namespace FakturaMVVM.Config.ViewModels
         public void Save()
         {
             Configuration.DocumentSettings.ProformaPrefix = Prefix;
-            // The format is saved as its integer value in text; dataContextProforma must have been
-            // read already or this throws.
-            Configuration.DocumentSettings.ProformaNumerationFormat = ((int)dataContextProforma.SelectedNumeration.Format).ToString();
+            // The format is saved as its integer value in text; the numbering is built on first use
+            // if it has not been read yet.
+            Configuration.DocumentSettings.ProformaNumerationFormat = ((int)DataContextProforma.SelectedNumeration.Format).ToString();
             Configuration.DocumentText.SaveProforma();
 
             // Both messages are written to their RTF files on every save.
