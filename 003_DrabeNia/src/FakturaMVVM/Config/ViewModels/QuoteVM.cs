@@ -85,9 +85,8 @@ namespace FakturaMVVM.Config.ViewModels
         public void Save()
         {
             Configuration.DocumentSettings.QuotePrefix = Prefix;
-            // Relies on DataContextQuote having been read before Save; the field is used without
-            // the lazy getter.
-            Configuration.DocumentSettings.QuoteNumerationFormat = ((int)dataContextQuote.SelectedNumeration.Format).ToString();
+            // The numbering is read through the lazy getter, so it exists even if never shown.
+            Configuration.DocumentSettings.QuoteNumerationFormat = ((int)DataContextQuote.SelectedNumeration.Format).ToString();
             Configuration.DocumentText.SaveQuote();
 
             // Both messages are rewritten to disk on each save.
