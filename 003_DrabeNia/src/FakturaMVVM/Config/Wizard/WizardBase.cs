@@ -3,7 +3,7 @@ using FakturaMVVM.Properties;
 using FakturaMVVM.Config.DocumentMessages;
 using System.Linq;
 using System.Windows;
-using static FakturaMVVM.Configuration.Settings;
+using static FakturaMVVM.Configuration;
 
 namespace FakturaMVVM.Config.Wizard
 {
