@@ -30,7 +30,15 @@ namespace FakturaMVVM
         public static Business CurrentCompany
         {
             get { return Configuration.currentCompany; }
-            set { Configuration.currentCompany = value; }
+            set
+            {
+                if (currentCompany == null || value == null || !currentCompany.ID.Equals(value.ID))
+                {
+                    settings = null;
+                    documentSettings = null;
+                }
+                Configuration.currentCompany = value;
+            }
         }
 
         static string appPath;
