@@ -31,6 +31,8 @@ namespace FakturaMVVM
         {
             // A MinValue pick is replaced with the last valid date, or today if none has been
             // picked yet.
+            if (e.AddedItems.Count == 0)
+                return;
             if ((DateTime)e.AddedItems[0] == DateTime.MinValue)
             {
                 e.AddedItems[0] = dateTime;
