@@ -166,10 +166,9 @@ namespace FakturaMVVM.Model.DataXML
 
             var parent = CompanyXML.Root.Elements("Company").Single(c => c.Element("ID").Value == bankAccount.CompanyID.ToString());
 
-            // The highest existing ID is found by text order, so "9" sorts above "10" and would be
-            // picked once there are ten accounts or more.
+            // The highest existing ID is found by numeric order, so "10" sorts above "9".
             var lastID = (from x in parent.Descendants("BankAccount")
-                          orderby x.Element("ID").Value descending
+                          orderby int.Parse(x.Element("ID").Value) descending
                           select x).FirstOrDefault();
 
             if (lastID != null)
