@@ -154,7 +154,11 @@ namespace FakturaMVVM.Model.DataXML
                 taxRate.SetElementValue("Name", c.Name);
                 taxRate.SetElementValue("Rate", c.Rate);
                 // Delegates to UpdateElement, which is not part of this class's own code. Other
-                // defaults are not cleared here.
+                // defaults are cleared first when this rate becomes the default.
+                if (c.IsDefault)
+                {
+                    ChangeDefault();
+                }
                 UpdateElement(taxRate, "IsDefault", c.IsDefault);
             }
 
