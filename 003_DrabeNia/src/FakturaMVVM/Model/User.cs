@@ -127,7 +127,7 @@ namespace FakturaMVVM.Model
         //Postać tekstowa klasy
         public override string ToString()
         {
-            return String.Format(FullName);
+            return String.Format("{0}", FullName);
         }
 
     }//end of class
