@@ -64,7 +64,7 @@ namespace FakturaMVVM.Reports
                     SubTotal = g.Sum(s => s.SubTotal),
                     Tax = g.Sum(s => s.Tax),
                     Total = g.Sum(s => s.Document.Total),
-                    Payments = g.Sum(s => s.Document.Payments),
+                    Payments = g.Sum(s => s.Payments),
                     Balance = g.Sum(s => s.Document.Total) - g.Sum(s => s.Payments)
                 }).ToList();
         }
