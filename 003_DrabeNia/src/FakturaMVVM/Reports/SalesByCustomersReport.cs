@@ -56,9 +56,9 @@ namespace FakturaMVVM.Reports
                                  Count(),
                 SubTotal = g.Sum(s => s.SubTotal),
                 Tax = g.Sum(s => s.Tax),
-                Total = g.Sum(s => s.Document.Total),
+                Total = g.GroupBy(s => s.Document.ID).Sum(d => d.First().Document.Total),
                 Payments = g.Sum(s => s.Payments),
-                Balance = g.Sum(s => s.Document.Total) - g.Sum(s => s.Payments),
+                Balance = g.GroupBy(s => s.Document.ID).Sum(d => d.First().Document.Total) - g.Sum(s => s.Payments),
                 Details = GetDetailItems(g.Key.Year, g.Key.Month),
 
             });
@@ -97,9 +97,9 @@ namespace FakturaMVVM.Reports
                                  Count(),
                     SubTotal = g.Sum(s => s.SubTotal),
                     Tax = g.Sum(s => s.Tax),
-                    Total = g.Sum(s => s.Document.Total),
-                    Payments = g.Sum(s => s.Document.Payments),
-                    Balance = g.Sum(s => s.Document.Total) - g.Sum(s => s.Payments)
+                    Total = g.GroupBy(s => s.Document.ID).Sum(d => d.First().Document.Total),
+                    Payments = g.Sum(s => s.Payments),
+                    Balance = g.GroupBy(s => s.Document.ID).Sum(d => d.First().Document.Total) - g.Sum(s => s.Payments)
 
 
 
