@@ -246,7 +246,7 @@ namespace FakturaMVVM.ViewModel
                             Contractors.Remove(item);
                             CollectionViewSource.GetDefaultView(this.Contractors).Refresh();
                         }
-                    });
+                    }, (param) => { return param != null; });
                 }
 
                 return deleteCommand;
