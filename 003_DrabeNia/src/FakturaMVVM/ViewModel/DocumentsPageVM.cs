@@ -44,6 +44,7 @@ namespace FakturaMVVM.ViewModel
             get { return selectedDocument; }
             set { selectedDocument = value;
                 OnPropertyChanged("SelectedDocument");
+                OnPropertyChanged("DocumentItems");
             }
         }
 
@@ -56,8 +57,8 @@ namespace FakturaMVVM.ViewModel
         {
             get
             {
-                // Re-queried on every read; no change notification is raised when SelectedDocument
-                // changes, so bindings show the items only when they read the property again.
+                // Re-queried on every read; SelectedDocument raises a change notification for this
+                // property so bindings read it again.
                 return FakturaModel.Query.GetDocumentItems(SelectedDocument).ToObservableCollection();
             }
         }
@@ -454,6 +455,7 @@ namespace FakturaMVVM.ViewModel
             {
                 this.productsCollection = productsCollection;
                 DocumentCollection = documentsCollection.Documents;
+                CollectionViewSource.GetDefaultView(DocumentCollection).CollectionChanged += (s, e) => UpdateTotals();
                 Filter();
             }
         }
@@ -524,11 +526,7 @@ namespace FakturaMVVM.ViewModel
         public void Filter()
         {
             var view = CollectionViewSource.GetDefaultView(DocumentCollection);
-            // The sums are captured by the predicate. They fill only while the view evaluates the
-            // predicate, so the values assigned to TotalAmount and TotalDue depend on when that
-            // evaluation happens relative to the end of Filter().
-            decimal sumaAmount = 0.0M;
-            decimal sumDue = 0.0M;
+            // Totals are recomputed from the filtered view whenever the view changes.
             view.Filter = (e) =>
             {
                 bool userFilter = true;
@@ -628,19 +626,27 @@ namespace FakturaMVVM.ViewModel
                         if ((DisplayUnpaid == true && document.Paid == false) || (DisplayPaid == true && document.Paid == true) || (DisplayPaid == false && DisplayUnpaid == false))
                         {
                             visible = true;
-                            if (document.Type == DocumentType.Invoice)
-                            {
-                                // Only invoices are totalled; proformas and quotes are listed but
-                                // never summed.
-                                sumaAmount += document.Total;
-                                sumDue += document.Balance;
-                            }
                         }
                     }
                 }
 
                 return visible;
             };
+            UpdateTotals();
+        }
+
+        private void UpdateTotals()
+        {
+            // Only invoices are totalled; proformas and quotes are listed but never summed.
+            var invoices = CollectionViewSource.GetDefaultView(DocumentCollection).Cast<Document>()
+                .Where(d => d.Type == DocumentType.Invoice).ToList();
+            decimal sumaAmount = 0.0M;
+            decimal sumDue = 0.0M;
+            foreach (var document in invoices)
+            {
+                sumaAmount += document.Total;
+                sumDue += document.Balance;
+            }
             TotalAmount = sumaAmount;
             TotalDue = sumDue;
         }
