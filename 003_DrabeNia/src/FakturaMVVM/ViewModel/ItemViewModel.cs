@@ -119,11 +119,13 @@ namespace FakturaMVVM.ViewModel
                         }
                         else
                         {
-                            // Without stock control, totals are not recalculated here, unlike in
-                            // the stock-controlled branch.
+                            // Without stock control, stock is not adjusted; totals are still
+                            // recalculated as in the stock-controlled branch.
                             quantityStr = val.ToString(Configuration.GetCultureInfo);
                             this.quantity = val;
                             OnPropertyChanged("QuantityStr");
+
+                            recalculateValues();
                         }
                     }
                 }
