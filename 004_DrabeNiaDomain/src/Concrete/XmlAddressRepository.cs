@@ -18,10 +18,9 @@ namespace DrabeNia.Domain.Concrete
         private IEnumerable<AddressModel> collection;
 
         /// <summary>
-        /// Static, so every instance shares one document, and each new instance replaces it with a
-        /// fresh load from disk.
+        /// The document this instance reads and changes.
         /// </summary>
-        private static XDocument addressXML;
+        private XDocument addressXML;
 
         public XmlAddressRepository(IPaths paths) : base(paths, Properties.Settings.Default.AddressFileNeme)
         {
