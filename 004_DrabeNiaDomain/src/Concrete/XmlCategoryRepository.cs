@@ -13,13 +13,13 @@ namespace DrabeNia.Domain.Concrete
     {
         private IEnumerable<CategoryModel> collection;
 
-        private static XDocument categoryXML;
+        private XDocument categoryXML;
 
         /// <summary>
-        /// Highest id given out so far; it is static and shared by all instances, and each
-        /// constructor resets it from the document.
+        /// Highest id given out so far; it belongs to this instance, and the
+        /// constructor sets it from the document.
         /// </summary>
-        private static int lastId = 0;
+        private int lastId = 0;
 
         public XmlCategoryRepository(IPaths paths) : base(paths, Properties.Settings.Default.CategoryFileName)
         { 
