@@ -9,18 +9,16 @@ using DrabeNia.Shared;
 namespace DrabeNia.Domain.Concrete
 {
     /// <summary>
-    /// Keeps the contractor list in one XML file and hands out record numbers from a counter shared
-    /// by every instance.
+    /// Keeps the contractor list in one XML file and hands out record numbers from its own counter.
     /// </summary>
     public class XmlCustomerRepository : BaseXML, ICustomerRepository
     {
         /// <summary>
-        /// Static, so every instance shares one counter; it is reset from the file each time the
-        /// constructor runs.
+        /// Id counter of this instance, set from its document by the constructor.
         /// </summary>
-        static int lastId = 0;
+        int lastId = 0;
         IEnumerable<CustomerModel> collection;
-        static XDocument customersXml;
+        XDocument customersXml;
 
         public XmlCustomerRepository(IPaths paths)
             : base(paths, DrabeNia.Domain.Properties.Settings.Default.CustomersFileName)
