@@ -156,7 +156,7 @@ namespace DrabeNia.Domain.Concrete
         /// <param name="item">DocuemntItem to update - give paramester with new values and with set ID</param>
         public void Update(DocumentItem item)
         {
-            // Cost is never updated here; only the listed fields change.
+            // Only the listed fields change.
             XElement element = this.DocumentItemXML.Root.Elements("DocumentItem").Single(c => c.Element("ID").Value == item.ID.ToString());
             element.SetElementValue("DocumentID", item.DocumentID);
             element.SetElementValue("ProductID", item.ProductID);
@@ -183,6 +183,7 @@ namespace DrabeNia.Domain.Concrete
             element.SetElementValue("NetAmount", item.SubTotal);
             element.SetElementValue("GrossAmount", item.Total);
             element.SetElementValue("TaxAmount", item.TaxAmount);
+            element.SetElementValue("Cost", item.Cost);
         }
 
         /// <summary>
