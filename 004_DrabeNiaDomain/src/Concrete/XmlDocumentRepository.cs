@@ -135,7 +135,7 @@ namespace DrabeNia.Domain.Concrete
                             settings.UseCustomTextField1 ? new XElement("CustomField1", document.CustomField1) : null,
                             settings.UseCustomTextField2 ? new XElement("CustomField2", document.CustomField2) : null,
                             settings.UseCustomTextField3 ? new XElement("CustomField3", document.CustomField3) : null,
-                            settings.UseCustomDateField ? new XElement("CustomDate", document.CustomDate.Value.ToString("d", CultureInfo.GetCultureInfo("en-GB"))) : null,
+                            settings.UseCustomDateField && document.CustomDate.HasValue ? new XElement("CustomDate", document.CustomDate.Value.ToString("d", CultureInfo.GetCultureInfo("en-GB"))) : null,
                             new XElement("AdditionalNotes", document.AdditionalNotes)
                 ));
 
