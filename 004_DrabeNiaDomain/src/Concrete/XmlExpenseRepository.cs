@@ -68,7 +68,7 @@ namespace DrabeNia.Domain.Concrete
                         SubTotal = e.Descendants("Subtotal").Any() ? Decimal.Parse(e.Element("Subtotal").Value, CultureInfo.InvariantCulture) : (e.Descendants("Amount").Any() ? Decimal.Parse(e.Element("Amount").Value, CultureInfo.InvariantCulture) : 0M),
                         Total = e.Descendants("Total").Any() ? Decimal.Parse(e.Element("Total").Value, CultureInfo.InvariantCulture) : (e.Descendants("Amount").Any() ? Decimal.Parse(e.Element("Amount").Value, CultureInfo.InvariantCulture) : 0M),
                         TaxRateId = e.Descendants("TaxRateID").Any() ? Int32.Parse(e.Element("TaxRateID").Value) : 1,
-                        TaxAmount = e.Descendants("TaxAmount").Any() ? Decimal.Parse(e.Element("TaxAmount").Value, CultureInfo.InvariantCulture) : 1M,
+                        TaxAmount = e.Descendants("TaxAmount").Any() ? Decimal.Parse(e.Element("TaxAmount").Value, CultureInfo.InvariantCulture) : 0M,
                         Description = e.Element("Description").Value
                     });
                 }
