@@ -14,12 +14,12 @@ namespace DrabeNia.Domain.Concrete
     /// </summary>
     public class XmlPaymentRepository : BaseXML, ISalePaymentRepository
     {
-        private static int lastId;
+        private int lastId;
         private IEnumerable<SalePaymentModel> collection;
         /// <summary>
-        /// Static, so every instance works on the document loaded most recently.
+        /// The document this instance reads and changes.
         /// </summary>
-        private static XDocument paymentXML;
+        private XDocument paymentXML;
 
         public XmlPaymentRepository(IPaths paths)
             : base(paths, Properties.Settings.Default.PaymentsFileName)
