@@ -255,7 +255,7 @@ namespace DrabeNia.Domain.Concrete
             if (elements.Any())
             {
                 XElement productElement = elements.First();
-                productElement.SetElementValue("Name", p.Name);
+                productElement.SetElementValue("Name", p.Name == null ? string.Empty : p.Name);
                 // Older files may lack CategoryID, so it is added when missing rather than set.
                 if (productElement.Descendants("CategoryID").Any())
                     productElement.SetElementValue("CategoryID", p.CategoryId.HasValue ? p.CategoryId.ToString() : string.Empty);
