@@ -69,7 +69,7 @@ namespace DrabeNia.Domain.Concrete
                     // sees later Add, Update and Delete calls. ID, DocumentID, ProductID, Amount,
                     // Quantity, TaxRateID, NetAmount, GrossAmount and TaxAmount are required, and
                     // a missing one throws during enumeration. Optional second and third tax rates
-                    // and amounts default to 1. Discount and Cost become null when the element is
+                    // default to 1 and amounts to 0. Discount and Cost become null when the element is
                     // absent or empty.
                     collection = DocumentItemXML.Root.Elements("SaleItem")
                         .Select(c => new SaleDetailModel
@@ -89,8 +89,8 @@ namespace DrabeNia.Domain.Concrete
                             SubTotal = decimal.Parse(c.Element("NetAmount").Value, CultureInfo.InvariantCulture),
                             Total = decimal.Parse(c.Element("GrossAmount").Value, CultureInfo.InvariantCulture),
                             TaxAmount = decimal.Parse(c.Element("TaxAmount").Value, CultureInfo.InvariantCulture),
-                            Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : decimal.One,
-                            Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : decimal.One,
+                            Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
+                            Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
                             Cost = c.Descendants("Cost").Any() && !string.IsNullOrEmpty(c.Element("Cost").Value) ? decimal.Parse(c.Element("Cost").Value, CultureInfo.InvariantCulture) : (decimal?)null,
                             Index = c.Descendants("Index").Any() ? int.Parse(c.Element("Index").Value) : 0
                         });
@@ -170,6 +170,7 @@ namespace DrabeNia.Domain.Concrete
             currentItem.SetElementValue("NetAmount", item.SubTotal);
             currentItem.SetElementValue("GrossAmount", item.Total);
             UpdateElement(currentItem, "Index", item.Index);
+            UpdateElement(currentItem, "Cost", item.Cost);
         }
 
         private void ChangeDocumentName()
