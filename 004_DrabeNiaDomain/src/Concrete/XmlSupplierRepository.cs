@@ -16,16 +16,14 @@ namespace DrabeNia.Domain.Concrete
     public class XmlSupplierRepository : BaseXML, ISupplierRepository
     {
         /// <summary>
-        /// Static, so every instance in the process shares one id counter, and each constructor
-        /// resets it from the file.
+        /// Id counter of this instance, set from the file by the constructor.
         /// </summary>
-        private static int lastId;
+        private int lastId;
         private IEnumerable<SupplierModel> collection;
         /// <summary>
-        /// Static, so a new instance replaces the document that earlier instances still read and
-        /// change.
+        /// The document this instance reads and changes.
         /// </summary>
-        private static XDocument supplierXml;
+        private XDocument supplierXml;
 
         public XmlSupplierRepository(IPaths paths)
             : base(paths, Settings.Default.SuppliersFileName)
@@ -52,8 +50,8 @@ namespace DrabeNia.Domain.Concrete
                              .Select(s => s.Element("ID").Value)
                              .LastOrDefault();
 
-            // When there are no suppliers, lastId keeps its current value. On a fresh static it is
-            // 0, so the first Add assigns 1.
+            // When there are no suppliers, lastId keeps its initial value of 0, so the first Add
+            // assigns 1.
             if (lastProduct != null)
                 lastId = Int32.Parse(lastProduct);
         }
