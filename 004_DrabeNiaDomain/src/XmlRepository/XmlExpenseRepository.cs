@@ -42,7 +42,7 @@ namespace DrabeNia.Domain.XmlRepository
                                 SubTotal = e.Descendants("Subtotal").Any() ? decimal.Parse(e.Element("Subtotal").Value, CultureInfo.InvariantCulture) : e.Descendants("Amount").Any() ? decimal.Parse(e.Element("Amount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
                                 Total = e.Descendants("Total").Any() ? decimal.Parse(e.Element("Total").Value, CultureInfo.InvariantCulture) : e.Descendants("Amount").Any() ? decimal.Parse(e.Element("Amount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
                                 TaxRateId = e.Descendants("TaxRateID").Any() ? int.Parse(e.Element("TaxRateID").Value) : 1,
-                                TaxAmount = e.Descendants("TaxAmount").Any() ? decimal.Parse(e.Element("TaxAmount").Value, CultureInfo.InvariantCulture) : decimal.One,
+                                TaxAmount = e.Descendants("TaxAmount").Any() ? decimal.Parse(e.Element("TaxAmount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
                                 Description = e.Element("Description").Value
                             };
                 // Sorted by id, which follows insertion order as long as ids grow.
