@@ -46,8 +46,8 @@ namespace DrabeNia.Domain.XmlRepository
         /// </summary>
         public void ChangeDefault()
         {
-            // Every Payment element needs an IsDefault child here, or reading its Value throws.
-            var changeDefaultlist = from s in DocumentXML.Root.Elements("Payment") where s.Element("IsDefault").Value == "true" select s;
+            // A Payment element without an IsDefault child is skipped here.
+            var changeDefaultlist = from s in DocumentXML.Root.Elements("Payment") where (string)s.Element("IsDefault") == "true" select s;
             foreach (var s in changeDefaultlist)
             {
                 s.Element("IsDefault").Value = "false";
