@@ -50,8 +50,8 @@ namespace DrabeNia.Domain.XmlRepository
                                         SubTotal = decimal.Parse(c.Element("NetAmount").Value, CultureInfo.InvariantCulture),
                                         Total = decimal.Parse(c.Element("GrossAmount").Value, CultureInfo.InvariantCulture),
                                         TaxAmount = decimal.Parse(c.Element("TaxAmount").Value, CultureInfo.InvariantCulture),
-                                        Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : 1M,
-                                        Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : 1M,
+                                        Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : 0M,
+                                        Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : 0M,
                                         Discount = c.Descendants("Discount").Any() && !string.IsNullOrEmpty(c.Element("Discount").Value) ? decimal.Parse(c.Element("Discount").Value, CultureInfo.InvariantCulture) : (decimal?)null,
                                         Index = c.Descendants("Index").Any() ? int.Parse(c.Element("Index").Value) : 0
                                     };
