@@ -67,7 +67,7 @@ namespace DrabeNia.Domain.XmlRepository
             if (purchasePayment.Any())
             {
                 XElement p = purchasePayment.First();
-                p.SetElementValue("Note", payment.Note);
+                p.SetElementValue("Note", payment.Note ?? string.Empty);
                 p.SetElementValue("PaymentDate", payment.PaymentDate.ToString("d", CultureInfo.GetCultureInfo("en-GB")));
                 p.SetElementValue("Amount", payment.Amount);
             }
