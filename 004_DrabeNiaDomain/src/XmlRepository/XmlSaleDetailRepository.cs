@@ -139,7 +139,8 @@ namespace DrabeNia.Domain.XmlRepository
             UpdateElement(xitem, "Tax3Amount", item.Tax3Amount);
 
             
-            // Cost is not updated; it keeps the value written by Add.
+            // Cost is updated like the other optional elements.
+            UpdateElement(xitem, "Cost", item.Cost);
             xitem.SetElementValue("NetAmount", item.SubTotal);
             xitem.SetElementValue("GrossAmount", item.Total);
 
