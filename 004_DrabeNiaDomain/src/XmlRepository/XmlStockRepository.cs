@@ -42,7 +42,7 @@ namespace DrabeNia.Domain.XmlRepository
         {
             DocumentXML.Root.Add(
                 new XElement(elementName,
-                new XElement("ID", stock.Id + GetLastId),
+                new XElement("ID", stock.Id = GetLastId),
                 new XElement("ProductId", stock.ProductId),
                 new XElement("Amount", stock.Amount),
                 new XElement("BatchNo", stock.BatchNo)));
