@@ -53,6 +53,7 @@ namespace DrabeNia.Shared.Helper
 
             // Passing false encrypts the whole element, tag included. EncryptedXml puts the IV in
             // front of the cipher bytes, so decryption needs only the key.
+            rijandael.GenerateIV();
             byte[] encryptedElement = eXml.EncryptData(elementToEncrypt, rijandael, false);
 
             ////////////////////////////////////////////////
