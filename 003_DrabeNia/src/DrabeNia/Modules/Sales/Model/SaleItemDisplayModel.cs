@@ -154,10 +154,10 @@ namespace DrabeNia.Modules.Sales.Model
             }
             set
             {
-                // Product must be set before Quantity is assigned, and StockControl must have a
-                // value when stock control is on; otherwise this throws. Only products with TypeId
+                // A line with no Product tracks no stock. StockControl must have a value when
+                // stock control is on; otherwise this throws. Only products with TypeId
                 // 1 track stock.
-                if (this.Settings.Configuration.UseStockControl && Product.TypeId == 1 && Product.StockControl.Value)
+                if (this.Settings.Configuration.UseStockControl && Product != null && Product.TypeId == 1 && Product.StockControl.Value)
                 {
                     // A missing stock level is treated as zero so the change below has a number to
                     // apply to.
