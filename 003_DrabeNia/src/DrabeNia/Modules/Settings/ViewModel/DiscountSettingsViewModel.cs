@@ -330,7 +330,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         // product change but not the fee edits.
                         SelectedItem.IsModelChanged = true;
                     }
-                }, canExecute => SelectedItem != null));
+                }, canExecute => SelectedItem != null && SelectedItem.ID != -1));
             }
         }
 
@@ -370,7 +370,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         // already set to this fee keeps the reference until it is changed.
                         Fees.Remove(SelectedItem);
                     }
-                }, canExecute => SelectedItem != null));
+                }, canExecute => SelectedItem != null && SelectedItem.ID != -1));
             }
         }
 
