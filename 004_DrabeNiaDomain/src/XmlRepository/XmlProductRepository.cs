@@ -197,7 +197,7 @@ namespace DrabeNia.Domain.XmlRepository
 			{
 				var product = products.First();
 
-				product.SetElementValue("Name", p.Name);
+				product.SetElementValue("Name", p.Name ?? string.Empty);
 				// Older entries may lack CategoryID, so it is added rather than set; null is
 				// stored as empty text, which Collection reads back as null.
 				if (product.Descendants("CategoryID").Any())

@@ -76,7 +76,7 @@ namespace DrabeNia.Domain.XmlRepository
             if (payments.Any())
             {
                 XElement xPayment = payments.First();
-                xPayment.SetElementValue("Note", payment.Note);
+                xPayment.SetElementValue("Note", payment.Note ?? string.Empty);
                 xPayment.SetElementValue("PaymentDate", payment.PaymentDate.ToString("d", CultureInfo.GetCultureInfo("en-GB")));
                 xPayment.SetElementValue("Amount", payment.Amount);
             }
