@@ -166,7 +166,7 @@ namespace DrabeNia.Print.ViewModel
                         join t2 in repository.TaxRateRepository.Collection on d.TaxRate2Id equals t2.Id
                         join t3 in repository.TaxRateRepository.Collection on d.TaxRate3Id equals t3.Id
                         join f in repository.CustomFeeRepository.Collection on p.Id equals f.ProductId into temp4
-                        from f in temp4.DefaultIfEmpty()
+                        from f in temp4.Take(1).DefaultIfEmpty()
                         where d.PurchaseId == Document.Id
                         orderby d.Index
                         select new PrintTemplateItem

@@ -1364,7 +1364,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                                   join tax3 in _repository.TaxRateRepository.Collection on details.TaxRate3Id equals tax3.Id
                                   join product in _productsCollection.Products on details.ProductId equals product.Id
                                   join fee in _repository.CustomFeeRepository.Collection on product.Id equals fee.ProductId into temp
-                                  from f in temp.DefaultIfEmpty()
+                                  from f in temp.Take(1).DefaultIfEmpty()
                                   where details.PurchaseId == Purchase.Id
                                   orderby details.Index ascending
                                   select new
