@@ -60,7 +60,7 @@ namespace DrabeNia.Common
                 return document;
             }
 
-            using (FileStream fs = new FileStream(signature, FileMode.Open))
+            using (FileStream fs = new FileStream(signature, FileMode.Open, FileAccess.Read))
             {
                 TextRange range = new TextRange(document.ContentStart, document.ContentEnd);
 

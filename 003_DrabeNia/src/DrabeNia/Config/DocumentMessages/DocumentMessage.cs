@@ -31,7 +31,7 @@ namespace DrabeNia.Config.DocumentMessages
         {
             FlowDocument document = new FlowDocument();
             // FileMode.Open throws if the file vanished after the existence check.
-            using (FileStream fileStream = new FileStream(path, FileMode.Open))
+            using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 TextRange range = new TextRange(document.ContentStart, document.ContentEnd);
                 range.Load(fileStream, DataFormats.Rtf);

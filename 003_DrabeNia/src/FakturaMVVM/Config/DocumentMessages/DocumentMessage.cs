@@ -42,7 +42,7 @@ namespace FakturaMVVM.Config.DocumentMessages
             FlowDocument document = new FlowDocument();
 
             // FileMode.Open throws if the file disappears after the check.
-            using (FileStream fs = new FileStream(message.Path, FileMode.Open))
+            using (FileStream fs = new FileStream(message.Path, FileMode.Open, FileAccess.Read))
             {
                 TextRange tr = new TextRange(document.ContentStart, document.ContentEnd);
                 tr.Load(fs, DataFormats.Rtf);
