@@ -17,10 +17,9 @@ namespace DrabeNia.Domain.Concrete
     public class XmlDocumentRepository : BaseXML, IDocumentRepository
     {
         /// <summary>
-        /// Static, so every instance shares one ID counter; it is seeded from the file in the
-        /// constructor.
+        /// Id counter of this instance; it is seeded from the file in the constructor.
         /// </summary>
-        private static int lastId;
+        private int lastId;
 
         private IDocumentSettings documentSettings;
         private IConfigurationSettings settings;
@@ -29,10 +28,9 @@ namespace DrabeNia.Domain.Concrete
         private IPaymentRepository paymentRepository;
 
         /// <summary>
-        /// Static, so every instance shares the loaded XML tree, and a new instance reloads it from
-        /// disk.
+        /// The XML tree this instance reads and changes.
         /// </summary>
-        private static XDocument documentXML;
+        private XDocument documentXML;
         private IEnumerable<Document> collection;
 
         public XmlDocumentRepository(IPaths paths, IDocumentSettings documentSettings,
@@ -223,7 +221,7 @@ namespace DrabeNia.Domain.Concrete
 
         public void SaveChanges()
         {
-            // Writes the shared static tree, including changes made through any other instance.
+            // Writes this instance's tree.
             SaveDocument(documentXML);
         }
 

@@ -15,13 +15,12 @@ namespace DrabeNia.Domain.Concrete
     /// </summary>
     public class XmlPurchasePaymentRepository : BaseXML, IPurchasePaymentRepository
     {
-        static int lastId = 0;
+        int lastId = 0;
         IEnumerable<PurchasePaymentModel> collection;
         /// <summary>
-        /// The document is static, so every instance shares it, and each new instance replaces it
-        /// with a fresh load.
+        /// The document this instance reads and changes.
         /// </summary>
-        static XDocument purchasePaymentXML;
+        XDocument purchasePaymentXML;
         public XmlPurchasePaymentRepository(IPaths paths)
             : base(paths, Settings.Default.PurchasePaymentFileName)
         {

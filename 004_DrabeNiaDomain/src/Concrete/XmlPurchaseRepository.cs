@@ -16,18 +16,16 @@ namespace DrabeNia.Domain.Concrete
     public class XmlPurchaseRepository : BaseXML, IPurchaseRepository
     {
         /// <summary>
-        /// Static, so every instance shares one ID counter; a second instance built later resets it
-        /// from the file, dropping any IDs added but not saved.
+        /// Id counter of this instance, set from the file by the constructor.
         /// </summary>
-        private static int lastId;
+        private int lastId;
         private IPurchaseDetailRepository purchaseItemRepository;
         private IAddressRepository addressRepository;
         private IPurchasePaymentRepository purchasePaymentRepository;
         /// <summary>
-        /// Static as well, so a new instance replaces the document seen by existing ones, including
-        /// unsaved edits.
+        /// The document this instance reads and changes.
         /// </summary>
-        private static XDocument purchaseXML;
+        private XDocument purchaseXML;
         private IEnumerable<PurchaseModel> collection;
         private bool saveDelete = false;
 

@@ -15,18 +15,17 @@ namespace DrabeNia.Domain.Concrete
     /// </summary>
     public class XmlSaleRepository : BaseXML, ISaleRepository
     {
-        // static id used for adding new sales to XML
-        private static int lastId;
+        // id used for adding new sales to XML
+        private int lastId;
 
         private ISaleDetailRepository _saleDetailRepository;
         private IAddressRepository addressRepository;
         private ISalePaymentRepository paymentRepository;
 
         /// <summary>
-        /// Static, so a second instance reloads the file and replaces the document the first
-        /// instance was editing; unsaved edits made through the first are dropped.
+        /// The document this instance reads and changes.
         /// </summary>
-        private static XDocument documentXML;
+        private XDocument documentXML;
         private IEnumerable<SaleModel> collection;
         /// <summary>
         /// Set by Delete so the next SaveChanges also writes the related repositories it edited.
