@@ -57,7 +57,7 @@ namespace DrabeNia.Domain.Concrete
                                  select new PurchaseDetailModel
                                  {
                                      // Elements missing from older records get defaults: empty
-                                     // text, 1 for the second and third tax fields, 0 for Index. A
+                                     // text, 1 for the second and third tax rates, 0 for their amounts and Index. A
                                      // missing or empty Discount becomes null.
                                      Id = int.Parse(c.Element("ID").Value),
                                      PurchaseId = int.Parse(c.Element("PurchaseID").Value),
@@ -73,8 +73,8 @@ namespace DrabeNia.Domain.Concrete
                                      SubTotal = decimal.Parse(c.Element("NetAmount").Value, CultureInfo.InvariantCulture),
                                      Total = decimal.Parse(c.Element("GrossAmount").Value, CultureInfo.InvariantCulture),
                                      TaxAmount = decimal.Parse(c.Element("TaxAmount").Value, CultureInfo.InvariantCulture),
-                                     Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : 1,
-                                     Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : 1,
+                                     Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : 0,
+                                     Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : 0,
                                      Discount = (c.Descendants("Discount").Any() && !String.IsNullOrEmpty(c.Element("Discount").Value)) ? decimal.Parse(c.Element("Discount").Value, CultureInfo.InvariantCulture) : (decimal?)null,
                                      Index = c.Descendants("Index").Any() ? int.Parse(c.Element("Index").Value) : 0
                                  };
