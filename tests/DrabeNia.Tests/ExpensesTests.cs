@@ -142,6 +142,8 @@ namespace DrabeNia.Tests
             Assert.Equal("Paper towels,Diesel", Rows());
             Reload(vm, () => vm.DateFilter.DateTo = new DateTime(2026, 2, 28));
             Assert.Equal(("Diesel", 60m, 10m), (Rows(), vm.Amount, vm.TaxAmount));
+            // With no row selected there is nothing to delete.
+            Assert.False(vm.DeleteCommand.CanExecute(null));
         }
     }
 }

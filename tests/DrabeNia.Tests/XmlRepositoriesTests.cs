@@ -130,6 +130,40 @@ namespace DrabeNia.Tests
         }
 
         [Fact]
+        public void UpdatesKeepALinesCostAndANullNoteAndOlderRecordsReadMissingTaxesAsZero()
+        {
+            TestAppData.NewCompany();
+            var repository = NewRepositories();
+            var line = new SaleDetailModel { SaleId = 1, ProductId = 4, UnitPrice = 10m, Quantity = 1m, TaxRateId = 1, SubTotal = 10m, Total = 10m, Cost = 6m };
+            repository.SaleDetailRepository.Add(line);
+            line.Cost = 7m;
+            repository.SaleDetailRepository.Update(line);
+            var payment = new PurchasePaymentModel { PurchaseId = 1, Amount = 5m, Note = "cash", PaymentDate = new DateTime(2026, 2, 2) };
+            repository.PurchasePaymentRepository.Add(payment);
+            payment.Note = null;
+            repository.PurchasePaymentRepository.Update(payment);
+            repository.ExpenseRepository.Add(new ExpenseModel { Date = new DateTime(2026, 1, 5), SubTotal = 5m, Total = 5m, TaxRateId = 1, Description = "Paper" });
+            repository.PurchaseDetailRepository.Add(new PurchaseDetailModel { PurchaseId = 1, ProductId = 4, UnitPrice = 6m, Quantity = 1m, SubTotal = 6m, Total = 6m });
+            foreach (var save in new Action[] { repository.SaleDetailRepository.SaveChanges, repository.PurchasePaymentRepository.SaveChanges, repository.ExpenseRepository.SaveChanges, repository.PurchaseDetailRepository.SaveChanges })
+                save();
+            // Records written before the tax amount elements existed.
+            foreach (var (file, element) in new[] { ("Expenses.xml", "TaxAmount"), ("PurchaseItems.xml", "Tax2Amount"), ("PurchaseItems.xml", "Tax3Amount") })
+            {
+                var path = Path.Combine(TestAppData.Paths.CompanyPath, file);
+                var document = XDocument.Load(path);
+                document.Descendants(element).Remove();
+                document.Save(path);
+            }
+
+            var read = NewRepositories();
+            Assert.Equal(7m, read.SaleDetailRepository.Collection.Single().Cost);
+            Assert.Equal("", read.PurchasePaymentRepository.Collection.Single().Note);
+            Assert.Equal(0m, read.ExpenseRepository.Collection.Single().TaxAmount);
+            var purchaseLine = read.PurchaseDetailRepository.Collection.Single();
+            Assert.Equal((0m, 0m), (purchaseLine.Tax2Amount, purchaseLine.Tax3Amount));
+        }
+
+        [Fact]
         public void DeletingACompanyRemovesItsFolder()
         {
             TestAppData.NewCompany();
