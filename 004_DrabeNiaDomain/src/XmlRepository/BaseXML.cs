@@ -44,8 +44,8 @@ namespace DrabeNia.Domain.XmlRepository
             {
                 // Takes the ID of the last element in document order, not the largest, so the next
                 // ID is only correct while elements stay in ascending order.
-                string id = DocumentXML.Root.Elements((XName)elementName)
-                                .Select((Func<XElement, string>)((s) => s.Element((XName)"ID").Value))
+                string id = DocumentXML.Root.Elements(elementName)
+                                .Select((s) => s.Element("ID").Value)
                                 .LastOrDefault();
                 // An empty list yields 1; otherwise last ID plus one, e.g. last "7" gives 8.
                 if (id != null) return int.Parse(id) + 1; else return 1;

@@ -26,17 +26,17 @@ namespace DrabeNia.Domain.XmlRepository
         {
             get
             {
-                var models = from a in DocumentXML.Root.Elements((XName)elementName)
+                var models = from a in DocumentXML.Root.Elements(elementName)
                              select new AddressModel()
                              {
                                  // TypeID is required; DocumentID, Name and Data may be absent,
                                  // giving null or empty values.
-                                 TypeId = int.Parse(a.Element((XName)"TypeID").Value),
-                                 DocumentId = a.Descendants((XName)"DocumentID").Any() && int.TryParse(a.Element((XName)"DocumentID").Value, out int documentId)
+                                 TypeId = int.Parse(a.Element("TypeID").Value),
+                                 DocumentId = a.Descendants("DocumentID").Any() && int.TryParse(a.Element("DocumentID").Value, out int documentId)
                                             ? documentId
                                             : new int?(),
-                                 Name = a.Descendants((XName)"Name").Any() ? a.Element((XName)"Name").Value : string.Empty,
-                                 Data = a.Descendants((XName)"Data").Any() ? a.Element((XName)"Data").Value : string.Empty
+                                 Name = a.Descendants("Name").Any() ? a.Element("Name").Value : string.Empty,
+                                 Data = a.Descendants("Data").Any() ? a.Element("Data").Value : string.Empty
                              };
                 return models;
             }
@@ -45,26 +45,26 @@ namespace DrabeNia.Domain.XmlRepository
         public void Add(AddressModel address)
         {
             DocumentXML.Root.Add(new XElement(elementName,
-                                    new XElement((XName)"DocumentID", (object)address.DocumentId),
-                                    new XElement((XName)"TypeID", (object)address.TypeId),
-                                    new XElement((XName)"Name", (object)address.Name),
-                                    new XElement((XName)"Data", (object)address.Data)));
+                                    new XElement("DocumentID", address.DocumentId),
+                                    new XElement("TypeID", address.TypeId),
+                                    new XElement("Name", address.Name),
+                                    new XElement("Data", address.Data)));
         }
 
         public void Update(AddressModel address)
         {
             // Entries without a DocumentID never match, so they cannot be updated here.
             var addressElements = DocumentXML.Root
-                                    .Elements((XName)elementName)
-                                    .Where((c) => c.Descendants((XName)"DocumentID").Any() 
-                                               && c.Element((XName)"DocumentID").Value == address.DocumentId.ToString()
-                                               && c.Element((XName)"TypeID").Value == address.TypeId.ToString());
+                                    .Elements(elementName)
+                                    .Where((c) => c.Descendants("DocumentID").Any() 
+                                               && c.Element("DocumentID").Value == address.DocumentId.ToString()
+                                               && c.Element("TypeID").Value == address.TypeId.ToString());
             // An unmatched address is ignored rather than added; only the first match is changed.
             if (addressElements.Any())
             {
                 XElement addressElement = addressElements.First();
-                addressElement.SetElementValue((XName)"Name", (object)address.Name);
-                addressElement.SetElementValue((XName)"Data", (object)address.Data);
+                addressElement.SetElementValue("Name", address.Name);
+                addressElement.SetElementValue("Data", address.Data);
             }
         }
 
@@ -72,11 +72,11 @@ namespace DrabeNia.Domain.XmlRepository
         {
             // Unlike Update, this assumes DocumentID exists on every entry and removes all
             // matches, not just the first.
-            var xComment = DocumentXML.Root.Elements((XName)elementName)
-                                    .Where((a) => a.Element((XName)"DocumentID").Value == entity.DocumentId.ToString()
-                                               && a.Element((XName)"TypeID").Value == entity.TypeId.ToString());
-            if (xComment.Any())
-                xComment.Remove();
+            var addresses = DocumentXML.Root.Elements(elementName)
+                                    .Where((a) => a.Element("DocumentID").Value == entity.DocumentId.ToString()
+                                               && a.Element("TypeID").Value == entity.TypeId.ToString());
+            if (addresses.Any())
+                addresses.Remove();
         }
 
         public void SaveChanges() => SaveDocument();

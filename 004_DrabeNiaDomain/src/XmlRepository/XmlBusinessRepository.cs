@@ -33,20 +33,20 @@ namespace DrabeNia.Domain.XmlRepository
                              {
                                  // ID, Name and the bank account fields other than IBAN must be
                                  // present or parsing throws; a missing Default reads as false.
-                                 Id = int.Parse(c.Element((XName)"ID").Value),
-                                 Name = c.Element((XName)"Name").Value,
-                                 IsDefault = c.Descendants((XName)"Default").Any() ? bool.Parse(c.Element((XName)"Default").Value) : false,
-                                 BankAccounts = (from s in c.Elements((XName)"BankAccount")
+                                 Id = int.Parse(c.Element("ID").Value),
+                                 Name = c.Element("Name").Value,
+                                 IsDefault = c.Descendants("Default").Any() ? bool.Parse(c.Element("Default").Value) : false,
+                                 BankAccounts = (from s in c.Elements("BankAccount")
                                                  select new BankAccountModel()
                                                  {
-                                                     Id = int.Parse(s.Element((XName)"ID").Value),
-                                                     BusinessId = int.Parse(c.Element((XName)"ID").Value),
-                                                     AccountNumber = s.Element((XName)"AccountNumber").Value,
-                                                     BankName = s.Element((XName)"BankName").Value,
-                                                     IBAN = s.Descendants((XName)"IBAN").Any() ? s.Element((XName)"IBAN").Value : string.Empty,
-                                                     AccountName = s.Element((XName)"Name").Value,
-                                                     SortCode = s.Element((XName)"SortCode").Value,
-                                                     IsDefault = bool.Parse(s.Element((XName)"IsDefault").Value)
+                                                     Id = int.Parse(s.Element("ID").Value),
+                                                     BusinessId = int.Parse(c.Element("ID").Value),
+                                                     AccountNumber = s.Element("AccountNumber").Value,
+                                                     BankName = s.Element("BankName").Value,
+                                                     IBAN = s.Descendants("IBAN").Any() ? s.Element("IBAN").Value : string.Empty,
+                                                     AccountName = s.Element("Name").Value,
+                                                     SortCode = s.Element("SortCode").Value,
+                                                     IsDefault = bool.Parse(s.Element("IsDefault").Value)
                                                  }).ToList()
                              };
                 return models;
@@ -60,18 +60,18 @@ namespace DrabeNia.Domain.XmlRepository
             {
                 ChangeDefault();
             }
-            var xElement = new XElement((XName)"Company",
-                            new XElement((XName)"ID", (object)(business.Id = GetLastId)),
-                            new XElement((XName)"Name", (object)business.Name),
-                            new XElement((XName)"Default", (object)business.IsDefault));
-            DocumentXML.Root.Add((object)xElement);
+            var company = new XElement("Company",
+                            new XElement("ID", business.Id = GetLastId),
+                            new XElement("Name", business.Name),
+                            new XElement("Default", business.IsDefault));
+            DocumentXML.Root.Add(company);
         }
 
         public void Delete(BusinessModel business)
         {
             // Single throws when no business, or more than one, has this ID.
-            DocumentXML.Descendants((XName)"Company")
-                .Single((c) => c.Element((XName)"ID").Value == business.Id.ToString())
+            DocumentXML.Descendants("Company")
+                .Single((c) => c.Element("ID").Value == business.Id.ToString())
                 .Remove();
             // The business folder is removed at once, even though the XML removal is only kept
             // after SaveChanges.
@@ -84,32 +84,32 @@ namespace DrabeNia.Domain.XmlRepository
             {
                 ChangeDefault();
             }
-            var updateRecord = DocumentXML.Root.Elements((XName)"Company")
-                                .Single((c) => c.Element((XName)"ID").Value == business.Id.ToString());
+            var updateRecord = DocumentXML.Root.Elements("Company")
+                                .Single((c) => c.Element("ID").Value == business.Id.ToString());
             UpdateElement(updateRecord, "Name", business.Name);
             UpdateElement(updateRecord, "Default", business.IsDefault);
         }
 
         public void AddBankAccount(BankAccountModel bankAccount, bool save = false)
         {
-            int num = 0;
-            XElement elements = DocumentXML.Root.Elements((XName)"Company")
-                                .Single((c) => c.Element((XName)"ID").Value == bankAccount.BusinessId.ToString());
-            var LstBankAccountDescendand = elements.Descendants((XName)"BankAccount");
+            int lastId = 0;
+            XElement company = DocumentXML.Root.Elements("Company")
+                                .Single((c) => c.Element("ID").Value == bankAccount.BusinessId.ToString());
+            var bankAccounts = company.Descendants("BankAccount");
 
             // Takes the highest numeric ID, not the last one, so gaps from removals are never
             // reused below the maximum; none gives ID 1.
-            XElement xElement = LstBankAccountDescendand.OrderByDescending((XElement x) => Convert.ToInt32(x.Element((XName)"ID").Value)).FirstOrDefault();
-            if (xElement != null)
-                num = Convert.ToInt32(xElement.Element((XName)"ID").Value);
-            elements.Add((object)new XElement((XName)"BankAccount",
-                                    new XElement((XName)"ID", (object)(bankAccount.Id = ++num)),
-                                    new XElement((XName)"Name", (object)bankAccount.AccountName),
-                                    new XElement((XName)"BankName", (object)bankAccount.BankName),
-                                    new XElement((XName)"SortCode", (object)bankAccount.SortCode),
-                                    new XElement((XName)"AccountNumber", (object)bankAccount.AccountNumber),
-                                    new XElement((XName)"IBAN", (object)bankAccount.IBAN),
-                                    new XElement((XName)"IsDefault", (object)bankAccount.IsDefault)));
+            XElement highestAccount = bankAccounts.OrderByDescending((x) => Convert.ToInt32(x.Element("ID").Value)).FirstOrDefault();
+            if (highestAccount != null)
+                lastId = Convert.ToInt32(highestAccount.Element("ID").Value);
+            company.Add(new XElement("BankAccount",
+                                    new XElement("ID", bankAccount.Id = ++lastId),
+                                    new XElement("Name", bankAccount.AccountName),
+                                    new XElement("BankName", bankAccount.BankName),
+                                    new XElement("SortCode", bankAccount.SortCode),
+                                    new XElement("AccountNumber", bankAccount.AccountNumber),
+                                    new XElement("IBAN", bankAccount.IBAN),
+                                    new XElement("IsDefault", bankAccount.IsDefault)));
             if (save)
             {
                 SaveChanges();
@@ -118,10 +118,10 @@ namespace DrabeNia.Domain.XmlRepository
 
         public void RemoveBankAccount(BankAccountModel bankAccount, bool save = false)
         {
-            var baElements = DocumentXML.Root.Elements((XName)"Company")
-                                .Single((c) => c.Element((XName)"ID").Value == bankAccount.BusinessId.ToString());
+            var baElements = DocumentXML.Root.Elements("Company")
+                                .Single((c) => c.Element("ID").Value == bankAccount.BusinessId.ToString());
 
-            baElements.Descendants((XName)"BankAccount").Where((x) => x.Element((XName)"ID").Value == bankAccount.Id.ToString()).Remove();
+            baElements.Descendants("BankAccount").Where((x) => x.Element("ID").Value == bankAccount.Id.ToString()).Remove();
             if (save)
             {
                 SaveChanges();
@@ -130,11 +130,11 @@ namespace DrabeNia.Domain.XmlRepository
 
         public void UpdateBankAccount(BankAccountModel bankAccount, bool save = false)
         {
-            var baElements = DocumentXML.Root.Elements((XName)"Company")
-                                .Single((c) => c.Element((XName)"ID").Value == bankAccount.BusinessId.ToString());
+            var baElements = DocumentXML.Root.Elements("Company")
+                                .Single((c) => c.Element("ID").Value == bankAccount.BusinessId.ToString());
                         
-            var updateRecord = baElements.Elements((XName)"BankAccount")
-                                .Where((s) => s.Element((XName)"ID").Value == bankAccount.Id.ToString())
+            var updateRecord = baElements.Elements("BankAccount")
+                                .Where((s) => s.Element("ID").Value == bankAccount.Id.ToString())
                                 .SingleOrDefault();
             // An unknown account ID is ignored, but save still writes the document.
             if(updateRecord != null)
@@ -160,7 +160,7 @@ namespace DrabeNia.Domain.XmlRepository
             {
                 item.IsDefault = false;
                 XElement companyElement = DocumentXML.Root.Elements(elementName)
-                                .Single((c) => c.Element((XName)"ID").Value == item.Id.ToString());
+                                .Single((c) => c.Element("ID").Value == item.Id.ToString());
                 UpdateElement(companyElement, "Default", false);
             }
         }

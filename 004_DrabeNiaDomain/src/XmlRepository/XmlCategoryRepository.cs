@@ -28,13 +28,13 @@ namespace DrabeNia.Domain.XmlRepository
         {
             get
             {
-                var models = from c in DocumentXML.Root.Elements((XName)"Category")
+                var models = from c in DocumentXML.Root.Elements("Category")
                              select new CategoryModel()
                              {
-                                 Id = int.Parse(c.Element((XName)"ID").Value),
-                                 TypeId = c.Descendants((XName)"TypeID").Any() ? int.Parse(c.Element((XName)"TypeID").Value) : 1,
-                                 Name = c.Element((XName)"Name").Value,
-                                 ShortName = c.Descendants((XName)"ShortName").Any() ? c.Element((XName)"ShortName").Value : string.Empty
+                                 Id = int.Parse(c.Element("ID").Value),
+                                 TypeId = c.Descendants("TypeID").Any() ? int.Parse(c.Element("TypeID").Value) : 1,
+                                 Name = c.Element("Name").Value,
+                                 ShortName = c.Descendants("ShortName").Any() ? c.Element("ShortName").Value : string.Empty
                              };
                 return models;
             }
@@ -42,24 +42,24 @@ namespace DrabeNia.Domain.XmlRepository
 
         public void Add(CategoryModel category)
         {
-            DocumentXML.Root.Add((object)new XElement((XName)"Category",
-                            new XElement((XName)"ID", (object)(category.Id = GetLastId)),
-                            new XElement((XName)"TypeID", (object)category.TypeId),
-                            new XElement((XName)"Name", (object)category.Name),
-                            new XElement((XName)"ShortName", (object)category.ShortName)));
+            DocumentXML.Root.Add(new XElement("Category",
+                            new XElement("ID", category.Id = GetLastId),
+                            new XElement("TypeID", category.TypeId),
+                            new XElement("Name", category.Name),
+                            new XElement("ShortName", category.ShortName)));
         }
 
         public void Update(CategoryModel category)
         {
-            var categoryElements = DocumentXML.Root.Elements((XName)"Category")
-                                    .Where((c) => c.Element((XName)"ID").Value == category.Id.ToString());
+            var categoryElements = DocumentXML.Root.Elements("Category")
+                                    .Where((c) => c.Element("ID").Value == category.Id.ToString());
             if (categoryElements.Any())
             {
                 XElement updateRecord = categoryElements.First();
                 UpdateElement(updateRecord, "TypeID", category.TypeId);
                 // Name is set directly, while TypeID and ShortName go through UpdateElement so
                 // older entries lacking them get the element added.
-                updateRecord.SetElementValue((XName)"Name", (object)category.Name);
+                updateRecord.SetElementValue("Name", category.Name);
                 UpdateElement(updateRecord, "ShortName", category.ShortName);
             }
 
@@ -69,8 +69,8 @@ namespace DrabeNia.Domain.XmlRepository
         {
             // Single throws when the ID is absent or duplicated, so deleting an unknown category
             // fails rather than being ignored.
-            DocumentXML.Descendants((XName)"Category")
-                            .Single((c) => c.Element((XName)"ID").Value == category.Id.ToString())
+            DocumentXML.Descendants("Category")
+                            .Single((c) => c.Element("ID").Value == category.Id.ToString())
                             .Remove();
         }
 
