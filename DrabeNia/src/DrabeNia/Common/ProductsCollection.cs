@@ -68,7 +68,7 @@ namespace DrabeNia.Common
 
         public void ItemsSubtractFromStock(IEnumerable<ItemViewModel> items)
         {
-            foreach (ItemViewModel item in items.Where(s => s.State != ItemState.Removed && s.Product.StockControl.Value && s.TypeID == 1))
+            foreach (ItemViewModel item in items.Where(s => s.State != ItemState.Removed && s.Product != null && s.Product.StockControl.Value && s.TypeID == 1))
             {
                 item.Product.Stock = item.Product.Stock - item.Quantity;
             }
