@@ -107,7 +107,7 @@ namespace DrabeNia.Reports
                 .Join(_repository.ProductRepository.Collection, c => c.i.ProductId, r => r.Id, (c, r) => new { c, r })
                 .Join(_repository.CategoryRepository.Collection, c => c.r.CategoryId, t => t.Id, (c, t) => new { c, t })
                 .Join(_repository.CustomerRepository.Collection, c => c.c.c.d.CustomerId, c => c.Id, (d, c) => new { d, c })
-                .GroupBy(c => new { CategoryId = c.d.t.Id, CategoryName = c.d.t.Name, InvoiceDate = c.d.c.c.d.SaleDate, InvoiceNumber = c.d.c.c.d.TypeId == 2 &&
+                .GroupBy(c => new { CategoryId = c.d.t.Id, CategoryName = c.d.t.Name, InvoiceDate = c.d.c.c.d.SaleDate, InvoiceNumber = c.d.c.c.d.TypeId == (int)DocumentType.CreditInvoice &&
                 this.creditInvoiceSettings.CreditNumerationLinkedToInvoice ? $"{c.d.c.c.d.Number.ConvertToNumber()} (C)":c.d.c.c.d.Number.ConvertToNumber(), CustomerName = c.c.Name, ProductId = c.d.c.r.Id, ProductName = c.d.c.r.Name }, c => new { c.d.c.c.d, c.d.c.c.i })
                 .Select(g => new DetailItem()
                 {

@@ -154,7 +154,7 @@ namespace DrabeNia.Reports
                     r => r.Id,
                     (c, r) => new { c, r })
                 .GroupBy(
-                    c => new { SalesmanId = c.c.d.c.c.d.SalesmanId, SalesmanName = c.c.d.s?.Name, InvoiceNumber = (c.c.d.c.c.d.TypeId == 2 && creditInvoiceSettings.CreditNumerationLinkedToInvoice) ? String.Format("{0} ({1})", c.c.d.c.c.d.Number.ConvertToNumber(), "C") : c.c.d.c.c.d.Number.ConvertToNumber(), CustomerName = c.c.c.Name, CustomerId = c.c.c.Id , ProductId = c.r.Id, ProductName = c.r.Name },
+                    c => new { SalesmanId = c.c.d.c.c.d.SalesmanId, SalesmanName = c.c.d.s?.Name, InvoiceNumber = (c.c.d.c.c.d.TypeId == (int)DocumentType.CreditInvoice && creditInvoiceSettings.CreditNumerationLinkedToInvoice) ? String.Format("{0} ({1})", c.c.d.c.c.d.Number.ConvertToNumber(), "C") : c.c.d.c.c.d.Number.ConvertToNumber(), CustomerName = c.c.c.Name, CustomerId = c.c.c.Id , ProductId = c.r.Id, ProductName = c.r.Name },
                     c => new { c.c.d.c.c.d, c.c.d.c.c.i })
                 .Select(g => new DetailItem
                 {

@@ -131,10 +131,10 @@ namespace DrabeNia.Modules.Wizard
                 // The ProductId values 1–3 line up the three fees with the three custom fee
                 // buttons set below. The discount's value of -10 is negative so that it lowers the
                 // total.
-                var discount = new CustomFeeModel { ProductId = 1, Name = Resources.ResourceManager.GetString("Discount", CultureInfo.GetCultureInfo(configurationSettings.TextOnDocumentsLanguage)), TypeId = 2, PlacementId = 2, Value = -10, ApplyAuto = false, ApplyInSales = true, ApplyInPurchases = false, IsActive = true };
-                var shipment = new CustomFeeModel { ProductId = 2, Name = Resources.ResourceManager.GetString("Shipment", CultureInfo.GetCultureInfo(configurationSettings.TextOnDocumentsLanguage)), TypeId = 1, PlacementId = 2, Value = 5M, ApplyAuto = false, ApplyInSales = true, ApplyInPurchases = false, IsActive = true };
+                var discount = new CustomFeeModel { ProductId = 1, Name = Resources.ResourceManager.GetString("Discount", CultureInfo.GetCultureInfo(configurationSettings.TextOnDocumentsLanguage)), TypeId = (int)FeeType.PercentageOfTheSubtotal, PlacementId = (int)FeePlacementType.Include, Value = -10, ApplyAuto = false, ApplyInSales = true, ApplyInPurchases = false, IsActive = true };
+                var shipment = new CustomFeeModel { ProductId = 2, Name = Resources.ResourceManager.GetString("Shipment", CultureInfo.GetCultureInfo(configurationSettings.TextOnDocumentsLanguage)), TypeId = (int)FeeType.FixedAmunt, PlacementId = (int)FeePlacementType.Include, Value = 5M, ApplyAuto = false, ApplyInSales = true, ApplyInPurchases = false, IsActive = true };
                 // Stamp duty is seeded but left inactive.
-                var taxStamp = new CustomFeeModel { ProductId = 3, Name = Resources.ResourceManager.GetString("StampDuty", CultureInfo.GetCultureInfo(configurationSettings.TextOnDocumentsLanguage)), TypeId = 1, PlacementId = 3, Value = 0.5M, ApplyAuto = false, ApplyInSales = true, ApplyInPurchases = false, IsActive = false };
+                var taxStamp = new CustomFeeModel { ProductId = 3, Name = Resources.ResourceManager.GetString("StampDuty", CultureInfo.GetCultureInfo(configurationSettings.TextOnDocumentsLanguage)), TypeId = (int)FeeType.FixedAmunt, PlacementId = (int)FeePlacementType.Exclude, Value = 0.5M, ApplyAuto = false, ApplyInSales = true, ApplyInPurchases = false, IsActive = false };
                 _customFeeRepository.Add(discount);
                 _customFeeRepository.Add(shipment);
                 _customFeeRepository.Add(taxStamp);

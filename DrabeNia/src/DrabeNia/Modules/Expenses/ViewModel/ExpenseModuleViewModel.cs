@@ -85,7 +85,7 @@ namespace DrabeNia.Modules.Expenses.ViewModel
                     categories = new List<FilterItem>();
                     // Only categories with TypeId 3 are offered; the list is built once and
                     // cached, so categories added later appear only in a new view model.
-                    var cat = _repository.CategoryRepository.Collection.Where(s => s.TypeId == 3).OrderBy(x => x.Name).ToList();
+                    var cat = _repository.CategoryRepository.Collection.Where(s => s.TypeId == (int)CategoryType.Expense).OrderBy(x => x.Name).ToList();
                     foreach (var d in cat)
                     {
                         var filter = new FilterItem

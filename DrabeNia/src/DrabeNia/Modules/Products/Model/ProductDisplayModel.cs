@@ -325,19 +325,19 @@ namespace DrabeNia.Modules.Products.Model
             {
                 // Only type identifiers 1 to 4 are mapped; any other value makes this getter
                 // throw, which a binding will surface when it reads the property.
-                if (TypeId == 1)
+                if (TypeId == (int)ProductType.Product)
                 {
                     return Resources.Product;
                 }
-                if (TypeId == 2)
+                if (TypeId == (int)ProductType.Service)
                 {
                     return Resources.Service;
                 }
-                if (TypeId == 3)
+                if (TypeId == (int)ProductType.Discount)
                 {
                     return Resources.Discount;
                 }
-                if (TypeId == 4)
+                if (TypeId == (int)ProductType.Shipping)
                 {
                     return Resources.Shipment;
                 }

@@ -120,7 +120,7 @@ namespace DrabeNia.Modules.Products.ViewModel
 
                         // The stock check applies only to goods, with global stock control on, on
                         // documents of type 1.
-                        if (settings.Configuration.UseStockControl && SelectedProduct.TypeId == (int)ProductType.Product && documentViewModel.TypeId == 1)
+                        if (settings.Configuration.UseStockControl && SelectedProduct.TypeId == (int)ProductType.Product && documentViewModel.TypeId == (int)DocumentType.Invoice)
                         {
                             // A product with StockControl null is treated as uncontrolled; null
                             // stock counts as out of stock.

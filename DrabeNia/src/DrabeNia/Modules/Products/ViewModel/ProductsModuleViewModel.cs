@@ -520,7 +520,7 @@ namespace DrabeNia.Modules.Products.ViewModel
                 return this.productsCollection.Products.Where(s =>
                 {
                     //Load only products and service.
-                    return (s.TypeId == 1 || s.TypeId == 2) && this.Filter(s);
+                    return (s.TypeId == (int)ProductType.Product || s.TypeId == (int)ProductType.Service) && this.Filter(s);
                 }).ToObservableCollection();
             });
 

@@ -183,7 +183,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
         /// Rebuilt on every read from the shared product collection. It keeps active purchasable
         /// products with type id 1 or 2.
         /// </summary>
-        public ObservableCollection<ProductDisplayModel> Products => _productsCollection.Products.Where(s => (s.TypeId == 1 || s.TypeId == 2) && s.PurchaseItem == true && s.Inactive != true).OrderBy(x => x.Name).ToObservableCollection();
+        public ObservableCollection<ProductDisplayModel> Products => _productsCollection.Products.Where(s => (s.TypeId == (int)ProductType.Product || s.TypeId == (int)ProductType.Service) && s.PurchaseItem == true && s.Inactive != true).OrderBy(x => x.Name).ToObservableCollection();
 
         public List<SalesmanModel> Salesmen
         {
@@ -244,7 +244,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                     address = new AddressModel()
                     {
                         DocumentId = Purchase.Id,
-                        TypeId = 3
+                        TypeId = (int)AddressType.Own
                     };
                 }
 
@@ -266,7 +266,7 @@ namespace DrabeNia.Modules.Purchases.ViewModel
                     delivery = new AddressModel()
                     {
                         DocumentId = Purchase.Id,
-                        TypeId = 4
+                        TypeId = (int)AddressType.PurchaseDelivery
                     };
                 }
                 return delivery;

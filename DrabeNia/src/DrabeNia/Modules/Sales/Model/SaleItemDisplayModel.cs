@@ -157,7 +157,7 @@ namespace DrabeNia.Modules.Sales.Model
                 // A line with no Product tracks no stock. StockControl must have a value when
                 // stock control is on; otherwise this throws. Only products with TypeId
                 // 1 track stock.
-                if (this.Settings.Configuration.UseStockControl && Product != null && Product.TypeId == 1 && Product.StockControl.Value)
+                if (this.Settings.Configuration.UseStockControl && Product != null && Product.TypeId == (int)ProductType.Product && Product.StockControl.Value)
                 {
                     // A missing stock level is treated as zero so the change below has a number to
                     // apply to.

@@ -224,7 +224,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         var product = new ProductModel
                         {
                             Name = fee.Name,
-                            TypeId = 3,
+                            TypeId = (int)ProductType.Discount,
                             TaxRateId = 1,
                             TaxRate2Id = 1,
                             TaxRate3Id = 1,
