@@ -34,9 +34,7 @@ namespace DrabeNia.Modules.Purchases
 			// Only stock products get supplier cost records; services and other types are skipped.
 			foreach (var item in purchaseViewModel.PurchaseItems.Where(s => s.Product.TypeId == (int)ProductType.Product))
 			{
-				// Local copy so the query lambda captures this iteration's item.
-				var item1 = item;
-				var supplierModel = _repository.SupplierRepository.Collection.Where(s => s.ProductId == item1.Product.Id).FirstOrDefault();
+				var supplierModel = _repository.SupplierRepository.Collection.Where(s => s.ProductId == item.Product.Id).FirstOrDefault();
 
 				if (supplierModel == null)
 				{

@@ -621,8 +621,8 @@ namespace DrabeNia.ViewModel.Pages
                 {
                     detailsViewModel.UpdateStockFromDocumentItems();
                 }
-                bool? flag2 = this.dialogService.ShowDialog(detailsViewModel, Settings.Default.DocumentDetailWindow_Height, Settings.Default.DocumentDetailWindow_Width, ResizeMode.CanResizeWithGrip);
-                if (flag2.Value)
+                bool? saved = this.dialogService.ShowDialog(detailsViewModel, Settings.Default.DocumentDetailWindow_Height, Settings.Default.DocumentDetailWindow_Width, ResizeMode.CanResizeWithGrip);
+                if (saved.Value)
                 {
                     // The saved document goes at the top of the list and becomes the selection,
                     // whatever sort order is in use.
