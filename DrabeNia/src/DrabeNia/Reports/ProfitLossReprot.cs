@@ -1,5 +1,6 @@
 using DrabeNia.Abstract;
 using DrabeNia.Data;
+using DrabeNia.Data.Model;
 using DrabeNia.Modules.Settings.DocumentText;
 using DrabeNia.Print;
 using DrabeNia.Reports.Columns;
@@ -41,6 +42,12 @@ namespace DrabeNia.Reports
             set => settings.ReportSettings.IncludeTaxesToExpenses = value;
         }
 
+        /// <summary>
+        /// The expenses inside the chosen date range, for the yearly totals and their details alike.
+        /// </summary>
+        private IEnumerable<ExpenseModel> ExpensesInRange => _repository.ExpenseRepository.Collection
+            .Where(e => !(filter.DateFrom.HasValue && e.Date.CompareTo(filter.DateFrom.Value) < 0 || filter.DateTo.HasValue && e.Date.CompareTo(filter.DateTo.Value) > 0));
+
         private void ReportQuerry()
         {
             var groupBaseDoc = BaseTotals.GroupBy(c => new { Year = c.Document.SaleDate.Year }).Select(g => 
@@ -62,8 +69,7 @@ namespace DrabeNia.Reports
                 );
 
             var expensesGroup =
-                _repository.ExpenseRepository.Collection
-                .Where(e => !(filter.DateFrom.HasValue && e.Date.CompareTo(filter.DateFrom.Value) < 0 || filter.DateTo.HasValue && e.Date.CompareTo(filter.DateTo.Value) > 0))
+                ExpensesInRange
                 .GroupBy(e => new { Year = e.Date.Year })
                 .Select(g =>
                  new ReportItem
@@ -156,8 +162,7 @@ namespace DrabeNia.Reports
 
 
             var groupExpense =
-                _repository.ExpenseRepository.Collection
-                .Where(e => !(filter.DateFrom.HasValue && e.Date.CompareTo(filter.DateFrom.Value) < 0 || filter.DateTo.HasValue && e.Date.CompareTo(filter.DateTo.Value) > 0))
+                ExpensesInRange
                 .Where(e => e.Date.Year == year)
                 .GroupBy(e => new { RowName = GetMonthOrQuarter(e.Date), Month = filter.GroupBy == GroupByReport.Month ? e.Date.Month : filter.GroupBy == GroupByReport.Quarter ? e.Date.GetQuarter() : 0 })
                 .Select(g =>
