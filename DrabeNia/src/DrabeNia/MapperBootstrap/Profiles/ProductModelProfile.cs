@@ -40,7 +40,7 @@ namespace DrabeNia.MapperBootstrap.Profiles
             // TaxMethod and Settings are resolved from the kernel on every mapping.
             CreateMap<ProductModel, ProductDisplayModel>()
                 .ForMember(dest => dest.LastUsed,
-                    opt => opt.MapFrom(c => items.Any(x => x.ProductID == c.Id) ? (DateTime?)items.First(x => x.ProductID == c.Id).IssueDate : null))
+                    opt => opt.MapFrom(c => items.Where(x => x.ProductID == c.Id).Select(x => (DateTime?)x.IssueDate).FirstOrDefault()))
 
                 .ForMember(dest => dest.CostPrice,
                     opt => opt.MapFrom(src => repository.SupplierRepository.Collection.Any(s => s.ProductId == src.Id)
