@@ -151,7 +151,10 @@ namespace DrabeNia.Tests
             TestAppData.NewCompany();
             var repository = NewRepositories();
             var mapper = Mapper(repository);
-            Action<CategoryViewModel> product = d => d.IsProduct = true, customer = d => d.IsCustomer = true, expense = d => d.IsExpense = true;
+            // As the dialog's radio buttons write: the chosen option true, then the one it leaves false.
+            Action<CategoryViewModel> product = d => d.IsProduct = true,
+                customer = d => { d.IsCustomer = true; d.IsProduct = false; },
+                expense = d => { d.IsExpense = true; d.IsCustomer = false; };
 
             foreach (var (name, kind) in new[] { ("Tools", product), ("Retail", customer), ("Fuel", expense) })
             {

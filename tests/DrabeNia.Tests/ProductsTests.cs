@@ -90,7 +90,9 @@ namespace DrabeNia.Tests
             var edit = Dialog(repository, settings, hammer);
             Assert.Equal(("Hammer", "12.50"), (edit.Name, edit.Price1));
             edit.Name = "Claw hammer";
+            // As the radio buttons write: service true, then product false.
             edit.IsService = true;
+            edit.IsProduct = false;
             edit.Price1 = "";
             edit.SaveCommand.Execute(null);
             repository.ProductRepository.Update(hammer.Product);

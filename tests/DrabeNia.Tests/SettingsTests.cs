@@ -31,6 +31,7 @@ namespace DrabeNia.Tests
         [InlineData(1, "", "", "/", "", false, "4/2026,11/2026,30/2025", "12/2026")]
         [InlineData(1, "", "", "/", "", true, "2025/30", "2026/1")]
         [InlineData(2, "INV+", "", "/", "-", true, "INV+2026-03/5,INV+2026-02/9,INV2026-03/7", "INV+2026-03/6")]
+        [InlineData(1, "F(", "]", "/", "", true, "F(2026/4],F2026/9]", "F(2026/5]")]
         public void NextNumberFollowsTheHighestStoredOneOfItsLayout(int type, string prefix, string suffix, string numberSeparator, string dateSeparator, bool numberAtTheEnd, string stored, string expected)
         {
             TestAppData.NewCompany();
@@ -174,7 +175,8 @@ namespace DrabeNia.Tests
             row.TaxRate.Rate = row.Rate = 4m;
             repository.TaxRateRepository.Update(row.TaxRate);
             repository.TaxRateRepository.SaveChanges();
-            _ = (page.TaxRate2, page.TaxRate3, page.InclusiveTax);
+            // InclusiveTax left unread: Save keeps the stored value.
+            _ = (page.TaxRate2, page.TaxRate3);
             page.TaxRate1 = row;
             row.IsActive = false;
             page.Save();

@@ -36,12 +36,13 @@ namespace DrabeNia.Reports
         private void ReportQuerry()
         {
             // Each payment is joined to its purchase, supplier and payment method; a payment whose
-            // purchase, supplier or method is not found is dropped by the inner joins. A null date
-            // bound or null contractor disables that filter.
+            // purchase or supplier is not found is dropped by the inner joins, one with no method
+            // is kept. A null date bound or null contractor disables that filter.
             var items = (from p in _repository.PurchasePaymentRepository.Collection
                          join d in _repository.PurchaseRepository.Collection on p.PurchaseId equals d.Id
                          join c in _repository.CustomerRepository.Collection on d.SupplierId equals c.Id
-                         join m in _repository.PaymentMethodRepository.Collection on d.PaymentMethodId equals m.Id
+                         join pm in _repository.PaymentMethodRepository.Collection on d.PaymentMethodId equals pm.Id into methods
+                         from m in methods.DefaultIfEmpty()
                          where d.TypeId == (int)DocumentType.Purchase
                          where filter.DateFrom == null || p.PaymentDate.CompareTo((DateTime)filter.DateFrom) >= 0
                          where filter.DateTo == null || p.PaymentDate.CompareTo((DateTime)filter.DateTo) <= 0
@@ -54,7 +55,7 @@ namespace DrabeNia.Reports
                              PaymentDate = p.PaymentDate,
                              Note = p.Note,
                              Amount = p.Amount,
-                             PaymentMethod = m.Name
+                             PaymentMethod = m?.Name
                          });
 
             if (filter.GroupBy == GroupByReport.Month || filter.GroupBy == GroupByReport.Quarter)

@@ -40,10 +40,10 @@ namespace DrabeNia.Reports
                     c => c.d.CustomerId,
                     c => c.Id,
                     (d, c) => new { d, c })
-                .Join(_repository.PaymentMethodRepository.Collection,
+                .GroupJoin(_repository.PaymentMethodRepository.Collection,
                     c => c.d.d.PaymentMethodId,
                     m => (int?)m.Id,
-                    (c, m) => new { c, m })
+                    (c, m) => new { c, m = m.FirstOrDefault() })
                 .Where(c => ((c.c.d.d.Type == DocumentType.Invoice ||
                         c.c.d.d.Type == DocumentType.CreditInvoice ||
                         c.c.d.d.Type == DocumentType.ReturnInvoice) &&
@@ -59,7 +59,7 @@ namespace DrabeNia.Reports
                         PaymentDate = c.c.d.p.PaymentDate,
                         Note = c.c.d.p.Note,
                         Amount = c.c.d.p.Amount,
-                        PaymentMethod = c.m.Name
+                        PaymentMethod = c.m?.Name
                     });
 
             // This local hides the field of the same name. The field is only set through "this."

@@ -262,8 +262,8 @@ namespace DrabeNia.ViewModel
 
         /// <summary>
         /// Builds a pattern for existing numbers of the current layout, finds the highest number in
-        /// use and formats the next one. FindNextNumber matches the text around the digits
-        /// literally, so a prefix such as "F." or "A/" matches only itself.
+        /// use and formats the next one. The text around the digits is escaped and matched
+        /// literally, so a prefix such as "F.", "A/" or "F(" matches only itself.
         /// </summary>
         private string Change()
         {
@@ -282,7 +282,7 @@ namespace DrabeNia.ViewModel
                 case Numeration.Number: //***Options a:0001
                     // The digit run is "[0-9]*" and so may also be empty; the anchors ensure the
                     // whole stored number has this exact shape.
-                    _regex = new Regex("^" + prefix + _number + suffix + "$");
+                    _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(suffix) + "$");
                     // For a plain number only the prefix and suffix surround the digits, so those
                     // are what get removed before parsing.
                     FindNextNumber(_regex, prefix, suffix);
@@ -292,14 +292,14 @@ namespace DrabeNia.ViewModel
                     if (numberAtTheEnd)
                     //***Options a:2011/0001
                     {
-                        _regex = new Regex("^" + prefix + year + numberSeparator + _number + Suffix + "$");
+                        _regex = new Regex("^" + Regex.Escape(prefix + year + numberSeparator) + _number + Regex.Escape(Suffix) + "$");
                         FindNextNumber(_regex, prefix + year + numberSeparator, suffix);
                         result = string.Format("{0}{1}{2}{3}{4}", prefix, year, numberSeparator, nb, suffix);
                     }
                     else
                     //***Options a:0001/2011
                     {
-                        _regex = new Regex("^" + prefix + _number + numberSeparator + year + Suffix + "$");
+                        _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(numberSeparator + year + Suffix) + "$");
                         FindNextNumber(_regex, prefix, numberSeparator + year + suffix);
                         result = string.Format("{0}{1}{2}{3}{4}", prefix, nb, numberSeparator, year, suffix);
                     }
@@ -310,7 +310,7 @@ namespace DrabeNia.ViewModel
                         if (numberAtTheEnd)
                         //***Options a:07/2011/0001
                         {
-                            _regex = new Regex("^" + prefix + month + dateSeparator + year + numberSeparator + _number + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix + month + dateSeparator + year + numberSeparator) + _number + Regex.Escape(suffix) + "$");
                             // Everything in front of the digits is removed by length. Using
                             // today's month and year means the count starts again at 1 in a new
                             // period that has no matches yet.
@@ -321,7 +321,7 @@ namespace DrabeNia.ViewModel
                         else
                         //***Options a:0001/07/2011
                         {
-                            _regex = new Regex("^" + prefix + _number + numberSeparator + month + dateSeparator + year + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(numberSeparator + month + dateSeparator + year + suffix) + "$");
                             // With the number first, the text after the digits is cut off by its
                             // length instead.
                             string trimEnd = numberSeparator + month + dateSeparator + year + suffix;
@@ -334,7 +334,7 @@ namespace DrabeNia.ViewModel
                         if (numberAtTheEnd)
                         //***Options a:2011/07/0001
                         {
-                            _regex = new Regex("^" + prefix + year + dateSeparator + month + numberSeparator + _number + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix + year + dateSeparator + month + numberSeparator) + _number + Regex.Escape(suffix) + "$");
                             string trimStart = prefix + year + dateSeparator + month + numberSeparator;
                             FindNextNumber(_regex, trimStart, suffix);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}", prefix, year, dateSeparator, month, numberSeparator, nb, suffix);
@@ -342,7 +342,7 @@ namespace DrabeNia.ViewModel
                         else
                         //***Options a:0001/2011/07
                         {
-                            _regex = new Regex("^" + prefix + _number + numberSeparator + year + dateSeparator + month + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(numberSeparator + year + dateSeparator + month + suffix) + "$");
                             string trimEnd = numberSeparator + year + dateSeparator + month + suffix;
                             FindNextNumber(_regex, prefix, trimEnd);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}", prefix, nb, numberSeparator, year, dateSeparator, month, suffix);
@@ -356,7 +356,7 @@ namespace DrabeNia.ViewModel
                         if (numberAtTheEnd)
                         //***Options a:31/07/2011/0001
                         {
-                            _regex = new Regex("^" + prefix + day + dateSeparator + month + dateSeparator + year + numberSeparator + _number + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix + day + dateSeparator + month + dateSeparator + year + numberSeparator) + _number + Regex.Escape(suffix) + "$");
                             string trimStart = prefix + day + dateSeparator + month + dateSeparator + year + numberSeparator;
                             FindNextNumber(_regex, trimStart, suffix);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, day, dateSeparator, month, dateSeparator, year, numberSeparator, nb, suffix);
@@ -364,7 +364,7 @@ namespace DrabeNia.ViewModel
                         else
                         //***Options a:0001/31/07/2011
                         {
-                            _regex = new Regex("^" + prefix + _number + numberSeparator + day + dateSeparator + month + dateSeparator + year + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(numberSeparator + day + dateSeparator + month + dateSeparator + year + suffix) + "$");
                             string trimEnd = numberSeparator + day + dateSeparator + month + dateSeparator + year + suffix;
                             FindNextNumber(_regex, prefix, trimEnd);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, nb, numberSeparator, day, dateSeparator, month, dateSeparator, year, suffix);
@@ -375,7 +375,7 @@ namespace DrabeNia.ViewModel
                         if (numberAtTheEnd)
                         //***Options a:2011/07/31/0001
                         {
-                            _regex = new Regex("^" + prefix + year + dateSeparator + month + dateSeparator + day + numberSeparator + _number + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix + year + dateSeparator + month + dateSeparator + day + numberSeparator) + _number + Regex.Escape(suffix) + "$");
                             string trimStart = prefix + year + dateSeparator + month + dateSeparator + day + numberSeparator;
                             FindNextNumber(_regex, trimStart, suffix);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, year, dateSeparator, month, dateSeparator, day, numberSeparator, nb, suffix);
@@ -383,7 +383,7 @@ namespace DrabeNia.ViewModel
                         else
                         //***Options a:0001/2011/07/31
                         {
-                            _regex = new Regex("^" + prefix + _number + numberSeparator + year + dateSeparator + month + dateSeparator + day + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(numberSeparator + year + dateSeparator + month + dateSeparator + day + suffix) + "$");
                             string trimEnd = numberSeparator + year + dateSeparator + month + dateSeparator + day + suffix;
                             FindNextNumber(_regex, prefix, trimEnd);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, nb, numberSeparator, year, dateSeparator, month, dateSeparator, day, suffix);
@@ -397,7 +397,7 @@ namespace DrabeNia.ViewModel
                         if (numberAtTheEnd)
                         //***Options a:07/31/2011/0001
                         {
-                            _regex = new Regex("^" + prefix + month + dateSeparator + day + dateSeparator + year + numberSeparator + _number + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix + month + dateSeparator + day + dateSeparator + year + numberSeparator) + _number + Regex.Escape(suffix) + "$");
                             string trimStart = prefix + month + dateSeparator + day + dateSeparator + year + numberSeparator;
                             FindNextNumber(_regex, trimStart, suffix);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, month, dateSeparator, day, dateSeparator, year, numberSeparator, nb, suffix);
@@ -405,7 +405,7 @@ namespace DrabeNia.ViewModel
                         else
                         //***Options a:0001/07/31/2011
                         {
-                            _regex = new Regex("^" + prefix + _number + numberSeparator + month + dateSeparator + day + dateSeparator + year + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(numberSeparator + month + dateSeparator + day + dateSeparator + year + suffix) + "$");
                             string trimEnd = numberSeparator + month + dateSeparator + day + dateSeparator + year + suffix;
                             FindNextNumber(_regex, prefix, trimEnd);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, nb, numberSeparator, month, dateSeparator, day, dateSeparator, year, suffix);
@@ -416,7 +416,7 @@ namespace DrabeNia.ViewModel
                         if (numberAtTheEnd)
                         //***Options a:2011/31/07/0001
                         {
-                            _regex = new Regex("^" + prefix + year + dateSeparator + day + dateSeparator + month + numberSeparator + _number + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix + year + dateSeparator + day + dateSeparator + month + numberSeparator) + _number + Regex.Escape(suffix) + "$");
                             string trimStart = prefix + year + dateSeparator + day + dateSeparator + month + numberSeparator;
                             FindNextNumber(_regex, trimStart, suffix);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, year, dateSeparator, day, dateSeparator, month, numberSeparator, nb, suffix);
@@ -424,7 +424,7 @@ namespace DrabeNia.ViewModel
                         else
                         //***Options a:0001/2011/31/07
                         {
-                            _regex = new Regex("^" + prefix + _number + numberSeparator + year + dateSeparator + day + dateSeparator + month + suffix + "$");
+                            _regex = new Regex("^" + Regex.Escape(prefix) + _number + Regex.Escape(numberSeparator + year + dateSeparator + day + dateSeparator + month + suffix) + "$");
                             string trimEnd = numberSeparator + year + dateSeparator + day + dateSeparator + month + suffix;
                             FindNextNumber(_regex, prefix, trimEnd);
                             result = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", prefix, nb, numberSeparator, year, dateSeparator, day, dateSeparator, month, suffix);

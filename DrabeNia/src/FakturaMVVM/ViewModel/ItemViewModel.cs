@@ -291,9 +291,9 @@ namespace FakturaMVVM.ViewModel
         private void setChange()
         {
             // Only Unchanged moves to Changed; any other state is left as it is.
-            if(this.State == Interfaces.ItemState.Unchanged)
+            if(this.State == ItemState.Unchanged)
             {
-                this.State = Interfaces.ItemState.Changed;
+                this.State = ItemState.Changed;
             }
         }
         #endregion

@@ -84,6 +84,7 @@ namespace DrabeNia.Config.ViewModel
                                 BankName = dialog.BankName,
                                 SortCode = dialog.SortCode,
                                 AccountNumber = dialog.Number,
+                                IBAN = dialog.IBAN,
                                 IsDefault = dialog.IsDefault
                             };
                             // Existing defaults are cleared first so the new account is the only
@@ -120,6 +121,7 @@ namespace DrabeNia.Config.ViewModel
                         dialog.BankName = SelectedBankAccount.BankAccount.BankName;
                         dialog.SortCode = SelectedBankAccount.BankAccount.SortCode;
                         dialog.Number = SelectedBankAccount.BankAccount.AccountNumber;
+                        dialog.IBAN = SelectedBankAccount.BankAccount.IBAN;
                         dialog.IsDefault = SelectedBankAccount.BankAccount.IsDefault;
                         if (dialogService.ShowDialog(dialog,
                                                      param,
@@ -140,6 +142,7 @@ namespace DrabeNia.Config.ViewModel
                             SelectedBankAccount.BankName = dialog.BankName;
                             SelectedBankAccount.SortCode = dialog.SortCode;
                             SelectedBankAccount.Number = dialog.Number;
+                            SelectedBankAccount.BankAccount.IBAN = dialog.IBAN;
                             repository.Companies.UpdateBankAccount(SelectedBankAccount.BankAccount, true);
                         }
                     }, (canExecute) => { return SelectedBankAccount != null; });

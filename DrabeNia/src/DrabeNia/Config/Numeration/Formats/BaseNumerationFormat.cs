@@ -133,10 +133,9 @@ namespace DrabeNia.Config.Numeration.Formats
 
             string next = string.Empty;
 
-            // Only documents dated on or before the given date count, so a back-dated document
-            // does not see later numbers.
+            // Every document of the date's year counts, so a back-dated document does not reuse a
+            // number.
             var list = Documents
-                .Where(c => c.SaleDate <= date)
                 .Where(c => regex.IsMatch(c.Number) || regexInvert.IsMatch(c.Number))
                 .Select(c => new { Number = regex.IsMatch(c.Number) ? c.Number : ReverseYearFormat(c.Number) })
                 .OrderByDescending(s => int.Parse(s.Number.Substring(s.Number.LastIndexOf('/') + 1)))
@@ -216,11 +215,11 @@ namespace DrabeNia.Config.Numeration.Formats
             Regex math3 = new Regex(@"^\d+");
 
             var documents2 = Documents
-                .Where(c => c.SaleDate <= date && !(c.Number.EndsWith(Prefix)) && regexFormat2.IsMatch(c.Number))
+                .Where(c => !(c.Number.EndsWith(Prefix)) && regexFormat2.IsMatch(c.Number))
                 .Select(c => int.Parse(math2.Match(c.Number).ToString()));
 
             var documents3 = Documents
-                .Where(c => c.SaleDate <= date && !(c.Number.StartsWith(Prefix)) && regexFormat3.IsMatch(c.Number))
+                .Where(c => !(c.Number.StartsWith(Prefix)) && regexFormat3.IsMatch(c.Number))
                 .Select(c => int.Parse(math3.Match(c.Number).ToString()));
 
             var list = documents2.Concat(documents3).ToList();
@@ -254,11 +253,11 @@ namespace DrabeNia.Config.Numeration.Formats
             Regex math3 = new Regex(@"^\d+");
 
             var documents2 = Documents
-                .Where(c => c.SaleDate <= date && regexFormat2.IsMatch(c.Number))
+                .Where(c => regexFormat2.IsMatch(c.Number))
                 .Select(c => int.Parse(math2.Match(c.Number).ToString()));
 
             var documents3 = Documents
-                .Where(c => c.SaleDate <= date && regexFormat3.IsMatch(c.Number))
+                .Where(c => regexFormat3.IsMatch(c.Number))
                 .Select(c => int.Parse(math3.Match(c.Number).ToString()));
 
             var list = documents2.Concat(documents3).ToList();

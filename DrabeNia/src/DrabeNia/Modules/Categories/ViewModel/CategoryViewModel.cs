@@ -85,9 +85,9 @@ namespace DrabeNia.Modules.Categories.ViewModel
             }
             set
             {
-                isCustomer = true;
-                isProduct = false;
-                isExpense = false;
+                isCustomer = value;
+                isProduct &= !value;
+                isExpense &= !value;
                 OnPropertyChanged("IsCustomer");
                 OnPropertyChanged("IsProduct");
                 OnPropertyChanged("IsExpense");
@@ -102,9 +102,9 @@ namespace DrabeNia.Modules.Categories.ViewModel
             }
             set
             {
-                isProduct = true;
-                isCustomer = false;
-                isExpense = false;
+                isProduct = value;
+                isCustomer &= !value;
+                isExpense &= !value;
                 OnPropertyChanged("IsProduct");
                 OnPropertyChanged("IsCustomer");
                 OnPropertyChanged("IsExpense");
@@ -119,9 +119,9 @@ namespace DrabeNia.Modules.Categories.ViewModel
             }
             set
             {
-                isExpense = true;
-                isProduct = false;
-                isCustomer = false;
+                isExpense = value;
+                isProduct &= !value;
+                isCustomer &= !value;
                 OnPropertyChanged("IsExpense");
                 OnPropertyChanged("IsProduct");
                 OnPropertyChanged("IsCustomer");

@@ -277,10 +277,9 @@ namespace DrabeNia.Modules.Products.ViewModel
             }
             set
             {
-                // The setter ignores the value passed: any assignment makes the item a service,
-                // and IsProduct likewise makes it goods, so the two flags stay exclusive.
-                isService = true;
-                isProduct = false;
+                // The two flags stay exclusive: setting one sets the other to its opposite.
+                isService = value;
+                isProduct = !value;
                 OnPropertyChanged("IsService");
                 OnPropertyChanged("IsProduct");
             }
@@ -293,8 +292,8 @@ namespace DrabeNia.Modules.Products.ViewModel
             }
             set
             {
-                isProduct = true;
-                isService = false;
+                isProduct = value;
+                isService = !value;
                 OnPropertyChanged("IsProduct");
                 OnPropertyChanged("IsService");
             }

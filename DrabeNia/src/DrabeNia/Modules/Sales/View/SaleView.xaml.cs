@@ -102,7 +102,7 @@ namespace DrabeNia.Modules.Sales.View
                 return;
             }
             SaleItemDisplayModel destination = (SaleItemDisplayModel)_dataGrid.SelectedItem;
-            if (null == destination || !ReferenceEquals(DraggedItem, destination))
+            if (null != destination && !ReferenceEquals(DraggedItem, destination))
             {
                 var items = (ObservableCollection<SaleItemDisplayModel>)_dataGrid.Items.SourceCollection;
                 DraggedItem.IsEditing = true;

@@ -311,6 +311,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         // removed through a stub that carries only its Id.
                         _repository.ProductRepository.Delete(product);
                         _repository.ProductRepository.SaveChanges();
+                        _productsCollection.Products.Remove(_productsCollection.GetFeeProduct(product.Id));
 
                         _repository.CustomFeeRepository.Delete(new CustomFeeModel { Id = this.SelectedItem.ID.Value });
                         _repository.CustomFeeRepository.SaveChanges();

@@ -361,6 +361,7 @@ namespace DrabeNia.Modules.Settings.ViewModel
                         // First() would throw on the next load.
                         _repository.ProductRepository.Delete(product);
                         _repository.ProductRepository.SaveChanges();
+                        _productsCollection.Products.Remove(_productsCollection.GetFeeProduct(product.Id));
 
                         // Deletes by Id through a stub model that carries only the key.
                         _repository.CustomFeeRepository.Delete(new CustomFeeModel { Id = SelectedItem.ID.Value });

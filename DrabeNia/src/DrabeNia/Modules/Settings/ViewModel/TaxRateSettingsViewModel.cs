@@ -227,14 +227,13 @@ namespace DrabeNia.Modules.Settings.ViewModel
         }, canExecute => SelectedItem != null && SelectedItem.TaxRate.Id != 1));
 
         /// <summary>
-        /// Reads the backing fields directly, so TaxRate1 to 3 and InclusiveTax must have been read
-        /// (as binding does) before Save, or they are null here.
+        /// Reads the backing fields directly, so TaxRate1 to 3 must have been read (as binding does)
+        /// before Save, or they are null here; an unread InclusiveTax is left as stored.
         /// </summary>
         public void Save()
         {
-            // Comparing the nullable with the stored bool skips the write when the field was never
-            // loaded.
-            if (configuration.InclusiveTax != inclusvieTax)
+            // The write is skipped when the field was never loaded.
+            if (inclusvieTax.HasValue && configuration.InclusiveTax != inclusvieTax)
                     configuration.InclusiveTax = inclusvieTax.Value;
 
             configuration.TaxRate1ID = taxRate1.TaxRate.Id;
