@@ -442,8 +442,6 @@ namespace DrabeNia.ViewModel
         /// </summary>
         private void FindNextNumber(Regex regEx, string trimStart, string trimEnd)
         {
-            // The text before and after the digits is escaped, so '.', '+' or '(' in it is literal.
-            regEx = new Regex("^" + Regex.Escape(trimStart) + "[0-9]*" + Regex.Escape(trimEnd) + "$");
             // Sorting by length before text makes the comparison numeric for plain digit runs:
             // "0010" ranks above "0009" and "100" above "99".
             string result = (from c in _repository.SaleRepository.Collection
